@@ -1,0 +1,76 @@
+using CalviNor;
+
+public class ActiveSkillData
+{
+    public ActiveSkillData()
+    {
+
+    }
+
+    public float CoolDownDuration { get; set; }
+
+    public float Power { get; set; }
+
+    public int Id { get; set; }
+
+    public int DescriptionVariable { get; set; }
+
+    public string Name { get; set; }
+    public string Description { get; set; }
+    public string Info { get; set; }
+    public string UpgradeDescription { get; set; }
+    public float InitValue { get; set; }
+
+    public int VariableDisplayMultiplier { get; set; }
+
+    public double InitCost { get; set; }
+
+    public float CostModifier { get; set; }
+
+    public float EffectPeroid { get; set; }
+
+    public int UnLockLevel { get; set; }
+    
+    public bool IsHeroEffect { get; set; }
+
+    public bool IsFollowRotation { get; set; }
+    
+    public string EffectName { get; set; }
+
+    public string ExtraEffect { get; set; }
+
+    public string EffectContainer { get; set; }
+
+    public string HeroSkillName { get; set; }
+
+    public float HitTime { get; set; }
+
+    public string IconName { get; set; }
+
+    public string MenuIcon { get; set; }
+
+    public string MiniIcon { get; set; }
+
+    public string AffectedType
+    {
+        set
+        {
+            // Case-insensitive parse. An unknown name logs a message and falls back to
+            // GameProperty.RealTime.
+            try
+            {
+                AffectedProperty = (GameProperty)System.Enum.Parse(typeof(GameProperty), value, true);
+            }
+            catch (System.ArgumentException)
+            {
+                Debug.Log(value + "is not member of GameProperty");
+                AffectedProperty = GameProperty.RealTime;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Set only through AffectedType, so it stays at its default until that setter runs.
+    /// </summary>
+    public GameProperty AffectedProperty { get; private set; }
+}
