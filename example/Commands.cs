@@ -1,0 +1,167 @@
+// The typed input of the start: tap, press, wait, show and quit, as a player's touches and the scene's button wiring would deliver them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Start
+{
+    public class Commands
+    {
+        readonly TextWriter output;
+
+        public Commands(TextWriter output) { this.output = output; }
+
+        /// <summary>Runs one command line; returns false when it is not understood.</summary>
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return true;
+            switch (words[0])
+            {
+                case "tap":
+                    if (words.Length < 2) break;
+                    Tap(words[1]);
+                    Engine.Frame();
+                    return true;
+                case "press":
+                    if (words.Length < 3) break;
+                    Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                    Engine.Frame();
+                    return true;
+                case "wait":
+                    float seconds;
+                    if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) break;
+                    Engine.RunSeconds(seconds);
+                    return true;
+                case "show":
+                    Show();
+                    return true;
+                case "quit":
+                    Application.Quit();
+                    return true;
+            }
+            output.WriteLine("? tap PATH | press PATH METHOD [ARG] | wait SECONDS | show | quit");
+            return false;
+        }
+
+        /// <summary>The full path of an object: the names from its root down, separated by '/'.</summary>
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        static IEnumerable<GameObject> Active()
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject);
+        }
+
+        /// <summary>An active object by its full path, else by a path's last names, else by its name.</summary>
+        public static GameObject Find(string path)
+        {
+            var all = Active().ToList();
+            return all.FirstOrDefault(g => PathOf(g.transform) == path)
+                ?? all.FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path))
+                ?? all.FirstOrDefault(g => g.name == path);
+        }
+
+        public void Tap(string path)
+        {
+            GameObject target = Find(path);
+            if (target == null)
+            {
+                output.WriteLine("no active object " + path);
+                return;
+            }
+            Camera camera = Camera.main;
+            Vector3 screen = camera == null ? target.transform.position : camera.WorldToScreenPoint(target.transform.position);
+            Input.mousePosition = new Vector3(screen.x, screen.y, 0);
+            var data = new PointerEventData { position = screen, pressPosition = screen };
+            foreach (Component c in target.GetComponents<Component>())
+            {
+                if (c is IPointerDownHandler down) down.OnPointerDown(data);
+            }
+            foreach (Component c in target.GetComponents<Component>())
+            {
+                if (c is IPointerUpHandler up) up.OnPointerUp(data);
+                if (c is IPointerClickHandler click) click.OnPointerClick(data);
+                if (c is MonoBehaviour mb) Invoke(mb, "OnMouseDown");
+            }
+        }
+
+        static void Invoke(MonoBehaviour mb, string method)
+        {
+            MethodInfo m = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (m != null) m.Invoke(mb, null);
+        }
+
+        /// <summary>The button a scene wires to the object's public method: its persistent listener, with its one argument.</summary>
+        public void Press(string path, string method, string argument)
+        {
+            GameObject target = Find(path);
+            if (target == null)
+            {
+                output.WriteLine("no active object " + path);
+                return;
+            }
+            foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
+                if (m == null) continue;
+                object[] args = argument == null ? new object[0] : new[] { Convert(argument, m.GetParameters()[0].ParameterType) };
+                try
+                {
+                    m.Invoke(mb, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+                return;
+            }
+            output.WriteLine("no public method " + method + " on " + path);
+        }
+
+        static object Convert(string value, Type type)
+        {
+            if (type == typeof(string)) return value;
+            if (type.IsEnum) return Enum.Parse(type, value);
+            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The text of every active Text and TMP text, as the screen would show it.</summary>
+        public void Show()
+        {
+            foreach (string line in Texts()) output.WriteLine(line);
+        }
+
+        public static List<string> Texts()
+        {
+            var lines = new List<string>();
+            foreach (GameObject go in Active())
+            {
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    if (!(c is Behaviour b) || !b.enabled || !IsText(c.GetType())) continue;
+                    var text = c.GetType().GetProperty("text")?.GetValue(c) as string;
+                    if (!string.IsNullOrEmpty(text)) lines.Add(PathOf(go.transform) + ": " + text);
+                }
+            }
+            return lines;
+        }
+
+        static bool IsText(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                if (type.FullName == "UnityEngine.UI.Text" || type.FullName == "TMPro.TMP_Text") return true;
+            }
+            return false;
+        }
+    }
+}

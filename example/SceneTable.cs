@@ -1,0 +1,45 @@
+// The start's scene table: for each scene the game loads, the first-commit scripts that stand in it, each on a GameObject named after its class.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Start
+{
+    public static class SceneTable
+    {
+        public const string BootScene = "boot";
+
+        static readonly string[] journey =
+        {
+            "GameController", "DataCenter", "ActionController", "ActiveEffectController", "InGameTimer", "Encryption",
+            "MainUIController", "InputHandler", "CoinController", "WeakPointGenerator", "FairyController",
+            "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker",
+        };
+
+        /// <summary>Scene name to the names of its scripts.</summary>
+        public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+        {
+            { BootScene, new[] { "InitGame" } },
+            { "opening", new[] { "TransitionHandler" } },
+            { "opening 2", new[] { "TransitionHandler" } },
+            { "GameScene", journey },
+            { "GameScene 2", journey },
+            { "PrestigeScene", new[] { "PrestigeHandler" } },
+            { "SwitchJourneyScene", new[] { "SwitchJourneySceneHandler" } },
+        };
+
+        /// <summary>Hands the table to the engine; a script not in the build is left out.</summary>
+        public static void Install()
+        {
+            var types = System.Reflection.Assembly.Load("Game").GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t))
+                .GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+            var table = new Dictionary<string, Type[]>();
+            foreach (var scene in Scenes)
+            {
+                table[scene.Key] = scene.Value.Where(types.ContainsKey).Select(n => types[n]).ToArray();
+            }
+            Engine.SetSceneTable(table);
+        }
+    }
+}

@@ -1,0 +1,587 @@
+// Stand-in for the engine's player loop: the scene table, scene loading, the life cycle, one frame per call at a fixed step.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Plays the engine player's part: the start and the tests hand it the scene table, load a scene
+    /// and run frames. Each frame advances Time by <see cref="FrameStep"/>, then runs Start, Update,
+    /// coroutines, Invoke, LateUpdate, end-of-frame coroutines and the pending Destroy calls.
+    /// </summary>
+    public static class Engine
+    {
+        public const float FrameStep = 1f / 30f;
+        const int FillDepth = 3;
+
+        static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static Dictionary<string, Type[]> sceneTable = new Dictionary<string, Type[]>();
+        static string pendingScene;
+        static AsyncOperation pendingOperation;
+
+        internal static int CurrentSceneId;
+        internal static bool Building;
+
+        public static string ActiveSceneName { get; private set; } = "";
+
+        /// <summary>Set by Application.Quit: the start stops running frames.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>The scripts that stand in each scene, each on a GameObject named after its class.</summary>
+        public static void SetSceneTable(IDictionary<string, Type[]> table)
+        {
+            sceneTable = new Dictionary<string, Type[]>(table);
+        }
+
+        /// <summary>Destroys every object and starts time again, as a new run of the player would.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
+            objects.Clear();
+            behaviours.Clear();
+            coroutines.Clear();
+            pendingDestroys.Clear();
+            pendingScene = null;
+            pendingOperation = null;
+            ActiveSceneName = "";
+            QuitRequested = false;
+            Time.Restart();
+            Resources.ClearCache();
+            PlayerPrefs.Reload();
+        }
+
+        /// <summary>Loads a scene at once, as the player does with the first scene.</summary>
+        public static void LoadScene(string name)
+        {
+            pendingScene = name;
+            LoadPendingScene();
+        }
+
+        internal static AsyncOperation RequestScene(string name)
+        {
+            pendingScene = name;
+            pendingOperation = new AsyncOperation();
+            return pendingOperation;
+        }
+
+        public static void RunFrames(int count)
+        {
+            for (int i = 0; i < count && !QuitRequested; i++) Frame();
+        }
+
+        public static void RunSeconds(float seconds)
+        {
+            RunFrames(Mathf.CeilToInt(seconds / FrameStep));
+        }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Frame()
+        {
+            Time.Advance(FrameStep);
+            if (pendingScene != null) LoadPendingScene();
+
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                if (!mb.started && mb.awoken && IsRunning(mb))
+                {
+                    mb.started = true;
+                    Invoke(mb, "Start");
+                }
+            }
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
+            foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
+            RunInvokes();
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
+            foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
+            coroutines.RemoveAll(c => c.done);
+            RunDestroys();
+        }
+
+        /// <summary>OnApplicationPause on every running script, as when the app goes to the background and back.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationPause", paused);
+        }
+
+        internal static void ApplicationQuit()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationQuit");
+            PlayerPrefs.Save();
+            QuitRequested = true;
+        }
+
+        static bool IsRunning(MonoBehaviour mb)
+        {
+            return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects()
+        {
+            return objects.Where(o => !o.destroyed).ToArray();
+        }
+
+        internal static void Register(GameObject go) { objects.Add(go); }
+
+        internal static void Track(Component c)
+        {
+            if (c is MonoBehaviour mb) behaviours.Add(mb);
+        }
+
+        internal static void AddCoroutine(Coroutine co) { coroutines.Add(co); }
+
+        static void LoadPendingScene()
+        {
+            string name = pendingScene;
+            AsyncOperation operation = pendingOperation;
+            pendingScene = null;
+            pendingOperation = null;
+            Type[] scripts;
+            if (!sceneTable.TryGetValue(name, out scripts))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            foreach (GameObject go in objects.ToList())
+            {
+                if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+            }
+            CurrentSceneId++;
+            ActiveSceneName = name;
+            Time.SceneLoaded();
+
+            Building = true;
+            var roots = new List<GameObject>();
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            roots.Add(camera);
+            foreach (Type script in scripts)
+            {
+                var go = new GameObject(script.Name);
+                go.AddComponent(script);
+                roots.Add(go);
+            }
+            foreach (GameObject go in roots) FillReferences(go, 0);
+            Building = false;
+            foreach (GameObject go in roots) if (!go.destroyed && go.activeInHierarchy) Activate(go);
+            if (operation != null) operation.isDone = true;
+        }
+
+        // ---- life cycle ----
+
+        internal static void ComponentAdded(Component c)
+        {
+            var mb = c as MonoBehaviour;
+            if (mb == null || !c.gameObject.activeInHierarchy) return;
+            mb.awoken = true;
+            Invoke(mb, "Awake");
+            if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Invoke(mb, "OnEnable");
+        }
+
+        internal static void Activate(GameObject go)
+        {
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+            {
+                if (mb.destroyed || !go.activeInHierarchy) return;
+                if (!mb.awoken)
+                {
+                    mb.awoken = true;
+                    Invoke(mb, "Awake");
+                }
+                if (!mb.destroyed && mb.enabled && go.activeInHierarchy) Invoke(mb, "OnEnable");
+            }
+            foreach (Transform child in go.transform.Children())
+            {
+                if (child.gameObject.activeSelf && go.activeInHierarchy) Activate(child.gameObject);
+            }
+        }
+
+        internal static void Deactivate(GameObject go)
+        {
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+            {
+                if (mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
+                mb.StopAllCoroutines();
+            }
+            foreach (Transform child in go.transform.Children()) if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+        }
+
+        internal static void EnableBehaviour(MonoBehaviour mb)
+        {
+            if (!mb.awoken)
+            {
+                mb.awoken = true;
+                Invoke(mb, "Awake");
+            }
+            if (!mb.destroyed && mb.enabled) Invoke(mb, "OnEnable");
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        static void RunDestroys()
+        {
+            var due = pendingDestroys.Where(p => p.Value <= Time.time + 1e-4f).ToList();
+            pendingDestroys.RemoveAll(p => p.Value <= Time.time + 1e-4f);
+            foreach (var p in due) if (p.Key) DestroyNow(p.Key);
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj is GameObject go)
+            {
+                bool wasActive = go.activeInHierarchy;
+                foreach (Transform child in go.transform.Children()) DestroyNow(child.gameObject);
+                foreach (Component c in go.components.ToArray())
+                {
+                    var mb = c as MonoBehaviour;
+                    if (mb != null)
+                    {
+                        if (wasActive && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
+                        if (mb.awoken) Invoke(mb, "OnDestroy");
+                        mb.StopAllCoroutines();
+                        behaviours.Remove(mb);
+                    }
+                    c.destroyed = true;
+                }
+                if (go.transform.parent != null) go.transform.SetParent(null, false);
+                go.destroyed = true;
+                objects.Remove(go);
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform) return;
+                var mb = c as MonoBehaviour;
+                if (mb != null)
+                {
+                    if (mb.gameObject.activeInHierarchy && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
+                    if (mb.awoken) Invoke(mb, "OnDestroy");
+                    mb.StopAllCoroutines();
+                    behaviours.Remove(mb);
+                }
+                c.gameObject.RemoveComponent(c);
+                c.destroyed = true;
+            }
+            else
+            {
+                obj.destroyed = true;
+            }
+        }
+
+        // ---- Invoke ----
+
+        internal sealed class PendingInvoke
+        {
+            public readonly string method;
+            public float time;
+            public readonly float repeat;
+
+            public PendingInvoke(string method, float time, float repeat)
+            {
+                this.method = method;
+                this.time = time;
+                this.repeat = repeat;
+            }
+        }
+
+        static void RunInvokes()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+            {
+                if (mb.invokes.Count == 0 || mb.destroyed) continue;
+                foreach (PendingInvoke pending in mb.invokes.ToArray())
+                {
+                    if (pending.time > Time.time + 1e-4f) continue;
+                    if (pending.repeat > 0) pending.time += pending.repeat;
+                    else mb.invokes.Remove(pending);
+                    if (mb.gameObject.activeInHierarchy) Invoke(mb, pending.method);
+                }
+            }
+        }
+
+        // ---- reflection ----
+
+        static MethodInfo FindMethod(Type type, string name, int argCount)
+        {
+            string key = type.FullName + ":" + name + ":" + argCount;
+            MethodInfo found;
+            if (methodCache.TryGetValue(key, out found)) return found;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null && found == null; t = t.BaseType)
+            {
+                found = t.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
+            }
+            methodCache[key] = found;
+            return found;
+        }
+
+        /// <summary>Calls a script's message method by name, as the engine does (a returned IEnumerator runs as a coroutine).</summary>
+        internal static object Invoke(MonoBehaviour mb, string name, params object[] args)
+        {
+            MethodInfo method = FindMethod(mb.GetType(), name, args.Length);
+            if (method == null) return null;
+            try
+            {
+                object result = method.Invoke(mb, args);
+                if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
+                return result;
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        /// <summary>SendMessage and StartCoroutine(string): the method by name, with or without its one argument.</summary>
+        internal static object CallByName(MonoBehaviour mb, string name, object value)
+        {
+            MethodInfo method = FindMethod(mb.GetType(), name, 1);
+            object[] args = new[] { value };
+            if (method == null)
+            {
+                method = FindMethod(mb.GetType(), name, 0);
+                args = new object[0];
+            }
+            if (method == null) return null;
+            try
+            {
+                return method.Invoke(mb, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        // ---- the loader: serialized references of scene objects and prefabs ----
+
+        static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || !IsSerializableType(f.FieldType)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+        }
+
+        /// <summary>The types the engine's serializer keeps: primitives, strings, enums, engine objects and structs,
+        /// [Serializable] classes and structs of the game, and arrays and lists of these.</summary>
+        static bool IsSerializableType(Type type)
+        {
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
+            if (type.IsArray) return type.GetArrayRank() == 1 && IsSerializableType(type.GetElementType());
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(type.GetGenericArguments()[0]);
+            if (typeof(Delegate).IsAssignableFrom(type) || type.IsGenericType) return false;
+            if (type.Assembly == typeof(object).Assembly) return false;
+            return type.IsSerializable || (type.Assembly == typeof(Engine).Assembly && type.IsValueType);
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Engine).Assembly) yield break;
+                foreach (FieldInfo f in t.GetFields(flags)) if (IsSerialized(f)) yield return f;
+            }
+        }
+
+        static bool IsPrefabField(FieldInfo f)
+        {
+            if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return true;
+            for (Type t = f.FieldType; t != null; t = t.BaseType) if (t.Name == "TableViewCell") return true;
+            return false;
+        }
+
+        /// <summary>
+        /// As the engine's loader fills a scene object's or prefab's references: every serialized field of an
+        /// engine object type that is still null gets a blank object of that type, strings, arrays and lists
+        /// come back empty, serializable classes new.
+        /// </summary>
+        internal static void FillReferences(GameObject go, int depth)
+        {
+            bool wasBuilding = Building;
+            Building = true;
+            try
+            {
+                foreach (Component c in go.components.ToArray()) FillObject(c, go, depth);
+            }
+            finally
+            {
+                Building = wasBuilding;
+            }
+        }
+
+        static void FillObject(object target, GameObject go, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                object value = f.GetValue(target);
+                Type type = f.FieldType;
+                if (value != null && !(value is Object o && !o)) continue;
+                object filled = null;
+                if (type == typeof(string)) filled = "";
+                else if (type.IsArray) filled = Array.CreateInstance(type.GetElementType(), 0);
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) filled = Activator.CreateInstance(type);
+                else if (type == typeof(GameObject)) filled = BlankChild(go, f.Name, null, IsPrefabField(f), depth);
+                else if (typeof(Component).IsAssignableFrom(type))
+                {
+                    if (type.IsAbstract) continue;
+                    bool prefab = IsPrefabField(f);
+                    if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset)
+                    {
+                        filled = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
+                                        .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
+                    }
+                    if (filled == null)
+                    {
+                        GameObject child = BlankChild(go, f.Name, type, prefab, depth);
+                        filled = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.GetComponent(type);
+                    }
+                }
+                else if (typeof(Object).IsAssignableFrom(type))
+                {
+                    if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) continue;
+                    var asset = (Object)Activator.CreateInstance(type);
+                    asset.name = f.Name;
+                    filled = asset;
+                }
+                else if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && depth < FillDepth
+                         && type.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    filled = Activator.CreateInstance(type);
+                    FillObject(filled, go, depth + 1);
+                }
+                if (filled != null) f.SetValue(target, filled);
+            }
+        }
+
+        static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth)
+        {
+            Type transformType = component != null && typeof(RectTransform).IsAssignableFrom(component) ? typeof(RectTransform) : null;
+            var child = new GameObject(name, transformType, prefab || parent.isAsset);
+            if (!prefab) child.transform.SetParent(parent.transform, false);
+            if (component != null && !typeof(Transform).IsAssignableFrom(component)) child.AddComponent(component);
+            if (depth < FillDepth) FillReferences(child, depth + 1);
+            return child;
+        }
+
+        // ---- Instantiate ----
+
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldPositionStays)
+        {
+            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null)
+            {
+                var copy = (Object)Activator.CreateInstance(original.GetType());
+                CopyFields(original, copy, new Dictionary<Object, Object>(), true);
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            bool wasBuilding = Building;
+            Building = true;
+            GameObject clone;
+            try
+            {
+                clone = CloneTree(source, map);
+                foreach (var pair in map.ToList())
+                {
+                    if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map, from.GetType().Assembly == typeof(Engine).Assembly);
+                }
+            }
+            finally
+            {
+                Building = wasBuilding;
+            }
+            clone.name = source.name + "(Clone)";
+            if (parent != null) clone.transform.SetParent(parent, worldPositionStays && position == null);
+            if (position != null) clone.transform.position = position.Value;
+            if (rotation != null) clone.transform.rotation = rotation.Value;
+            if (clone.activeInHierarchy) Activate(clone);
+            return original is GameObject ? clone : map[original];
+        }
+
+        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            var go = new GameObject(source.name, source.transform.GetType(), false);
+            go.active = source.active;
+            go.tag = source.tag;
+            go.layer = source.layer;
+            map[source] = go;
+            map[source.transform] = go.transform;
+            go.transform.CopyFrom(source.transform);
+            foreach (Component c in source.components)
+            {
+                if (c is Transform || c.destroyed) continue;
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.Attach(go);
+                go.components.Add(copy);
+                Track(copy);
+                if (c is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
+                map[c] = copy;
+            }
+            foreach (Transform child in source.transform.Children())
+            {
+                GameObject childCopy = CloneTree(child.gameObject, map);
+                childCopy.transform.SetParent(go.transform, false);
+            }
+            return go;
+        }
+
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map, bool allFields)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) break;
+                bool engineType = t.Assembly == typeof(Engine).Assembly;
+                foreach (FieldInfo f in t.GetFields(flags))
+                {
+                    if (f.IsStatic || f.IsLiteral) continue;
+                    if (!(allFields || engineType) && !IsSerialized(f)) continue;
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    f.SetValue(to, CopyValue(f.GetValue(from), map, engineType));
+                }
+            }
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map, bool engineType)
+        {
+            if (value == null) return null;
+            if (value is Object o)
+            {
+                Object mapped;
+                return map.TryGetValue(o, out mapped) ? mapped : o;
+            }
+            Type type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return value;
+            if (value is Array array)
+            {
+                Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, engineType), i);
+                return copy;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in (IList)value) copy.Add(CopyValue(item, map, engineType));
+                return copy;
+            }
+            if (type.GetConstructor(Type.EmptyTypes) == null) return engineType ? value : null;
+            object fresh = Activator.CreateInstance(type);
+            // An engine part's own state (listeners, animation state) starts anew; a serializable class of the game is copied.
+            if (!engineType) CopyFields(value, fresh, map, false);
+            return fresh;
+        }
+    }
+}
