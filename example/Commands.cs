@@ -43,6 +43,7 @@ namespace Start
                     return true;
                 case "quit":
                     Application.Quit();
+                    Engine.Frame();
                     return true;
             }
             output.WriteLine("? tap PATH | press PATH METHOD [ARG] | wait SECONDS | show | quit");

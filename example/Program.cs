@@ -17,7 +17,11 @@ namespace Start
             {
                 commands.Run(line);
             }
-            if (!Engine.QuitRequested) Application.Quit();
+            if (!Engine.QuitRequested)
+            {
+                Application.Quit();
+                Engine.Frame();
+            }
             return 0;
         }
     }

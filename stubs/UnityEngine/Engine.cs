@@ -25,6 +25,7 @@ namespace UnityEngine
         static Dictionary<string, Type[]> sceneTable = new Dictionary<string, Type[]>();
         static string pendingScene;
         static AsyncOperation pendingOperation;
+        static bool quitPending;
 
         internal static int CurrentSceneId;
         internal static bool Building;
@@ -52,6 +53,7 @@ namespace UnityEngine
             pendingOperation = null;
             ActiveSceneName = "";
             QuitRequested = false;
+            quitPending = false;
             Time.Restart();
             Resources.ClearCache();
             PlayerPrefs.Reload();
@@ -102,6 +104,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
+            if (quitPending) ApplicationQuit();
         }
 
         /// <summary>OnApplicationPause on every running script, as when the app goes to the background and back.</summary>
@@ -110,8 +113,12 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationPause", paused);
         }
 
-        internal static void ApplicationQuit()
+        /// <summary>Application.Quit: the player quits at the end of the frame.</summary>
+        internal static void RequestQuit() { quitPending = true; }
+
+        static void ApplicationQuit()
         {
+            quitPending = false;
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
             QuitRequested = true;

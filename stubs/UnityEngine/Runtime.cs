@@ -71,7 +71,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
 
-        public static void Quit() { Engine.ApplicationQuit(); }
+        public static void Quit() { Engine.RequestQuit(); }
     }
 
     public static class Debug
