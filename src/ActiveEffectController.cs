@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity.Modules;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 using CalviNor;
+using UnityEngine;
 
 public class ActiveSkillData
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity.Modules;
 
 public class EffectContainer : MonoBehaviour
 {

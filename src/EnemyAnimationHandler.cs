@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity;
 
 /// <summary>
 /// Drives an enemy through born, idle, hurt and die, and blocks hits until the born clip finishes.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using CalviNor;
 
 /// <summary>
 /// The fairy flies back and forth across the screen until it is tapped, then plays its gift

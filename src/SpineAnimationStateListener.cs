@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity;
 using UnityEngine.Events;
 
 /// <summary>
