@@ -2,6 +2,17 @@ using CalviNor;
 
 public class ActiveSkillData
 {
+    public const int BounceSlash = 0;
+    public const int TapForAll = 1;
+    public const int ForceWeakPoint = 2;
+    public const int Allowance = 3;
+    public const int SnatchAndRun = 4;
+    public const int Energize = 5;
+    public const int ReInforcements = 6;
+    public const int Retribution = 7;
+    public const int ShadowClone = 8;
+    public const int Miracle = 9;
+    
     public ActiveSkillData()
     {
 

@@ -2,6 +2,15 @@ using UnityEngine;
 
 public class FairyEffectData : ProbabilitySet
 {
+    public const int CoinRain = 0;
+    public const int GemRain = 1;
+    public const int SpecialSkill = 2;
+    public const int SpecialSkillExtra = 3;
+    public const int GambleRain = 4;
+    public const int DPSUp = 5;
+    public const int CoinRainContinue = 6;
+    public const int Bonus = 7;
+    
 	public FairyEffectData() {}
     public int Id { get; set; }
     public float Probability { get; set; }

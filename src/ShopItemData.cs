@@ -2,6 +2,33 @@ using UnityEngine;
 
 public class ShopItemData
 {
+    public const int CoinRain = 0;
+    public const int SkipStage = 1;
+    public const int AutoTap = 2;
+    public const int GuardianShield = 3;
+    public const int TimeMachine = 4;
+    public const int ExtendedTime = 5;
+    public const int KeyRain = 6;
+    public const int AdsBlocker = 7;
+    public const int DPSUp = 8;
+    public const int FirstPurchase = 9;
+    public const int Purchase5Dollars = 10;
+    public const int Purchase10Dollars = 11;
+    public const int Purchase30Dollars = 12;
+    public const int Purchase100Dollars = 13;
+    public const int GoldUp = 14;
+    public const int DPSPermanentUp = 15;
+    public const int KeyUp = 16;
+    public const int GoldRain = 17;
+    public const int GemRain = 18;
+    public const int KeyRain100 = 19;
+    public const int HellStarterPackage = 20;
+    public const int HellAdvanceStarterPackage = 21;
+    public const int ExclusivePackage = 22;
+    public const int StarterPackage = 23;
+    public const int StarterPackagePlus = 24;
+    public const int PowerBundle = 25;
+    
 	public ShopItemData() {}
     public int Id { get; set; }
     public string Name { get; set; }
