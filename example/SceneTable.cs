@@ -29,17 +29,26 @@ namespace Start
             { "SwitchJourneyScene", new[] { "SwitchJourneySceneHandler" } },
         };
 
-        /// <summary>Hands the table to the engine; a script not in the build is left out.</summary>
+        /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>
+        public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
+        {
+            { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
+            { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
+            { "Prefab/BG/", new[] { "SpriteReference" } },
+        };
+
+        /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
-            var types = System.Reflection.Assembly.Load("Game").GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t))
-                .GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
-            var table = new Dictionary<string, Type[]>();
-            foreach (var scene in Scenes)
-            {
-                table[scene.Key] = scene.Value.Where(types.ContainsKey).Select(n => types[n]).ToArray();
-            }
-            Engine.SetSceneTable(table);
+            var types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
+                .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+            Engine.SetSceneTable(Resolve(Scenes, types));
+            Engine.SetPrefabTable(Resolve(Prefabs, types));
+        }
+
+        static Dictionary<string, Type[]> Resolve(Dictionary<string, string[]> names, Dictionary<string, Type> types)
+        {
+            return names.ToDictionary(e => e.Key, e => e.Value.Where(types.ContainsKey).Select(n => types[n]).ToArray());
         }
     }
 }

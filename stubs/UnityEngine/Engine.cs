@@ -41,6 +41,23 @@ namespace UnityEngine
             sceneTable = new Dictionary<string, Type[]>(table);
         }
 
+        static Dictionary<string, Type[]> prefabTable = new Dictionary<string, Type[]>();
+
+        /// <summary>What the project's prefabs carry beyond the class their name gives: a path, or a folder ending
+        /// in '/', to the components on the prefab's root.</summary>
+        public static void SetPrefabTable(IDictionary<string, Type[]> table)
+        {
+            prefabTable = new Dictionary<string, Type[]>(table);
+        }
+
+        internal static IEnumerable<Type> PrefabParts(string path)
+        {
+            foreach (var entry in prefabTable)
+            {
+                if (entry.Key == path || (entry.Key.EndsWith("/") && path.StartsWith(entry.Key))) foreach (Type t in entry.Value) yield return t;
+            }
+        }
+
         /// <summary>Destroys every object and starts time again, as a new run of the player would.</summary>
         public static void Reset()
         {

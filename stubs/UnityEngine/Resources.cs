@@ -43,18 +43,24 @@ namespace UnityEngine
                 if (type == typeof(TextAsset)) return null;
             }
             if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(path);
-            if (typeof(Component).IsAssignableFrom(type)) return Prefab(path).GetComponent(type);
+            if (typeof(Component).IsAssignableFrom(type)) return Prefab(path, type).GetComponent(type);
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
             var asset = (Object)Activator.CreateInstance(type);
             asset.name = Path.GetFileName(path);
             return asset;
         }
 
-        /// <summary>A prefab: a GameObject carrying the game class named by the path's last segment, else blank.</summary>
-        static GameObject Prefab(string path)
+        /// <summary>A prefab: a GameObject carrying the game class named by the path's last segment and what the start's
+        /// prefab table gives that path (and the component a typed load asks for), else blank.</summary>
+        static GameObject Prefab(string path, Type asked = null)
         {
             Object cached;
-            if (cache.TryGetValue("prefab|" + path, out cached) && cached) return (GameObject)cached;
+            if (cache.TryGetValue("prefab|" + path, out cached) && cached)
+            {
+                var prefab = (GameObject)cached;
+                if (asked == null || prefab.GetComponent(asked) != null) return prefab;
+                cache.Remove("prefab|" + path);
+            }
             string name = Path.GetFileName(path);
             Type script = FindScript(name);
             Type transformType = script != null && IsUiScript(script) ? typeof(RectTransform) : null;
@@ -64,6 +70,10 @@ namespace UnityEngine
             try
             {
                 if (script != null) go.AddComponent(script);
+                foreach (Type part in Engine.PrefabParts(path).Concat(asked == null ? new Type[0] : new[] { asked }))
+                {
+                    if (go.GetComponent(part) == null) go.AddComponent(part);
+                }
                 Engine.FillReferences(go, 0);
             }
             finally
