@@ -18,8 +18,8 @@ public class PelreRaController : MonoBehaviour {
 	private List<int> heroIdList = new List<int>{ 0, 1, 3, 5, 15 };
 	public List<int> HeroIdList { get { return heroIdList; } }
 
-	protected CustomBitArray pelreraAvalibility = new CustomBitArray();
-	public CustomBitArray PelreraAvalibility { get { return pelreraAvalibility; } }
+	protected LongBitArray pelreraAvalibility = new LongBitArray();
+	public LongBitArray PelreraAvalibility { get { return pelreraAvalibility; } }
 
 	private SpriteReference sprites;
 	public SpriteReference Sprites {
@@ -42,7 +42,7 @@ public class PelreRaController : MonoBehaviour {
 		// The handler refreshes GameSave first, so the bit array below is built from current data,
 		// not yesterday's.
 		SceneInstance< PelreRaCallbackHandler >.Instance.UpdatePelreRaRewardAvailabilities();
-		pelreraAvalibility = new CustomBitArray( GameSave.PelreRaRewardAvailabilities );
+		pelreraAvalibility = new LongBitArray( GameSave.PelreRaRewardAvailabilities );
 
 		CheckAnyAvailability();
 	}
@@ -70,7 +70,7 @@ public class PelreRaController : MonoBehaviour {
 	void OnNewDay( DateTime date )
 	{
 		SceneInstance<PelreRaCallbackHandler>.Instance.UpdatePelreRaRewardAvailabilities();
-		pelreraAvalibility = new CustomBitArray(GameSave.PelreRaRewardAvailabilities);
+		pelreraAvalibility = new LongBitArray(GameSave.PelreRaRewardAvailabilities);
 
 		CheckAnyAvailability();
 	}

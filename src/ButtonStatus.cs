@@ -1,0 +1,7 @@
+public enum ButtonStatus
+{
+    Normal,
+    Active,
+    Deactive,
+    Locked
+}

@@ -1,0 +1,5 @@
+namespace CalviNor
+{
+    public delegate void MethodInt(int value);
+    public delegate void MethodVoid();
+}

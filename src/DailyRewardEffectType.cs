@@ -1,0 +1,8 @@
+public enum DailyRewardEffectType
+{
+    None,
+    Gem,
+    Relic,
+    StageMonster,
+    TotalDPS
+}

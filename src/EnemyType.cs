@@ -1,0 +1,7 @@
+public enum EnemyType
+{
+    Normal,
+    ChestMonster,
+    Boss,
+    LastbossPhase1
+}

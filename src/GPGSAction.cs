@@ -1,0 +1,5 @@
+public enum GPGSAction
+{
+    Leaderboard,
+    Achievement
+}

@@ -1,0 +1,5 @@
+public enum GameModeType
+{
+    Normal,
+    Tournament
+}

@@ -1,0 +1,6 @@
+public enum HeroAnimation
+{
+    Idle,
+    Attack,
+    Dead
+}

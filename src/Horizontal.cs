@@ -1,0 +1,6 @@
+public enum Horizontal
+{
+    Left,
+    Center,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum IndicatorDirection
+{
+    Right,
+    Left,
+    Up,
+    Down
+}

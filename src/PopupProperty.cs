@@ -1,0 +1,10 @@
+public enum PopupProperty
+{
+    Prefab,
+    Title,
+    Description,
+    Image,
+    ConfirmButton,
+    DismissButton,
+    FrameSize
+}

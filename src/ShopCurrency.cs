@@ -1,0 +1,7 @@
+public enum ShopCurrency
+{
+    Gem,
+    Real,
+    Video,
+    AppOnboard
+}

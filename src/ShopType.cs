@@ -1,0 +1,5 @@
+public enum ShopType
+{
+    Effect,
+    IAP
+}

@@ -1,0 +1,6 @@
+public enum Vertical
+{
+    Top,
+    Center,
+    Buttom
+}

@@ -1,0 +1,8 @@
+public enum VideoRewardType
+{
+    Fairy,
+    Shop,
+    ActiveSkill,
+    OfflineGold,
+    RemoveVideo
+}
