@@ -15,6 +15,7 @@ namespace Start
             "GameController", "DataCenter", "ActionController", "ActiveEffectController", "InGameTimer", "Encryption",
             "MainUIController", "InputHandler", "CoinController", "WeakPointGenerator", "FairyController",
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker",
+            "GPGSController",
         };
 
         /// <summary>Scene name to the names of its scripts.</summary>
@@ -27,6 +28,7 @@ namespace Start
             { "GameScene 2", journey },
             { "PrestigeScene", new[] { "PrestigeHandler" } },
             { "SwitchJourneyScene", new[] { "SwitchJourneySceneHandler" } },
+            { "SetCloudSaveScene", new[] { "SetCloudSave" } },
         };
 
         /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>

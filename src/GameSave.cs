@@ -268,6 +268,7 @@ public static class GameSave
     public static string WinterfestCalendarStartDate { get { return PlayerPrefs.GetString("WinterfestCalendarStartDate"); } set { PlayerPrefs.SetString("WinterfestCalendarStartDate", value); } }
     public static string WinterfestCalendarEndDate { get { return PlayerPrefs.GetString("WinterfestCalendarEndDate"); } set { PlayerPrefs.SetString("WinterfestCalendarEndDate", value); } }
     public static bool GetOptOut(string cascadeId) { return GetById("OptOut", cascadeId, false); }
+    public static void SetOptOut(string cascadeId, bool optOut) { SetById("OptOut", cascadeId, optOut); }
     public static bool GetCascadeRewarded(string cascadeId) { return GetById("CascadeRewarded", cascadeId, false); }
     #endregion
 
@@ -286,6 +287,7 @@ public static class GameSave
     /// </summary>
     public static string CollectedFriendCodeRewardList { get { return PlayerPrefs.GetString("CollectedFriendCodeRewardList"); } set { PlayerPrefs.SetString("CollectedFriendCodeRewardList", value); } }
     public static bool GetSendOrReceiveFriendCode(string playFabId) { return GetById("SendOrReceiveFriendCode", playFabId, false); }
+    public static void SetSendOrReceiveFriendCode(string playFabId, bool received) { SetById("SendOrReceiveFriendCode", playFabId, received); }
     #endregion
 
     #region PlayerPrefs forms
