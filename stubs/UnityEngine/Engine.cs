@@ -25,6 +25,7 @@ namespace UnityEngine
         static Dictionary<string, Type[]> sceneTable = new Dictionary<string, Type[]>();
         static string pendingScene;
         static AsyncOperation pendingOperation;
+        static bool quitPending;
 
         internal static int CurrentSceneId;
         internal static bool Building;
@@ -40,6 +41,23 @@ namespace UnityEngine
             sceneTable = new Dictionary<string, Type[]>(table);
         }
 
+        static Dictionary<string, Type[]> prefabTable = new Dictionary<string, Type[]>();
+
+        /// <summary>What the project's prefabs carry beyond the class their name gives: a path, or a folder ending
+        /// in '/', to the components on the prefab's root.</summary>
+        public static void SetPrefabTable(IDictionary<string, Type[]> table)
+        {
+            prefabTable = new Dictionary<string, Type[]>(table);
+        }
+
+        internal static IEnumerable<Type> PrefabParts(string path)
+        {
+            foreach (var entry in prefabTable)
+            {
+                if (entry.Key == path || (entry.Key.EndsWith("/") && path.StartsWith(entry.Key))) foreach (Type t in entry.Value) yield return t;
+            }
+        }
+
         /// <summary>Destroys every object and starts time again, as a new run of the player would.</summary>
         public static void Reset()
         {
@@ -52,6 +70,7 @@ namespace UnityEngine
             pendingOperation = null;
             ActiveSceneName = "";
             QuitRequested = false;
+            quitPending = false;
             Time.Restart();
             Resources.ClearCache();
             PlayerPrefs.Reload();
@@ -102,6 +121,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
+            if (quitPending) ApplicationQuit();
         }
 
         /// <summary>OnApplicationPause on every running script, as when the app goes to the background and back.</summary>
@@ -110,8 +130,12 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationPause", paused);
         }
 
-        internal static void ApplicationQuit()
+        /// <summary>Application.Quit: the player quits at the end of the frame.</summary>
+        internal static void RequestQuit() { quitPending = true; }
+
+        static void ApplicationQuit()
         {
+            quitPending = false;
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (IsRunning(mb)) Invoke(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
             QuitRequested = true;
