@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI hold the text they show and its size settings; TMP_SpriteAsset is a blank asset.
+// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI hold the text they show and its font and size settings; TMP_SpriteAsset and TMP_FontAsset are blank assets.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,9 +13,13 @@ namespace TMPro
         public float fontSizeMax { get; set; } = 72f;
 
         public bool enableAutoSizing { get; set; }
+
+        public TMP_FontAsset font { get; set; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
 
     public class TMP_SpriteAsset : ScriptableObject { }
+
+    public class TMP_FontAsset : ScriptableObject { }
 }
