@@ -36,7 +36,7 @@ namespace CalviNor
 			{
 				if (current == null)
 				{
-					current = Load(PlayerPrefs.GetString("GameLanguage", DefaultLanguage));
+					current = Load(string.IsNullOrEmpty(GameSave.GameLanguage) ? DefaultLanguage : GameSave.GameLanguage);
 				}
 				return current;
 			}
