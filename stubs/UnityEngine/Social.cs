@@ -10,6 +10,8 @@ namespace UnityEngine
         sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get { return true; } }
+
+            public void Authenticate(System.Action<bool> callback) { callback(true); }
         }
     }
 }
@@ -19,5 +21,7 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
+
+        void Authenticate(System.Action<bool> callback);
     }
 }
