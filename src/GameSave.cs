@@ -137,6 +137,8 @@ public static class GameSave
     public static void SetArtifactOrder(int id, int order) { SetById(JourneyKey("ArtifactOrder"), id.ToString(), order); }
     public static int GetWeaponLevel(int id) { return GetById(JourneyKey("WeaponLevel"), id.ToString(), 0); }
     public static float GetWeaponModifier(int id) { return GetById(JourneyKey("WeaponModifier"), id.ToString(), 0f); }
+    public static void SetWeaponLevel(int id, int level) { SetById(JourneyKey("WeaponLevel"), id.ToString(), level); }
+    public static void SetWeaponModifier(int id, float modifier) { SetById(JourneyKey("WeaponModifier"), id.ToString(), modifier); }
     public static int GetDefeatedMonsterCountId(int id) { return GetById(JourneyKey("DefeatedMonsterCount"), id.ToString(), 0); }
     public static void SetDefeatedMonsterCountId(int id, int count) { SetById(JourneyKey("DefeatedMonsterCount"), id.ToString(), count); }
     #endregion
