@@ -37,6 +37,11 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
         };
 
+        /// <summary>The cell prefab each table view's reference holds, where the field's type is the abstract cell.</summary>
+        public static readonly Dictionary<string, string> References = new Dictionary<string, string>
+        {
+        };
+
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
@@ -44,6 +49,7 @@ namespace Start
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
             Engine.SetSceneTable(Resolve(Scenes, types));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
+            Engine.SetReferenceTable(References.Where(e => types.ContainsKey(e.Value)).ToDictionary(e => e.Key, e => types[e.Value]));
         }
 
         static Dictionary<string, Type[]> Resolve(Dictionary<string, string[]> names, Dictionary<string, Type> types)

@@ -50,6 +50,15 @@ namespace UnityEngine
             prefabTable = new Dictionary<string, Type[]>(table);
         }
 
+        static Dictionary<string, Type> referenceTable = new Dictionary<string, Type>();
+
+        /// <summary>Which concrete type a scene's or prefab's reference holds where the field's own type can't say
+        /// (an abstract cell type): "Class.field" to the type.</summary>
+        public static void SetReferenceTable(IDictionary<string, Type> table)
+        {
+            referenceTable = new Dictionary<string, Type>(table);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -449,7 +458,9 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 object value = f.GetValue(target);
-                Type type = f.FieldType;
+                Type type;
+                if (!referenceTable.TryGetValue(target.GetType().Name + "." + f.Name, out type)
+                    && !referenceTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out type)) type = f.FieldType;
                 if (value != null && !(value is Object o && !o)) continue;
                 object filled = null;
                 if (type == typeof(string)) filled = "";
