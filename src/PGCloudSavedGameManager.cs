@@ -22,7 +22,6 @@ public class PGCloudSavedGameManager : Singleton<PGCloudSavedGameManager>
     private class SavedGame
     {
         public string Description;
-        public DateTime SavedAt;
         public Dictionary<string, object> Prefs;
     }
 
@@ -61,7 +60,6 @@ public class PGCloudSavedGameManager : Singleton<PGCloudSavedGameManager>
         GameSave.Save();
         SavedGame game = new SavedGame();
         game.Description = "Stage " + GameSave.HighestRound;
-        game.SavedAt = DateTime.UtcNow;
         game.Prefs = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(PrefsPath));
         File.WriteAllText(CloudPath, JsonConvert.SerializeObject(game));
         Answer(SaveGameDataDidSuccessEvent, game.Description);
@@ -74,7 +72,7 @@ public class PGCloudSavedGameManager : Singleton<PGCloudSavedGameManager>
     {
         if (!Social.localUser.authenticated || !File.Exists(CloudPath))
         {
-            Debug.Log("No saved game in the cloud");
+            Debug.Log(Social.localUser.authenticated ? "Cloud save: no saved game" : "Cloud save: not signed in to the game services");
             return;
         }
         fetchedGame = JsonConvert.DeserializeObject<SavedGame>(File.ReadAllText(CloudPath));
