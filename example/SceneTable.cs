@@ -37,6 +37,8 @@ namespace Start
             { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
+            { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
+            { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
 
         /// <summary>The cell prefab each table view's reference holds, where the field's type is the abstract cell.</summary>
