@@ -294,7 +294,7 @@ public class ActionController : SceneInstance<ActionController>
             SystemExtensions.SafeInvoke(ActionController.OnMonsterBeKilledMethodEnemy, DataCenter.Instance.CurrentEnemy);
 
             bool isNextRegion = false;
-            if (typeSafe == EnemyType.Normal)
+            if (typeSafe == EnemyType.Boss)
             {
                 int lastRound = DataCenter.Instance.CurrentStage.CurrentRound;
 
@@ -1406,7 +1406,7 @@ public class ActionController : SceneInstance<ActionController>
     {
         long normalBonus, dragonBonus, snakeBonus, orcBonus, total;
 
-        total = DataCenter.Instance.GetPrestigeBonus(out normalBonus, out dragonBonus, out snakeBonus, out orcBonus);
+        total = DataCenter.Instance.GetPrestigeBonus(out normalBonus, out dragonBonus, out snakeBonus, out orcBonus, true);
 
         Hashtable table = new Hashtable();
         table[PopupProperty.Prefab] = PopupManager.Instance.GetPopupPrefab(PopupPrefab.PrestigePopup);
@@ -1422,7 +1422,7 @@ public class ActionController : SceneInstance<ActionController>
 
     public void Prestige()
     {
-        long bonus = DataCenter.Instance.GetPrestigeBonus();
+        long bonus = DataCenter.Instance.GetPrestigeBonus(true);
         if (bonus > 0)
         {
             GameSave.IsTimeTravelling = true;
@@ -1449,7 +1449,7 @@ public class ActionController : SceneInstance<ActionController>
 
     public void ExecutePrestige()
     {
-        long bonus = DataCenter.Instance.GetPrestigeBonus();
+        long bonus = DataCenter.Instance.GetPrestigeBonus(true);
         if (bonus > 0)
         {
             GameSave.CachedRelics = bonus;

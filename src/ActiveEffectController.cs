@@ -663,7 +663,7 @@ public class ActiveEffectController : GameSaveObject
 
             case ShopItemData.AutoTap:
                 InputHandler.IsAutoTap = true;
-                StartCoroutine(HoldForTap(120, 1 / GameSetting.AutoTapMax));
+                StartCoroutine(HoldForTap(120, 1f / GameSetting.AutoTapMax));
                 break;
 
             case ShopItemData.GuardianShield:

@@ -1053,7 +1053,7 @@ public class DataCenter : GameSaveObject {
         {
             // Only gem prices are checked against the balance. Any other currency passes, and
             // unknown ids fail.
-            if (data.CurrencyType == Currency.Gem)
+            if (data.CurrencyType == ShopCurrency.Gem)
             {
                 price = GetStorePrice(id);
                 return PremiumCurrency >= price;
@@ -1870,7 +1870,7 @@ public class DataCenter : GameSaveObject {
             {
                 enemyLocalScale *= 0.8f;
             }
-            CurrentEnemy.SetEnemy(enemy.Id, enemy.Name, currentStage.MonsterHp, EnemyType.NormalMonster, currentStage.MonsterGold * goldBonus);
+            CurrentEnemy.SetEnemy(enemy.Id, enemy.Name, currentStage.MonsterHp, EnemyType.Normal, currentStage.MonsterGold * goldBonus);
         }
 
         // Prefabs are loaded on first use and kept in the stage's pool.

@@ -91,9 +91,9 @@ public class FairyController : SceneInstance<FairyController> {
 
     public void FairyLeave(int timerId)
     {
-        // Only a fairy still in Show state is sent off, so a timeout arriving after a tap does not
+        // Only a fairy still flying around is sent off, so a timeout arriving after a tap does not
         // interrupt it.
-        if (Fairy.CurrentStatus == FairyStatus.Show)
+        if (Fairy.CurrentStatus == FairyAnimator.FairyStatus.Handaround)
         {
             Fairy.SetLeave();
         }

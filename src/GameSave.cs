@@ -112,6 +112,7 @@ public static class GameSave
     public static void SetHeroLevel(int id, int level) { SetById(JourneyKey("HeroLevel"), id.ToString(), level); }
     public static int GetHeroEvolveCount(int id) { return GetById(JourneyKey("HeroEvolveCount"), id.ToString(), 0); }
     public static void SetHeroEvolveCount(int id, int count) { SetById(JourneyKey("HeroEvolveCount"), id.ToString(), count); }
+    public static float GetHeroDeadTime(int id) { return GetById(JourneyKey("HeroDeadTime"), id.ToString(), 0f); }
     public static void SetHeroDeadTime(int id, float remainTime) { SetById(JourneyKey("HeroDeadTime"), id.ToString(), remainTime); }
 
     /// <summary>
