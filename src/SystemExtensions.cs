@@ -168,6 +168,11 @@ public static class SystemExtensions
         if (method != null) method(type);
     }
 
+    public static void SafeInvoke(MethodEnemy method, Enemy enemy)
+    {
+        if (method != null) method(enemy);
+    }
+
     public static void SafeInvoke(MethodUnlockCustomization method, CustomizationContentData data)
     {
         if (method != null) method(data);
