@@ -48,7 +48,7 @@ namespace CalviNor
         {
             pathEffect.transform.position = emitPoint.position;
             pathEffect.SetActive(true);
-            effectPathAnimator.Play(emitPoint.position, GameController.GetEnemyPosition(), explosionTime);
+            effectPathAnimator.Play(emitPoint.position, GameController.GetEnemyPosition(), explosionTime, PointToPointAnimator.PathType.RandomCurve);
         }
 
         protected virtual void Explode()
