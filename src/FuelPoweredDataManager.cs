@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalviNor;
 using FuelSDKIntegration.Structures;
+using FuelSDKIntegration.UIManager;
 using UnityEngine;
 
 /// <summary>
@@ -47,7 +48,8 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
     }
 
     /// <summary>
-    /// In a running tournament the player joined, a higher stage reached is posted as the score.
+    /// In a running tournament the player joined: the game's online state follows the service, and
+    /// a higher stage reached is posted as the score.
     /// </summary>
     void Update()
     {
@@ -55,6 +57,10 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
         if (current == null || !current.Joined || !current.Active)
         {
             return;
+        }
+        if (ActionController.TournamentOnline != serviceAvailable)
+        {
+            ActionController.SetOnline(serviceAvailable);
         }
         if (current.Id != scoreEventId)
         {
@@ -102,6 +108,7 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
     public void OptOutEvent(IgniteEvent eventData)
     {
         GameSave.SetOptOut(eventData.Metadata.CascadeId, true);
+        ActionController.SetGameMode(GameModeType.Normal);
         UpdatedEvents();
     }
 
@@ -114,10 +121,11 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
     }
 
     /// <summary>
-    /// The joined event has ended: its prizes are asked for with the next events.
+    /// The joined event has ended: the game leaves tournament mode.
     /// </summary>
     public void setEventJoinedAsFinish()
     {
+        ActionController.SetGameMode(GameModeType.Normal);
         UpdatedEvents();
     }
 
@@ -181,9 +189,9 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
             GameSave.TotalTournamentsJoined++;
             if (igniteEvent != null) GameSave.SetOptOut(igniteEvent.Metadata.CascadeId, false);
         }
-        else
+        else if (igniteEvent != null && FuelSDKUIManager.Instance != null)
         {
-            Debug.Log("Joining tournament " + eventId + " refused: it is not running");
+            FuelSDKUIManager.Instance.ShowClosedNotificationPopup(igniteEvent);
         }
         UpdatedEvents();
     }
@@ -241,5 +249,12 @@ public class FuelPoweredDataManager : Singleton<FuelPoweredDataManager>
     private void SetServiceAvailable(bool available)
     {
         serviceAvailable = available;
+
+        IgniteEvent current = GetCurrentEvent();
+        if (!available && optOutControl && current != null && current.Joined && current.Active && !GameSave.GetOptOut(current.Metadata.CascadeId) && FuelSDKUIManager.Instance != null)
+        {
+            optOutControl = false;
+            FuelSDKUIManager.Instance.ShowTournamentNoInternet(current);
+        }
     }
 }

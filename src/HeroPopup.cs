@@ -16,6 +16,8 @@ public class HeroPopup : SimplePopup
     private Text damage;
     [SerializeField]
     private Text weaponDescription;
+    [SerializeField]
+    private Image icon;
 
     public int Id { get; set; }
 
@@ -35,6 +37,10 @@ public class HeroPopup : SimplePopup
         SetText(damage, "dps");
         SetText(descriptionText, "description");
         SetText(weaponDescription, "weaponDesc");
+        if (parameters.ContainsKey("icon"))
+        {
+            icon.sprite = SpriteReferenceManager.GetSprite(SpriteReferenceManager.HeroTableView, parameters["icon"].ToString());
+        }
     }
 
     private void SetText(Text text, string key)

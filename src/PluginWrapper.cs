@@ -23,6 +23,8 @@ public class PluginWrapper : Singleton<PluginWrapper>
     public static event MethodVoid OnReceivedCargo;
     public static event MethodVoid OnEventDateReceived;
 
+    public static VideoReward CachedVideoReward;
+
     private class Cargo
     {
         public Dictionary<string, bool> COPPACountryList = new Dictionary<string, bool>();
@@ -163,7 +165,7 @@ public class PluginWrapper : Singleton<PluginWrapper>
     private void OnProductPurchased(string productId)
     {
         GameSave.IAPPurchaseSuccess++;
-        Debug.Log("Purchased " + productId);
+        SceneInstance<ActionController>.Instance.OnPurchasePackageSuccess(productId);
     }
 
     private void OnProductPurchaseFailed(string productId, string error)
@@ -174,7 +176,11 @@ public class PluginWrapper : Singleton<PluginWrapper>
 
     private void OnPurchasesRestored(List<string> productIds)
     {
-        Debug.Log("Purchases restored: " + string.Join(", ", productIds));
+        foreach (string productId in productIds)
+        {
+            SceneInstance<ActionController>.Instance.OnPurchasePackageSuccess(productId, true);
+        }
+        SceneInstance<ActionController>.Instance.ShowRestoreInfoPopup(productIds);
     }
     #endregion
 
@@ -200,13 +206,17 @@ public class PluginWrapper : Singleton<PluginWrapper>
     }
 
     /// <summary>
-    /// The next ad is fetched as soon as one has been shown.
+    /// CachedVideoReward is paid once the ad was watched to its end; the next ad is fetched at once.
     /// </summary>
     private void ShowAd(AdFormat format)
     {
         AdNetwork.Show(format, watched =>
         {
-            Debug.Log(format + (watched ? " watched" : " not shown"));
+            if (watched)
+            {
+                LogFlurryEvent("Video_Watched", new Dictionary<string, string> { { CachedVideoReward.FlurryType, CachedVideoReward.Description } });
+                SceneInstance<ActionController>.Instance.GetVideoReward(CachedVideoReward, Vector3.zero);
+            }
             AdNetwork.Fetch(format, OnAdReady);
         });
     }

@@ -25,7 +25,7 @@ public class PointToPointAnimator : MonoBehaviour
         this.callback = callback;
     }
 
-    public void Play(Vector3 from, Vector3 to, float duration, PathType type)
+    public void Play(Vector3 from, Vector3 to, float duration, PathType type = PathType.RandomCurve)
     {
         this.from = from;
         this.to = to;

@@ -15,6 +15,8 @@ namespace CalviNor
     {
         private const string PopupPath = "Prefab/Popup/";
         private const string MathGatePopup = "MathGatePopup";
+        private const string GemShopPopup = "GemShopPopup";
+        private const string StorePopupCellPath = "Prefab/StorePopupCell";
 
         private readonly List<SimplePopup> popups = new List<SimplePopup>();
         private readonly Queue<KeyValuePair<Hashtable, Transform>> queue = new Queue<KeyValuePair<Hashtable, Transform>>();
@@ -110,6 +112,27 @@ namespace CalviNor
             parameters[PopupProperty.Prefab] = Resources.Load<GameObject>(PopupPath + MathGatePopup);
             parameters["callback"] = callback;
             ShowPopup(parameters);
+        }
+
+        /// <summary>
+        /// The store's real-money products, one StorePopupCell each, under the popup.
+        /// </summary>
+        public void ShowGemShopPopup()
+        {
+            Hashtable parameters = new Hashtable();
+            parameters[PopupProperty.Prefab] = Resources.Load<GameObject>(PopupPath + GemShopPopup);
+            Transform content = ShowPopup(parameters).transform;
+            StorePopupCell cellPrefab = Resources.Load<StorePopupCell>(StorePopupCellPath);
+            foreach (ShopItemData item in DataCenter.IAPDic)
+            {
+                string price;
+                if (!DataCenter.ProductLocalPriceList.TryGetValue(item.ProductId, out price))
+                {
+                    price = item.DisplayPrice;
+                }
+                Instantiate(cellPrefab, content, false).Set(item.Id, ShopTableView.Sprites.GetSpriteByName(item.IconName),
+                    Localization.Get(item.Name), price, item.ProductId);
+            }
         }
 
         private SimplePopup ShowPopup(Hashtable parameters, Transform parent)
