@@ -1,4 +1,4 @@
-// The start's scene table: for each scene the game loads, the first-commit scripts that stand in it, each on a GameObject named after its class.
+// The start's scene table: for each scene the game loads, the first-commit scripts that stand in it, each on a GameObject named after its class; and what prefabs and references hold.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,20 +13,22 @@ namespace Start
         static readonly string[] journey =
         {
             "GameController", "DataCenter", "ActionController", "ActiveEffectController", "InGameTimer", "Encryption",
-            "MainUIController", "InputHandler", "CoinController", "WeakPointGenerator", "FairyController",
-            "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker",
-            "GPGSController",
+            "MainUIController", "InputHandler Image", "CoinController", "WeakPointGenerator", "FairyController", "FairyEffectTimerHandler",
+            "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
+            "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
+            "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
         };
 
-        /// <summary>Scene name to the names of its scripts.</summary>
+        /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
         {
-            { BootScene, new[] { "InitGame" } },
-            { "opening", new[] { "TransitionHandler" } },
-            { "opening 2", new[] { "TransitionHandler" } },
+            { BootScene, new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
+            { "opening", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
+            { "opening 2", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "GameScene", journey },
             { "GameScene 2", journey },
-            { "PrestigeScene", new[] { "PrestigeHandler" } },
+            { "PrestigeScene", new[] { "PrestigeHandler", "VoiceOverController" } },
             { "SwitchJourneyScene", new[] { "SwitchJourneySceneHandler" } },
             { "SetCloudSaveScene", new[] { "SetCloudSave" } },
         };
@@ -37,13 +39,22 @@ namespace Start
             { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
+            { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
 
-        /// <summary>The cell prefab each table view's reference holds, where the field's type is the abstract cell.</summary>
+        /// <summary>The concrete type a reference holds where the field's type can't say (the cell prefab of a table view).</summary>
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
+        };
+
+        /// <summary>How many elements the scene gives an array or list field.</summary>
+        public static readonly Dictionary<string, int> Arrays = new Dictionary<string, int>
+        {
+            { "MenuController.menuButtons", 2 },
+            { "MenuController.menuAnimations", 2 },
+            { "MenuController.buttonStyleSetters", 2 },
         };
 
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
@@ -51,9 +62,10 @@ namespace Start
         {
             var types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
-            Engine.SetSceneTable(Resolve(Scenes, types));
+            Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
+                .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
-            Engine.SetReferenceTable(References.Where(e => types.ContainsKey(e.Value)).ToDictionary(e => e.Key, e => types[e.Value]));
+            Engine.SetReferenceTable(References.Where(e => types.ContainsKey(e.Value)).ToDictionary(e => e.Key, e => types[e.Value]), Arrays);
         }
 
         static Dictionary<string, Type[]> Resolve(Dictionary<string, string[]> names, Dictionary<string, Type> types)

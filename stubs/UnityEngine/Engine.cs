@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
-        static Dictionary<string, Type[]> sceneTable = new Dictionary<string, Type[]>();
+        static Dictionary<string, Type[][]> sceneTable = new Dictionary<string, Type[][]>();
         static string pendingScene;
         static AsyncOperation pendingOperation;
         static bool quitPending;
@@ -35,10 +35,10 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit: the start stops running frames.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>The scripts that stand in each scene, each on a GameObject named after its class.</summary>
-        public static void SetSceneTable(IDictionary<string, Type[]> table)
+        /// <summary>The objects that stand in each scene: per object its components, the object named after the first.</summary>
+        public static void SetSceneTable(IDictionary<string, Type[][]> table)
         {
-            sceneTable = new Dictionary<string, Type[]>(table);
+            sceneTable = new Dictionary<string, Type[][]>(table);
         }
 
         static Dictionary<string, Type[]> prefabTable = new Dictionary<string, Type[]>();
@@ -51,12 +51,14 @@ namespace UnityEngine
         }
 
         static Dictionary<string, Type> referenceTable = new Dictionary<string, Type>();
+        static Dictionary<string, int> arrayTable = new Dictionary<string, int>();
 
-        /// <summary>Which concrete type a scene's or prefab's reference holds where the field's own type can't say
-        /// (an abstract cell type): "Class.field" to the type.</summary>
-        public static void SetReferenceTable(IDictionary<string, Type> table)
+        /// <summary>What a scene's or prefab's references hold where the field's own type can't say: "Class.field" to
+        /// the concrete type (an abstract cell type), and to the number of elements of an array or list field.</summary>
+        public static void SetReferenceTable(IDictionary<string, Type> types, IDictionary<string, int> arraySizes)
         {
-            referenceTable = new Dictionary<string, Type>(table);
+            referenceTable = new Dictionary<string, Type>(types);
+            arrayTable = new Dictionary<string, int>(arraySizes);
         }
 
         internal static IEnumerable<Type> PrefabParts(string path)
@@ -175,7 +177,7 @@ namespace UnityEngine
             AsyncOperation operation = pendingOperation;
             pendingScene = null;
             pendingOperation = null;
-            Type[] scripts;
+            Type[][] scripts;
             if (!sceneTable.TryGetValue(name, out scripts))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
@@ -195,10 +197,10 @@ namespace UnityEngine
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             roots.Add(camera);
-            foreach (Type script in scripts)
+            foreach (Type[] parts in scripts)
             {
-                var go = new GameObject(script.Name);
-                go.AddComponent(script);
+                var go = new GameObject(parts[0].Name);
+                foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
                 roots.Add(go);
             }
             foreach (GameObject go in roots) FillReferences(go, 0);
@@ -458,45 +460,69 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 object value = f.GetValue(target);
+                string key = target.GetType().Name + "." + f.Name;
+                if (!referenceTable.ContainsKey(key) && !arrayTable.ContainsKey(key)) key = f.DeclaringType.Name + "." + f.Name;
                 Type type;
-                if (!referenceTable.TryGetValue(target.GetType().Name + "." + f.Name, out type)
-                    && !referenceTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out type)) type = f.FieldType;
+                if (!referenceTable.TryGetValue(key, out type)) type = f.FieldType;
+                int count;
+                if (arrayTable.TryGetValue(key, out count) && (value == null || ((ICollection)value).Count == 0))
+                {
+                    f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth));
+                    continue;
+                }
                 if (value != null && !(value is Object o && !o)) continue;
-                object filled = null;
-                if (type == typeof(string)) filled = "";
-                else if (type.IsArray) filled = Array.CreateInstance(type.GetElementType(), 0);
+                object filled;
+                if (type.IsArray) filled = Array.CreateInstance(type.GetElementType(), 0);
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) filled = Activator.CreateInstance(type);
-                else if (type == typeof(GameObject)) filled = BlankChild(go, f.Name, null, IsPrefabField(f), depth);
-                else if (typeof(Component).IsAssignableFrom(type))
-                {
-                    if (type.IsAbstract) continue;
-                    bool prefab = IsPrefabField(f);
-                    if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset)
-                    {
-                        filled = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
-                                        .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
-                    }
-                    if (filled == null)
-                    {
-                        GameObject child = BlankChild(go, f.Name, type, prefab, depth);
-                        filled = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.GetComponent(type);
-                    }
-                }
-                else if (typeof(Object).IsAssignableFrom(type))
-                {
-                    if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) continue;
-                    var asset = (Object)Activator.CreateInstance(type);
-                    asset.name = f.Name;
-                    filled = asset;
-                }
-                else if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && depth < FillDepth
-                         && type.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    filled = Activator.CreateInstance(type);
-                    FillObject(filled, go, depth + 1);
-                }
+                else filled = Blank(type, f.Name, f, go, depth);
                 if (filled != null) f.SetValue(target, filled);
             }
+        }
+
+        /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
+        static object BlankCollection(Type fieldType, Type elementOverride, int count, FieldInfo f, GameObject go, int depth)
+        {
+            Type element = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
+            Type made = elementOverride != fieldType ? elementOverride : element;
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+            for (int i = 0; i < count; i++) list.Add(Blank(made, f.Name + " (" + i + ")", f, go, depth));
+            if (!fieldType.IsArray) return list;
+            Array array = Array.CreateInstance(element, count);
+            list.CopyTo(array, 0);
+            return array;
+        }
+
+        static object Blank(Type type, string name, FieldInfo f, GameObject go, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type == typeof(GameObject)) return BlankChild(go, name, null, IsPrefabField(f), depth);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                bool prefab = IsPrefabField(f);
+                if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
+                {
+                    Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
+                                                .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
+                    if (existing != null) return existing;
+                }
+                GameObject child = BlankChild(go, name, type, prefab, depth);
+                return typeof(Transform).IsAssignableFrom(type) ? (object)child.transform : child.GetComponent(type);
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+                var asset = (Object)Activator.CreateInstance(type);
+                asset.name = name;
+                return asset;
+            }
+            if (type.IsClass && IsSerializableType(type) && depth < FillDepth && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object filled = Activator.CreateInstance(type);
+                FillObject(filled, go, depth + 1);
+                return filled;
+            }
+            return null;
         }
 
         static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth)

@@ -85,7 +85,16 @@ namespace UnityEngine
 
         public static void LogError(object message) { Output.WriteLine("Error: " + message); }
 
-        public static void LogException(Exception exception) { Output.WriteLine("Exception: " + exception); }
+        /// <summary>The exception and where it was thrown, without the frames of the runtime.</summary>
+        public static void LogException(Exception exception)
+        {
+            var lines = new List<string> { "Exception: " + exception.GetType().Name + ": " + exception.Message };
+            foreach (string frame in (exception.StackTrace ?? "").Split('\n'))
+            {
+                if (lines.Count < 4 && !frame.TrimStart().StartsWith("at System.")) lines.Add(frame.TrimEnd());
+            }
+            Output.WriteLine(string.Join(Environment.NewLine, lines));
+        }
     }
 
     public static class Screen
