@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", folder);
             Engine.Reset();
-            Engine.SetSceneTable(new Dictionary<string, Type[]> { { "popups", new[] { typeof(PopupContainer), typeof(PopupManager) } } });
+            Engine.SetSceneTable(new Dictionary<string, Type[][]> { { "popups", new[] { new[] { typeof(PopupContainer) }, new[] { typeof(PopupManager) } } } });
             Engine.LoadScene("popups");
         }
 
