@@ -84,13 +84,26 @@ namespace Start
             var data = new PointerEventData { position = screen, pressPosition = screen };
             foreach (Component c in target.GetComponents<Component>())
             {
-                if (c is IPointerDownHandler down) down.OnPointerDown(data);
+                if (c is IPointerDownHandler down) Deliver(() => down.OnPointerDown(data));
             }
             foreach (Component c in target.GetComponents<Component>())
             {
-                if (c is IPointerUpHandler up) up.OnPointerUp(data);
-                if (c is IPointerClickHandler click) click.OnPointerClick(data);
-                if (c is MonoBehaviour mb) Invoke(mb, "OnMouseDown");
+                if (c is IPointerUpHandler up) Deliver(() => up.OnPointerUp(data));
+                if (c is IPointerClickHandler click) Deliver(() => click.OnPointerClick(data));
+                if (c is MonoBehaviour mb) Deliver(() => Invoke(mb, "OnMouseDown"));
+            }
+        }
+
+        /// <summary>As the engine's event system does, an exception in a handler is logged and the rest go on.</summary>
+        static void Deliver(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
             }
         }
 

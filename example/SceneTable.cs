@@ -40,6 +40,7 @@ namespace Start
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
+            { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
@@ -57,6 +58,12 @@ namespace Start
             { "MenuController.buttonStyleSetters", 2 },
         };
 
+        /// <summary>The values the scene and prefabs give plain fields.</summary>
+        public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
+        {
+            { "FloatInEffect.duration", "1" },
+        };
+
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
@@ -65,6 +72,7 @@ namespace Start
             Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
+            Engine.SetValueTable(Values);
             Engine.SetReferenceTable(References.Where(e => types.ContainsKey(e.Value)).ToDictionary(e => e.Key, e => types[e.Value]), Arrays);
         }
 

@@ -61,6 +61,14 @@ namespace UnityEngine
             arrayTable = new Dictionary<string, int>(arraySizes);
         }
 
+        static Dictionary<string, string> valueTable = new Dictionary<string, string>();
+
+        /// <summary>The values a scene or prefab gives its objects' plain fields: "Class.field" to the value.</summary>
+        public static void SetValueTable(IDictionary<string, string> table)
+        {
+            valueTable = new Dictionary<string, string>(table);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -459,6 +467,13 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
+                string given;
+                if (valueTable.TryGetValue(target.GetType().Name + "." + f.Name, out given) || valueTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out given))
+                {
+                    f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, given)
+                        : Convert.ChangeType(given, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
                 object value = f.GetValue(target);
                 string key = target.GetType().Name + "." + f.Name;
                 if (!referenceTable.ContainsKey(key) && !arrayTable.ContainsKey(key)) key = f.DeclaringType.Name + "." + f.Name;
@@ -638,7 +653,7 @@ namespace UnityEngine
                 foreach (object item in (IList)value) copy.Add(CopyValue(item, map, engineType));
                 return copy;
             }
-            if (type.GetConstructor(Type.EmptyTypes) == null) return engineType ? value : null;
+            if (type.GetConstructor(Type.EmptyTypes) == null) return value;
             object fresh = Activator.CreateInstance(type);
             // An engine part's own state (listeners, animation state) starts anew; a serializable class of the game is copied.
             if (!engineType) CopyFields(value, fresh, map, false);

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Start;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game as the README's start runs it: the start's scene table, the boot scene, frames and typed input,
+    /// on a save of its own in a temporary folder. Restart() quits and starts again on the same save.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+        public readonly StringWriter Log = new StringWriter();
+        public readonly Commands Commands;
+
+        public GameRun(Action<GameRun> beforeStart = null)
+        {
+            Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
+            Debug.Output = Log;
+            Commands = new Commands(Log);
+            Engine.Reset();
+            if (beforeStart != null) beforeStart(this);
+            Boot();
+        }
+
+        void Boot()
+        {
+            SceneTable.Install();
+            Engine.LoadScene(SceneTable.BootScene);
+            Engine.RunFrames(1);
+        }
+
+        /// <summary>A new game: from the boot scene through the opening into the journey scene.</summary>
+        public static GameRun InJourney()
+        {
+            var run = new GameRun();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            return run;
+        }
+
+        /// <summary>Quits (OnApplicationQuit, the save written) and starts again on the same save.</summary>
+        public void Restart()
+        {
+            Application.Quit();
+            Engine.Frame();
+            Engine.Reset();
+            Boot();
+        }
+
+        public void Wait(float seconds) { Engine.RunSeconds(seconds); }
+
+        public void WaitForScene(string scene, float maxSeconds = 30f)
+        {
+            for (float t = 0; t < maxSeconds && Engine.ActiveSceneName != scene; t += Engine.FrameStep) Engine.Frame();
+            if (Engine.ActiveSceneName != scene) throw new TimeoutException("scene " + scene + " not reached; log:\n" + Log);
+        }
+
+        public void Run(params string[] commands)
+        {
+            foreach (string command in commands) Commands.Run(command);
+        }
+
+        public List<string> Texts() { return Commands.Texts(); }
+
+        /// <summary>The text an object shows (path as for `show`), or null.</summary>
+        public string Text(string path)
+        {
+            string line = Texts().FirstOrDefault(l => l.StartsWith(path + ": ") || l.Contains("/" + path + ": "));
+            return line == null ? null : line.Substring(line.IndexOf(": ", StringComparison.Ordinal) + 2);
+        }
+
+        /// <summary>The exceptions the game logged, which a test can require to be none.</summary>
+        public string[] Exceptions() { return Log.ToString().Split('\n').Where(l => l.StartsWith("Exception:")).ToArray(); }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Debug.Output = Console.Out;
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        }
+    }
+}
