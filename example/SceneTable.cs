@@ -45,14 +45,17 @@ namespace Start
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
 
-        /// <summary>The concrete type a reference holds where the field's type can't say (the cell prefab of a table view).</summary>
+        /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
+        /// view), or what the object a GameObject field refers to carries; then the object's other components.</summary>
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
+            { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
         public static readonly Dictionary<string, int> Arrays = new Dictionary<string, int>
         {
+            { "CoinController.currencyIcons", 7 },
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
@@ -64,16 +67,28 @@ namespace Start
             { "FloatInEffect.duration", "1" },
         };
 
+        /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
+        static void PlaceObjects(string scene)
+        {
+            if (scene != "GameScene" && scene != "GameScene 2") return;
+            var ground = new GameObject("CoinCollider");
+            ground.AddComponent<BoxCollider2D>().size = new Vector2(20f, 1f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        }
+
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
+            Engine.SceneBuilding -= PlaceObjects;
+            Engine.SceneBuilding += PlaceObjects;
             var types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
             Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
-            Engine.SetReferenceTable(References.Where(e => types.ContainsKey(e.Value)).ToDictionary(e => e.Key, e => types[e.Value]), Arrays);
+            Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
+                .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }
 
         static Dictionary<string, Type[]> Resolve(Dictionary<string, string[]> names, Dictionary<string, Type> types)

@@ -1,4 +1,4 @@
-// Stand-in for the engine's built-in components: Camera, renderers, Animator, AudioSource, 2D physics, CanvasGroup; holders of what the code sets and reads back.
+// Stand-in for the engine's built-in components: Camera, renderers, Animator, AudioSource, CanvasGroup; holders of what the code sets and reads back.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -105,40 +105,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-    }
-
-    public class Collider2D : Behaviour { }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
-
-    public class Collision2D
-    {
-        public GameObject gameObject { get; internal set; }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public float mass = 1f;
-        public float angularDrag = 0.05f;
-        public Vector2 velocity;
-
-        public void AddForce(Vector2 force) { velocity += force / mass; }
-    }
-
-    public struct RaycastHit2D
-    {
-        public Collider2D collider { get; internal set; }
-    }
-
-    /// <summary>No physics scene: rays hit nothing.</summary>
-    public static class Physics2D
-    {
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return new RaycastHit2D[0]; }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2) { }
     }
 
     public enum SpriteAlignment { Center, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, BottomLeft, BottomCenter, BottomRight, Custom }

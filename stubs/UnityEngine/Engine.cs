@@ -32,6 +32,10 @@ namespace UnityEngine
 
         public static string ActiveSceneName { get; private set; } = "";
 
+        /// <summary>Raised while a scene is built, after its scripts' objects are made: the start adds what the scene
+        /// holds besides scripts (objects placed by the scene, such as the ground).</summary>
+        public static event Action<string> SceneBuilding;
+
         /// <summary>Set by Application.Quit: the start stops running frames.</summary>
         public static bool QuitRequested { get; internal set; }
 
@@ -50,14 +54,16 @@ namespace UnityEngine
             prefabTable = new Dictionary<string, Type[]>(table);
         }
 
-        static Dictionary<string, Type> referenceTable = new Dictionary<string, Type>();
+        static Dictionary<string, Type[]> referenceTable = new Dictionary<string, Type[]>();
         static Dictionary<string, int> arrayTable = new Dictionary<string, int>();
 
         /// <summary>What a scene's or prefab's references hold where the field's own type can't say: "Class.field" to
-        /// the concrete type (an abstract cell type), and to the number of elements of an array or list field.</summary>
-        public static void SetReferenceTable(IDictionary<string, Type> types, IDictionary<string, int> arraySizes)
+        /// the components of the object it refers to, the first being the field's concrete type (an abstract cell
+        /// type) or, for a GameObject field, what the object carries; and to the number of elements of an array or
+        /// list field.</summary>
+        public static void SetReferenceTable(IDictionary<string, Type[]> types, IDictionary<string, int> arraySizes)
         {
-            referenceTable = new Dictionary<string, Type>(types);
+            referenceTable = new Dictionary<string, Type[]>(types);
             arrayTable = new Dictionary<string, int>(arraySizes);
         }
 
@@ -124,6 +130,7 @@ namespace UnityEngine
         {
             Time.Advance(FrameStep);
             if (pendingScene != null) LoadPendingScene();
+            Physics2D.Simulate(FrameStep * Time.timeScale);
 
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
@@ -211,6 +218,8 @@ namespace UnityEngine
                 foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
                 roots.Add(go);
             }
+            if (SceneBuilding != null) SceneBuilding(name);
+            roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
             foreach (GameObject go in roots) FillReferences(go, 0);
             Building = false;
             foreach (GameObject go in roots) if (!go.destroyed && go.activeInHierarchy) Activate(go);
@@ -477,37 +486,42 @@ namespace UnityEngine
                 object value = f.GetValue(target);
                 string key = target.GetType().Name + "." + f.Name;
                 if (!referenceTable.ContainsKey(key) && !arrayTable.ContainsKey(key)) key = f.DeclaringType.Name + "." + f.Name;
-                Type type;
-                if (!referenceTable.TryGetValue(key, out type)) type = f.FieldType;
+                Type[] parts;
+                Type type = referenceTable.TryGetValue(key, out parts) ? parts[0] : f.FieldType;
                 int count;
                 if (arrayTable.TryGetValue(key, out count) && (value == null || ((ICollection)value).Count == 0))
                 {
-                    f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth));
+                    f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth, parts));
                     continue;
                 }
                 if (value != null && !(value is Object o && !o)) continue;
                 object filled;
                 if (type.IsArray) filled = Array.CreateInstance(type.GetElementType(), 0);
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) filled = Activator.CreateInstance(type);
-                else filled = Blank(type, f.Name, f, go, depth);
+                else filled = Blank(type, f.Name, f, go, depth, parts);
+                if (filled is Component c && f.FieldType == typeof(GameObject)) filled = c.gameObject;
                 if (filled != null) f.SetValue(target, filled);
             }
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
-        static object BlankCollection(Type fieldType, Type elementOverride, int count, FieldInfo f, GameObject go, int depth)
+        static object BlankCollection(Type fieldType, Type elementOverride, int count, FieldInfo f, GameObject go, int depth, Type[] parts)
         {
             Type element = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
             Type made = elementOverride != fieldType ? elementOverride : element;
             var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-            for (int i = 0; i < count; i++) list.Add(Blank(made, f.Name + " (" + i + ")", f, go, depth));
+            for (int i = 0; i < count; i++)
+            {
+                object blank = Blank(made, f.Name + " (" + i + ")", f, go, depth, parts);
+                list.Add(blank is Component c && element == typeof(GameObject) ? c.gameObject : blank);
+            }
             if (!fieldType.IsArray) return list;
             Array array = Array.CreateInstance(element, count);
             list.CopyTo(array, 0);
             return array;
         }
 
-        static object Blank(Type type, string name, FieldInfo f, GameObject go, int depth)
+        static object Blank(Type type, string name, FieldInfo f, GameObject go, int depth, Type[] parts = null)
         {
             if (type == typeof(string)) return "";
             if (type == typeof(GameObject)) return BlankChild(go, name, null, IsPrefabField(f), depth);
@@ -515,13 +529,20 @@ namespace UnityEngine
             {
                 if (type.IsAbstract) return null;
                 bool prefab = IsPrefabField(f);
+                bool single = !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType);
+                // A reference to a component the object itself carries is that component.
+                if (!prefab && single && parts == null && !typeof(Transform).IsAssignableFrom(type))
+                {
+                    Component own = go.GetComponent(type);
+                    if (own != null) return own;
+                }
                 if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
                     Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
                                                 .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
                     if (existing != null) return existing;
                 }
-                GameObject child = BlankChild(go, name, type, prefab, depth);
+                GameObject child = BlankChild(go, name, type, prefab, depth, parts);
                 return typeof(Transform).IsAssignableFrom(type) ? (object)child.transform : child.GetComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type))
@@ -540,12 +561,13 @@ namespace UnityEngine
             return null;
         }
 
-        static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth)
+        static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth, Type[] parts = null)
         {
             Type transformType = component != null && typeof(RectTransform).IsAssignableFrom(component) ? typeof(RectTransform) : null;
             var child = new GameObject(name, transformType, prefab || parent.isAsset);
             if (!prefab) child.transform.SetParent(parent.transform, false);
             if (component != null && !typeof(Transform).IsAssignableFrom(component)) child.AddComponent(component);
+            foreach (Type part in parts ?? new Type[0]) if (child.GetComponent(part) == null) child.AddComponent(part);
             if (depth < FillDepth) FillReferences(child, depth + 1);
             return child;
         }
