@@ -61,13 +61,18 @@ namespace Start
             return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject);
         }
 
-        /// <summary>An active object by its full path, else by a path's last names, else by its name.</summary>
+        /// <summary>An active object by its full path, else by a path's last names, else by its name;
+        /// `PATH#N` picks the N-th (from 0) of the objects that match, such as a table view's cells.</summary>
         public static GameObject Find(string path)
         {
+            int index = 0;
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out index)) path = path.Substring(0, hash);
             var all = Active().ToList();
-            return all.FirstOrDefault(g => PathOf(g.transform) == path)
-                ?? all.FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path))
-                ?? all.FirstOrDefault(g => g.name == path);
+            var found = all.Where(g => PathOf(g.transform) == path).ToList();
+            if (found.Count == 0) found = all.Where(g => PathOf(g.transform).EndsWith("/" + path)).ToList();
+            if (found.Count == 0) found = all.Where(g => g.name == path).ToList();
+            return found.ElementAtOrDefault(index);
         }
 
         public void Tap(string path)

@@ -17,7 +17,7 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -50,6 +50,11 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
+            { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "ActiveSkillButtonManager.activeSkillPrefab", "ActiveSkillTimer RectTransform" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -59,6 +64,12 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "ActiveSkillButtonManager.skillBoxs", 10 },
+            { "MainHeroUpgradeButton.buttons", 3 },
+            { "MainHeroUpgradeButton.priceTags", 3 },
+            { "TaskPopup.stepIcon", 2 },
+            { "TaskPopup.stepDescription", 2 },
+            { "TaskPopup.stepProgressBar", 2 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>

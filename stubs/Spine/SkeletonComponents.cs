@@ -11,6 +11,8 @@ namespace Spine.Unity
         public SkeletonData GetSkeletonData(bool quiet) { return data; }
     }
 
+    /// <summary>Draws through the MeshRenderer on its object (its sorting order is the skeleton's).</summary>
+    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset = new SkeletonDataAsset();

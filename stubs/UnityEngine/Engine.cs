@@ -563,8 +563,9 @@ namespace UnityEngine
 
         static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth, Type[] parts = null)
         {
-            Type transformType = component != null && typeof(RectTransform).IsAssignableFrom(component) ? typeof(RectTransform) : null;
-            var child = new GameObject(name, transformType, prefab || parent.isAsset);
+            // A UI object (a RectTransform among the parts the reference table names) is laid out by a RectTransform.
+            bool rect = (component != null && typeof(RectTransform).IsAssignableFrom(component)) || (parts != null && parts.Contains(typeof(RectTransform)));
+            var child = new GameObject(name, rect ? typeof(RectTransform) : null, prefab || parent.isAsset);
             if (!prefab) child.transform.SetParent(parent.transform, false);
             if (component != null && !typeof(Transform).IsAssignableFrom(component)) child.AddComponent(component);
             foreach (Type part in parts ?? new Type[0]) if (child.GetComponent(part) == null) child.AddComponent(part);

@@ -1,0 +1,74 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Active skills, the fairy, artifacts, weapons, costumes and gestures, as the start runs them.</summary>
+    public class SkillsTests
+    {
+        static GameRun InJourney(Action setUp)
+        {
+            var run = new GameRun(r => setUp());
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            return run;
+        }
+
+        // Row 2 of the skill table is skill 0; the skill buttons are made in id order.
+        const string TapForAllCell = "tableViewCell(Clone)#1";
+        const string SkillButton = "activeSkillPrefab(Clone)";
+
+        [Fact]
+        public void AnUnlockedSkillRaisesTapDamageForItsDurationThenCoolsDownUntilAVideoSkipsIt()
+        {
+            using var run = InJourney(() =>
+            {
+                GameSave.SetHeroLevel(0, 120);
+                GameSave.MainCurrency = 1000000;
+            });
+            string baseDamage = run.Text("MainMenuInfoUpdater/tapDamage");
+            run.Run("press " + TapForAllCell + " OnButtonClick", "wait 1");
+            Assert.Equal(1, GameSave.GetActiveSkillLevel(ActiveSkillData.TapForAll));
+            Assert.Equal("700K", run.Text("MainUIController/mainCurrency"));
+
+            run.Run("press " + SkillButton + " OnButtonClick", "wait 1");
+            Assert.Equal("284.71K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            run.Run("wait 30");
+            Assert.Equal(baseDamage, run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.Equal("29:28", run.Text(SkillButton + "/coolDownText"));
+
+            // Cooling down, the button offers a video instead of the skill; watched, it ends the cool-down.
+            run.Run("press " + SkillButton + " OnButtonClick");
+            Assert.Equal(baseDamage, run.Text("MainMenuInfoUpdater/tapDamage"));
+            run.Run("wait 1");
+            Assert.False(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
+            run.Run("press " + SkillButton + " OnButtonClick", "wait 1");
+            Assert.Equal("284.71K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.Empty(run.Exceptions());
+        }
+    
+
+        [Fact]
+        public void ASkillUpgradeWithoutTheGoldAndACoolDownSkipWithoutTheGemsAreRefused()
+        {
+            using var run = InJourney(() =>
+            {
+                GameSave.SetHeroLevel(0, 120);
+                GameSave.MainCurrency = 1000;
+                GameSave.PremiumCurrency = 100;
+                GameSave.SetActiveSkillLevel(ActiveSkillData.TapForAll, 1);
+            });
+            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "wait 1");
+            Assert.Equal(0, GameSave.GetActiveSkillLevel(ActiveSkillData.BounceSlash));
+            Assert.Equal("1K", run.Text("MainUIController/mainCurrency"));
+
+            // The gem skip costs 50 * log10 of the minutes left: 74 gems for 30 minutes.
+            run.Run("press " + SkillButton + " OnButtonClick", "wait 31", "press ActionController PurchasePackage 4", "wait 1");
+            Assert.False(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
+            Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
+            run.Run("press " + SkillButton + " OnButtonClick", "wait 31", "press ActionController PurchasePackage 4", "wait 1");
+            Assert.True(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
+            Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
+        }
+    }
+}
