@@ -41,8 +41,16 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
+            { "Prefab/Effect/GiftEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
+            { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
+        };
+
+        /// <summary>The calls the prefabs wire to an event field: "Class.field" to "Class.Method" on that object or a parent.</summary>
+        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
+        {
+            { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -55,6 +63,7 @@ namespace Start
             { "MainHeroTableView.customizationCell", "CustomizationCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
             { "ActiveSkillButtonManager.activeSkillPrefab", "ActiveSkillTimer RectTransform" },
+            { "FairyEffectTimerHandler.fairyEffectTimers", "FairyTimer UITweenFadeCrossAnimation" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -65,6 +74,7 @@ namespace Start
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
             { "ActiveSkillButtonManager.skillBoxs", 10 },
+            { "FairyEffectTimerHandler.fairyEffectTimers", 2 },
             { "MainHeroUpgradeButton.buttons", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
             { "TaskPopup.stepIcon", 2 },
@@ -98,6 +108,7 @@ namespace Start
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
+            Engine.SetListenerTable(Listeners);
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

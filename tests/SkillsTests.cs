@@ -70,5 +70,26 @@ namespace Game.Tests
             Assert.True(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
             Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
         }
+    
+
+        [Fact]
+        public void TheFairysGiftPaysOutAndAVideoFairyPaysAfterItsVideo()
+        {
+            using var run = InJourney(() => GameSave.PrestigeTimes = 1);
+            run.Run("wait 75");
+            // The draw's roll picks the fairy by its weight: 0.34 is the gem rain (free), 0.73 the DPS bonus (video).
+            UnityEngine.Random.InitState(5);
+            run.Run("tap OrkoUI(Clone)", "wait 15");
+            Assert.Equal("2", run.Text("MainMenuInfoUpdater/gemCount"));
+
+            // The next fairy comes 75 s after this one has flown off.
+            run.Run("wait 65");
+            UnityEngine.Random.InitState(0);
+            run.Run("tap OrkoUI(Clone)", "wait 1");
+            Assert.Equal(1f, GameSave.FairyDPSMultiplier);
+            run.Run("tap FairyPopup(Clone)/comfirmButton", "wait 1");
+            Assert.Equal(1.5f, GameSave.FairyDPSMultiplier);
+            Assert.Empty(run.Exceptions());
+        }
     }
 }

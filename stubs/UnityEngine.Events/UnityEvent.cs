@@ -1,6 +1,9 @@
 // Stand-in for the engine's UnityEngine.Events: UnityEvent and UnityAction, whose listeners really run.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -11,7 +14,29 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        /// <summary>The calls a scene or prefab wires to the event (object and method name): they run before the
+        /// listeners added by code, and a copy of the object calls the copies of their objects.</summary>
+        internal List<KeyValuePair<Object, string>> persistentCalls = new List<KeyValuePair<Object, string>>();
+
         internal abstract int Count { get; }
+
+        protected void InvokePersistentCalls(object[] args)
+        {
+            foreach (var call in persistentCalls.ToArray())
+            {
+                if (!call.Key) continue;
+                MethodInfo method = call.Key.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .First(m => m.Name == call.Value && m.GetParameters().Length <= args.Length);
+                try
+                {
+                    method.Invoke(call.Key, method.GetParameters().Length == 0 ? null : args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+            }
+        }
     }
 
     [Serializable]
@@ -29,6 +54,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls(new object[0]);
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -48,6 +74,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls(new object[] { arg0 });
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }

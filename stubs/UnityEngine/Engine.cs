@@ -75,6 +75,15 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
+        static Dictionary<string, string> listenerTable = new Dictionary<string, string>();
+
+        /// <summary>The calls a scene or prefab wires to its objects' UnityEvent fields: "Class.field" to "Class.Method",
+        /// the method's object being that class's component on the event's object or its nearest parent.</summary>
+        public static void SetListenerTable(IDictionary<string, string> table)
+        {
+            listenerTable = new Dictionary<string, string>(table);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -502,6 +511,17 @@ namespace UnityEngine
                 if (filled is Component c && f.FieldType == typeof(GameObject)) filled = c.gameObject;
                 if (filled != null) f.SetValue(target, filled);
             }
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                string call;
+                var ev = f.GetValue(target) as Events.UnityEventBase;
+                if (ev == null || ev.persistentCalls.Count > 0 || !(listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)
+                    || listenerTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out call))) continue;
+                string[] parts = call.Split('.');
+                Component receiver = null;
+                for (Transform t = go.transform; t != null && receiver == null; t = t.parent) receiver = t.gameObject.GetComponent(parts[0]);
+                if (receiver != null) ev.persistentCalls.Add(new KeyValuePair<Object, string>(receiver, parts[1]));
+            }
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
@@ -680,6 +700,11 @@ namespace UnityEngine
             object fresh = Activator.CreateInstance(type);
             // An engine part's own state (listeners, animation state) starts anew; a serializable class of the game is copied.
             if (!engineType) CopyFields(value, fresh, map, false);
+            if (value is Events.UnityEventBase ev)
+            {
+                ((Events.UnityEventBase)fresh).persistentCalls = ev.persistentCalls
+                    .Select(c => new KeyValuePair<Object, string>((Object)CopyValue(c.Key, map, true), c.Value)).ToList();
+            }
             return fresh;
         }
     }

@@ -118,7 +118,8 @@ namespace UnityEngine
                     }
                 }
             }
-            contacts.RemoveWhere(p => !p.Key || !p.Value);
+            // A body or collider switched off leaves its contacts: switched on again, it touches anew.
+            contacts.RemoveWhere(p => !p.Key || !p.Value || !p.Key.isActiveAndEnabled || !p.Value.isActiveAndEnabled);
         }
 
         static bool Overlap(Collider2D a, Collider2D b)
