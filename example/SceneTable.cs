@@ -41,6 +41,7 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
+            { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
