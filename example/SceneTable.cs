@@ -17,7 +17,7 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -51,6 +51,12 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
+            { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "HeroesTableView.tableViewCell", "HeroCell" },
+            { "HeroesTableView.weaponCell", "ReturnCell" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -60,6 +66,8 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "MultiButton.buttons", 3 },
+            { "MainHeroUpgradeButton.priceTags", 3 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
