@@ -42,6 +42,8 @@ namespace Start
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
+            { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
@@ -57,6 +59,9 @@ namespace Start
             { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
             { "HeroesTableView.tableViewCell", "HeroCell" },
             { "HeroesTableView.weaponCell", "ReturnCell" },
+            { "StageBar.description", "UILocalize Text" },
+            { "BarHandler.monsterName", "UILocalize Text" },
+            { "MainUIController.leaveBattleButtonDescription", "UILocalize Text" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -67,6 +72,8 @@ namespace Start
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
             { "MultiButton.buttons", 3 },
+            { "StageProgress.stageIcons", 3 },
+            { "StageProgress.roundTexts", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
         };
 
@@ -74,6 +81,13 @@ namespace Start
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+        };
+
+        /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
+        public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
+        {
+            { "stageTransition.Victory", "OnStageTransitionEnd" },
+            { "stageTransition.fadeout", "OnStageTransitionEnd" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
@@ -96,6 +110,7 @@ namespace Start
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
+            Engine.SetAnimationEventTable(AnimationEvents);
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

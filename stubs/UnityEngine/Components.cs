@@ -1,4 +1,4 @@
-// Stand-in for the engine's built-in components: Camera, renderers, Animator, AudioSource, CanvasGroup; holders of what the code sets and reads back.
+// Stand-in for the engine's built-in components: Camera, renderers, Animator (its clips' end events, from the start's table), AudioSource, CanvasGroup; holders of what the code sets and reads back.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -74,11 +74,17 @@ namespace UnityEngine
     {
         public string CurrentState { get; private set; }
 
-        public void Play(string stateName) { CurrentState = stateName; }
+        public void Play(string stateName) { Enter(stateName); }
 
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
 
-        public void CrossFade(string stateName, float transitionDuration) { CurrentState = stateName; }
+        public void CrossFade(string stateName, float transitionDuration) { Enter(stateName); }
+
+        void Enter(string stateName)
+        {
+            CurrentState = stateName;
+            Engine.AnimatorEntered(this);
+        }
     }
 
     public class AudioSource : Behaviour

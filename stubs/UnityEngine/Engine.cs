@@ -75,6 +75,41 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
+        static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
+        static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
+        public const float AnimationClipLength = 1f;
+
+        /// <summary>The events at the end of the scene's animation clips: "object.state" (the Animator's object and the
+        /// state it plays) to the method the event calls, on the first object up from the Animator's that has it.</summary>
+        public static void SetAnimationEventTable(IDictionary<string, string> table)
+        {
+            animationEventTable = new Dictionary<string, string>(table);
+        }
+
+        internal static void AnimatorEntered(Animator animator)
+        {
+            animationEvents.RemoveAll(e => e.Key == animator);
+            if (animationEventTable.ContainsKey(animator.name + "." + animator.CurrentState))
+                animationEvents.Add(new KeyValuePair<Animator, float>(animator, Time.time + AnimationClipLength));
+        }
+
+        static void RunAnimationEvents()
+        {
+            foreach (var e in animationEvents.ToArray())
+            {
+                if (!e.Key) animationEvents.Remove(e);
+                if (!e.Key || e.Value > Time.time + 1e-4f || !e.Key.gameObject.activeInHierarchy) continue;
+                animationEvents.Remove(e);
+                string method = animationEventTable[e.Key.name + "." + e.Key.CurrentState];
+                for (Transform t = e.Key.transform; t != null; t = t.parent)
+                {
+                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => FindMethod(mb.GetType(), method, 0) != null).ToList();
+                    foreach (MonoBehaviour mb in receivers) Invoke(mb, method);
+                    if (receivers.Count > 0) break;
+                }
+            }
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -91,6 +126,7 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();
+            animationEvents.Clear();
             pendingScene = null;
             pendingOperation = null;
             ActiveSceneName = "";
@@ -143,6 +179,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
+            RunAnimationEvents();
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
@@ -536,7 +573,8 @@ namespace UnityEngine
                     Component own = go.GetComponent(type);
                     if (own != null) return own;
                 }
-                if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
+                // A game class the scene already holds is that object, unless the reference table describes the object.
+                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
                     Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
                                                 .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
