@@ -73,8 +73,12 @@ namespace Start
             { "MenuController.buttonStyleSetters", 2 },
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
+            { "TaskPopup.stepIcon", 2 },
+            { "TaskPopup.stepDescription", 2 },
+            { "TaskPopup.stepProgressBar", 2 },
             { "StageProgress.roundTexts", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
+            { "HeroUpgradeButton.priceTags", 3 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>

@@ -34,10 +34,10 @@ namespace Game.Tests
             Engine.RunFrames(1);
         }
 
-        /// <summary>A new game: from the boot scene through the opening into the journey scene.</summary>
-        public static GameRun InJourney()
+        /// <summary>A new game: from the boot scene through the opening into the journey scene; beforeStart may seed the save.</summary>
+        public static GameRun InJourney(Action<GameRun> beforeStart = null)
         {
-            var run = new GameRun();
+            var run = new GameRun(beforeStart);
             run.WaitForScene(GameSave.CurrentJourneySceneName);
             run.Wait(1f);
             return run;

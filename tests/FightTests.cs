@@ -1,0 +1,140 @@
+using System.Linq;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FightTests
+    {
+        const string Hp = "MainUIController/hpBar/description";
+        const string Gold = "MainUIController/mainCurrency";
+        const string StageBar = "MainUIController/stageBar/description";
+        const string MainHeroCell = "mainHeroCell(Clone)";
+
+        static bool Active(string path)
+        {
+            GameObject go = Commands.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        /// <summary>Taps once a frame until the current enemy falls, then waits for the next one to be born.</summary>
+        static void Kill(GameRun run)
+        {
+            for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
+            run.Wait(1.5f);
+        }
+
+        [Fact]
+        public void ATapHurtsTheEnemyAndItsKillDropsGoldThatIsCollectedAndTheNextEnemyComes()
+        {
+            using var run = GameRun.InJourney();
+            Assert.Equal("8 HP", run.Text(Hp));
+            run.Run("tap InputHandler");
+            Assert.Equal("7 HP", run.Text(Hp));
+            Assert.Contains(run.Texts(), l => l.EndsWith("DamageEffectObject(Clone)/textBox: 1"));
+
+            Kill(run);
+            Assert.Equal("8 HP", run.Text(Hp));
+            Assert.Equal("Stage 1 - 2 / 10", run.Text(StageBar));
+            run.Wait(8f);
+            Assert.NotEqual("0", run.Text(Gold));
+            Assert.Equal(DataCenter.Instance.MainCurrency, GameSave.MainCurrency);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void ACriticalHitDealsTenTimesTheTapDamage()
+        {
+            // A relic of critical chance at its top level: about one tap in four is critical.
+            using var run = GameRun.InJourney(r => GameSave.SetArtifactLevel(11, 25));
+            string tap = run.Text("MainMenuInfoUpdater/tapDamage");
+            bool critical = false;
+            for (int i = 0; i < 60 && !critical; i++)
+            {
+                string before = run.Text(Hp);
+                run.Run("tap InputHandler");
+                critical = run.Texts().Any(l => l.EndsWith("textBox: " + double.Parse(tap) * 10));
+                if (critical) Assert.Equal("0 HP", run.Text(Hp));
+                if (before != run.Text(Hp) && run.Text(Hp) == "0 HP") run.Wait(1.5f);
+                run.Wait(1f);
+            }
+            Assert.True(critical);
+        }
+
+        [Fact]
+        public void ABossNotKilledInTimeGoesBackAndOneLeftGoesBackToo()
+        {
+            // The wave is done and the boss waits for the player.
+            using var run = GameRun.InJourney(r => GameSave.EnemyIndex = 10);
+            Assert.True(Active("MainUIController/leaveBattleButton"));
+            Assert.Equal("Fight Boss", run.Text("leaveBattleButtonDescription"));
+
+            run.Run("press MainUIController BossSwitch", "wait 1.5");
+            Assert.False(Active("MainUIController/hpBar"));
+            Assert.Equal("28", run.Text("bossHpBar/timeText"));
+            run.Run("tap InputHandler", "wait 27");
+            Assert.Equal("1", run.Text("bossHpBar/timeText"));
+            run.Run("wait 1.5");
+            Assert.False(Active("MainUIController/bossHpBar"));
+            Assert.Equal("8 HP", run.Text(Hp));
+            Assert.Equal("Fight Boss", run.Text("leaveBattleButtonDescription"));
+            Assert.Equal("Boss Too Strong", run.Text("TutorialHints(Clone)/titleText"));
+            Assert.False(GameSave.IsOnProgress);
+
+            run.Run("press MainUIController BossSwitch", "wait 1.5");
+            Assert.True(Active("MainUIController/bossHpBar"));
+            run.Run("press MainUIController BossSwitch", "wait 1.5");
+            Assert.False(Active("MainUIController/bossHpBar"));
+            Assert.True(GameSave.BossPaused);
+            Assert.Equal("Stage 1 - 10 / 10", run.Text(StageBar));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AKilledBossMovesOnAndTheFifthRoundsBossToTheNextStageAndItsBackground()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.TotalRound = 4;
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 30);
+            });
+            Assert.Equal("Stage 5 - 10 / 10", run.Text(StageBar));
+            Kill(run);
+            Assert.True(Active("MainUIController/bossHpBar"));
+            Kill(run);
+            run.Wait(2f);
+            Assert.Equal("Stage 6 - 1 / 10", run.Text(StageBar));
+            Assert.Equal("bg_2", Commands.Find("GameController/background").GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(new[] { "5", "6", "7" }, Enumerable.Range(0, 3).Select(i => run.Text("StageProgress/roundTexts (" + i + ")")));
+            Assert.Equal(5, GameSave.TotalRound);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void TheMainHeroLevelsUpByOneAndByTenForGoldAndHitsHarder()
+        {
+            using var run = GameRun.InJourney(r => GameSave.MainCurrency = 200);
+            run.Run("press " + MainHeroCell + " OnFirstClick");
+            Assert.Equal("2", run.Text(MainHeroCell + "/level"));
+            Assert.Equal("197", run.Text(Gold));
+            run.Run("press " + MainHeroCell + " OnSecondClick");
+            Assert.Equal("12", run.Text(MainHeroCell + "/level"));
+            Assert.Equal("22", run.Text(MainHeroCell + "/description"));
+            run.Run("tap InputHandler");
+            Assert.Equal("0 HP", run.Text(Hp));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void NotEnoughGoldRefusesALevelUp()
+        {
+            using var run = GameRun.InJourney(r => GameSave.MainCurrency = 2);
+            run.Run("press " + MainHeroCell + " OnFirstClick", "press " + MainHeroCell + " OnThirdClick");
+            Assert.Equal("1", run.Text(MainHeroCell + "/level"));
+            Assert.Equal("2", run.Text(Gold));
+            Assert.Equal(1, GameSave.GetHeroLevel(0));
+        }
+    }
+}
