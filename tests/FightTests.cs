@@ -63,6 +63,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWeakPointComesOnANormalEnemyAndATapOnItDealsFiftyTimesTheDamage()
+        {
+            using var run = GameRun.InJourney();
+            for (int i = 0; i < 60 && !Active("WeakPointFocus(Clone)"); i++) run.Wait(0.5f);
+            run.Run("tap WeakPointFocus(Clone)");
+            Assert.Equal("0 HP", run.Text(Hp));
+            Assert.Contains(run.Texts(), l => l.EndsWith("textBox: 52"));
+            Assert.False(Active("WeakPointFocus(Clone)"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
         public void ABossNotKilledInTimeGoesBackAndOneLeftGoesBackToo()
         {
             // The wave is done and the boss waits for the player.
