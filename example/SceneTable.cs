@@ -43,6 +43,8 @@ namespace Start
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
+            { "Prefab/RewardButtons/", new[] { "Button" } },
+            { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -50,6 +52,9 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "DailyRewardPopup.collectButton", "Button ImageSetter" },
+            { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
+            { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -59,12 +64,20 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "DailyRewardCellGroup.cellList", 7 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+        };
+
+        /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",
+        /// the component on the object or one of its parents.</summary>
+        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
+        {
+            { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
@@ -87,6 +100,8 @@ namespace Start
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
+            Engine.SetListenerTable(Listeners.Where(e => types.ContainsKey(e.Value.Split('.')[0])).ToDictionary(e => e.Key,
+                e => new KeyValuePair<Type, string>(types[e.Value.Split('.')[0]], e.Value.Split('.')[1])));
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

@@ -11,7 +11,24 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        // The listener a scene or prefab wires (a target and its method's name), remapped when the object is copied.
+        MonoBehaviour persistentTarget;
+        string persistentMethod;
+
         internal abstract int Count { get; }
+
+        internal bool HasPersistentCall { get { return persistentTarget != null; } }
+
+        internal void SetPersistentCall(MonoBehaviour target, string method)
+        {
+            persistentTarget = target;
+            persistentMethod = method;
+        }
+
+        protected void InvokePersistentCall(object arg)
+        {
+            if (persistentTarget) Engine.CallByName(persistentTarget, persistentMethod, arg);
+        }
     }
 
     [Serializable]
@@ -29,6 +46,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCall(null);
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -48,6 +66,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCall(arg0);
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }

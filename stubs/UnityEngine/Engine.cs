@@ -75,6 +75,15 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
+        static Dictionary<string, KeyValuePair<Type, string>> listenerTable = new Dictionary<string, KeyValuePair<Type, string>>();
+
+        /// <summary>The persistent listeners a scene or prefab wires to its UnityEvent fields: "Class.field" to the
+        /// component (on the object or a parent) and its method that the event calls.</summary>
+        public static void SetListenerTable(IDictionary<string, KeyValuePair<Type, string>> table)
+        {
+            listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -501,6 +510,15 @@ namespace UnityEngine
                 else filled = Blank(type, f.Name, f, go, depth, parts);
                 if (filled is Component c && f.FieldType == typeof(GameObject)) filled = c.gameObject;
                 if (filled != null) f.SetValue(target, filled);
+            }
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                KeyValuePair<Type, string> call;
+                if (!(f.GetValue(target) is Events.UnityEventBase e) || !listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)) continue;
+                for (Transform t = go.transform; t != null && !e.HasPersistentCall; t = t.parent)
+                {
+                    if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
+                }
             }
         }
 
