@@ -61,13 +61,24 @@ namespace Start
             return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject);
         }
 
-        /// <summary>An active object by its full path, else by a path's last names, else by its name.</summary>
+        /// <summary>An active object by its full path, else by a path's last names, else by its name; "PATH#N" is the
+        /// N-th (from 0) of the objects with that path, in their order among their siblings (a table's rows).</summary>
         public static GameObject Find(string path)
         {
+            int index, hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out index)) path = path.Substring(0, hash);
+            else index = -1;
             var all = Active().ToList();
-            return all.FirstOrDefault(g => PathOf(g.transform) == path)
-                ?? all.FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path))
-                ?? all.FirstOrDefault(g => g.name == path);
+            foreach (Func<GameObject, bool> match in new Func<GameObject, bool>[] { g => PathOf(g.transform) == path,
+                g => PathOf(g.transform).EndsWith("/" + path), g => g.name == path })
+            {
+                var found = all.Where(match).ToList();
+                if (found.Count == 0) continue;
+                if (index < 0) return found[0];
+                found = found.OrderBy(g => g.transform.GetSiblingIndex()).ToList();
+                return index < found.Count ? found[index] : null;
+            }
+            return null;
         }
 
         public void Tap(string path)

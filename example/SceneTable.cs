@@ -18,6 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ShopTableView",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -45,6 +46,8 @@ namespace Start
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler" } },
+            { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -53,6 +56,9 @@ namespace Start
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
             { "DailyRewardPopup.collectButton", "Button ImageSetter" },
+            { "ShopTableView.tableViewCell", "ShopCell" },
+            { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
+            { "ShopCell.price", "TextMeshProUGUI" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
         };

@@ -1,4 +1,5 @@
 using System;
+using Billing;
 using CalviNor;
 using Xunit;
 
@@ -31,6 +32,57 @@ namespace Game.Tests
             run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "wait 1");
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
+        }
+        static GameRun WithGems(long gems)
+        {
+            var run = new GameRun(r => GameSave.PremiumCurrency = gems);
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            return run;
+        }
+
+        [Fact]
+        public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
+        {
+            using var run = WithGems(60);
+            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "wait 12");
+            Assert.Equal(10, GameSave.PremiumCurrency);
+            Assert.Equal(1, GameSave.GetPurchaseRecord(ShopItemData.CoinRain));
+            Assert.True(GameSave.MainCurrency > 0);
+
+            run.Run("press tableViewCell(Clone)#2 OnButtonClick", "wait 1");
+            Assert.Equal(10, GameSave.PremiumCurrency);
+            Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
+            Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
+
+            run.Run("press tableViewCell(Clone)#10 OnButtonClick", "wait 12");
+            Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
+        }
+
+        [Fact]
+        public void ARealMoneyPackGoesToTheStoreAndGrantsNothingUnpaid()
+        {
+            using var run = GameRun.InJourney();
+            run.Run("press shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.GoldUp));
+            Assert.Equal(1f, GameSave.StoreGoldPermanentMultiplier);
+
+            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            Assert.Equal("0", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(0, GameSave.IAPPurchaseSuccess);
+
+            Store.ApprovePayment("gem_pack_1");
+            run.Run("press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(1, GameSave.IAPPurchaseSuccess);
+        }
+
+        [Fact]
+        public void RestoringPurchasesWithNothingBoughtSaysSo()
+        {
+            using var run = GameRun.InJourney();
+            run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) RestorePurchase", "wait 1");
+            Assert.Equal("There is nothing to restore.", run.Text("SimplePopup(Clone)/descriptionText"));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Billing;
 using UnityEngine;
 using Xunit;
 
@@ -21,19 +20,6 @@ namespace Game.Tests
         {
             Engine.Reset();
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void ARealMoneyPurchaseIsRefusedAsUnpaidUnlessTheStoreWasPaid()
-        {
-            PluginWrapper.Instance.PurchaseProduct("gem_pack_1");
-            Engine.RunFrames(2);
-            Assert.Equal(0, GameSave.IAPPurchaseSuccess);
-
-            Store.ApprovePayment("gem_pack_1");
-            PluginWrapper.Instance.PurchaseProduct("gem_pack_1");
-            Engine.RunFrames(2);
-            Assert.Equal(1, GameSave.IAPPurchaseSuccess);
         }
 
         [Fact]

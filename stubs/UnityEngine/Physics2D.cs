@@ -118,7 +118,8 @@ namespace UnityEngine
                     }
                 }
             }
-            contacts.RemoveWhere(p => !p.Key || !p.Value);
+            // A contact ends with its colliders: destroyed, disabled or made inactive (a pooled coin lands anew).
+            contacts.RemoveWhere(p => !p.Key || !p.Value || !p.Key.isActiveAndEnabled || !p.Value.isActiveAndEnabled);
         }
 
         static bool Overlap(Collider2D a, Collider2D b)
