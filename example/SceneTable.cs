@@ -18,7 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
-            "ShopTableView",
+            "SubdollarController", "BundleButton",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -48,6 +48,7 @@ namespace Start
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
+            { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -59,6 +60,7 @@ namespace Start
             { "ShopTableView.tableViewCell", "ShopCell" },
             { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
             { "ShopCell.price", "TextMeshProUGUI" },
+            { "BundleCell.button", "Button TextMeshProUGUI" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
         };
@@ -86,13 +88,37 @@ namespace Start
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
-        /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
+        /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>
         static void PlaceObjects(string scene)
         {
             if (scene != "GameScene" && scene != "GameScene 2") return;
             var ground = new GameObject("CoinCollider");
             ground.AddComponent<BoxCollider2D>().size = new Vector2(20f, 1f);
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            PlaceShop(scene);
+        }
+
+        /// <summary>The effect shop at the path BundleNotificationPopup finds it by, with its bundle rows: the sub-dollar
+        /// offer (22), after the two bundles of the second journey (20, 21).</summary>
+        static void PlaceShop(string scene)
+        {
+            var shopMenu = new GameObject("ShopMenu");
+            shopMenu.transform.SetParent(new GameObject("Menus").transform, false);
+            var shop = new GameObject("ShopEffect");
+            shop.transform.SetParent(shopMenu.transform, false);
+            int[] bundles = scene == "GameScene 2" ? new[] { 20, 21, 22 } : new[] { 22 };
+            Set(shop.AddComponent<ShopTableView>(), "bundleCells", bundles
+                .Select(id => (GameTableViewCell)Set(Resources.Load<BundleCell>("Prefab/Shop/Bundle" + id), "bundleId", id)).ToArray());
+        }
+
+        static T Set<T>(T target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); break; }
+            }
+            return target;
         }
 
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>

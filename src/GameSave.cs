@@ -179,7 +179,17 @@ public static class GameSave
     public static int PurchasedPremiumCurrency { get { return PlayerPrefs.GetInt("PurchasedPremiumCurrency"); } set { PlayerPrefs.SetInt("PurchasedPremiumCurrency", value); } }
     public static int IAPPurchaseSuccess { get { return PlayerPrefs.GetInt("IAPPurchaseSuccess"); } set { PlayerPrefs.SetInt("IAPPurchaseSuccess", value); } }
     public static bool PurchasedBundleCNY2018 { get { return GetBool("PurchasedBundleCNY2018", false); } set { SetBool("PurchasedBundleCNY2018", value); } }
-    public static bool ShowSubdollar { get { return GetBool("ShowSubdollar", false); } set { SetBool("ShowSubdollar", value); } }
+    /// <summary>A change raises "SubDollarChange": the shop's rows follow the offer.</summary>
+    public static bool ShowSubdollar
+    {
+        get { return GetBool("ShowSubdollar", false); }
+        set
+        {
+            bool changed = value != ShowSubdollar;
+            SetBool("ShowSubdollar", value);
+            if (changed) EventManager.TriggerEvent("SubDollarChange", value);
+        }
+    }
     public static bool HaveShownSubdollar2 { get { return GetBool("HaveShownSubdollar2", false); } set { SetBool("HaveShownSubdollar2", value); } }
     public static string SubdollarEndDate { get { return PlayerPrefs.GetString("SubdollarEndDate"); } set { PlayerPrefs.SetString("SubdollarEndDate", value); } }
     public static int GetPurchaseRecord(int id) { return GetById("PurchaseRecord", id.ToString(), 0); }

@@ -84,5 +84,54 @@ namespace Game.Tests
             run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) RestorePurchase", "wait 1");
             Assert.Equal("There is nothing to restore.", run.Text("SimplePopup(Clone)/descriptionText"));
         }
+        [Fact]
+        public void TheSubDollarOfferIsShownAtStageElevenForSeventyTwoHoursAndItsPurchaseGoesToTheStore()
+        {
+            using var run = new GameRun(r =>
+            {
+                GameSave.HighestRound = 11;
+                GameSave.EasterEventEndDate = DateTime.Now.AddDays(2).ToString("g");
+            });
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.StartsWith("1d 23:", run.Text("BundleButton/timerText/text"));
+
+            run.Run("tap SubdollarButton(Clone)", "wait 1");
+            Assert.Equal("$0.99", run.Text("TripleDpsPopup(Clone)/price"));
+            Assert.StartsWith("2d 23:", run.Text("TripleDpsPopup(Clone)/timerText/text"));
+
+            run.Run("press TripleDpsPopup(Clone) GoToStore", "wait 1", "press Bundle22(Clone) OnButtonClick", "wait 1");
+            Assert.Null(run.Text("TripleDpsPopup(Clone)/price"));
+            Assert.Equal("Buy", run.Text("Bundle22(Clone)/buttonText"));
+            Assert.Equal(1f, GameSave.StoreDPSPermanentMultiplierSubdollar);
+
+            Store.ApprovePayment("exclusive_pack");
+            run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
+            Assert.Equal("Purchased", run.Text("Bundle22(Clone)/buttonText"));
+            Assert.Equal(2f, GameSave.StoreDPSPermanentMultiplierSubdollar);
+        }
+
+        [Fact]
+        public void AnExpiredSubDollarOfferIsGoneAndStaysGone()
+        {
+            using var run = new GameRun(r =>
+            {
+                GameSave.HighestRound = 11;
+                GameSave.SubdollarEndDate = DateTime.Now.AddHours(-1).ToString("g");
+            });
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(6f);
+            Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.Null(run.Text("Bundle22(Clone)/price"));
+            Assert.True(GameSave.HaveShownSubdollar2);
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.Null(run.Text("Bundle22(Clone)/price"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }

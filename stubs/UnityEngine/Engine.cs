@@ -229,7 +229,8 @@ namespace UnityEngine
             }
             if (SceneBuilding != null) SceneBuilding(name);
             roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
-            foreach (GameObject go in roots) FillReferences(go, 0);
+            // Every object the scene holds, children placed under others too, is filled as the loader reads it.
+            foreach (GameObject go in roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).ToList()) FillReferences(go, 0);
             Building = false;
             foreach (GameObject go in roots) if (!go.destroyed && go.activeInHierarchy) Activate(go);
             if (operation != null) operation.isDone = true;
