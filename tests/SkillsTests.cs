@@ -15,7 +15,7 @@ namespace Game.Tests
         }
 
         // Row 2 of the skill table is skill 0; the skill buttons are made in id order.
-        const string TapForAllCell = "tableViewCell(Clone)#1";
+        const string TapForAllCell = "MainHeroTableView/tableViewScript/tableViewCell(Clone)#1";
         const string SkillButton = "activeSkillPrefab(Clone)";
 
         [Fact]
@@ -58,7 +58,7 @@ namespace Game.Tests
                 GameSave.PremiumCurrency = 100;
                 GameSave.SetActiveSkillLevel(ActiveSkillData.TapForAll, 1);
             });
-            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "wait 1");
+            run.Run("press MainHeroTableView/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "wait 1");
             Assert.Equal(0, GameSave.GetActiveSkillLevel(ActiveSkillData.BounceSlash));
             Assert.Equal("1K", run.Text("MainUIController/mainCurrency"));
 

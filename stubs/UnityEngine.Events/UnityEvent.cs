@@ -1,9 +1,6 @@
 // Stand-in for the engine's UnityEngine.Events: UnityEvent and UnityAction, whose listeners really run.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -14,28 +11,23 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        /// <summary>The calls a scene or prefab wires to the event (object and method name): they run before the
-        /// listeners added by code, and a copy of the object calls the copies of their objects.</summary>
-        internal List<KeyValuePair<Object, string>> persistentCalls = new List<KeyValuePair<Object, string>>();
+        // The listener a scene or prefab wires (a target and its method's name), remapped when the object is copied.
+        MonoBehaviour persistentTarget;
+        string persistentMethod;
 
         internal abstract int Count { get; }
 
-        protected void InvokePersistentCalls(object[] args)
+        internal bool HasPersistentCall { get { return persistentTarget != null; } }
+
+        internal void SetPersistentCall(MonoBehaviour target, string method)
         {
-            foreach (var call in persistentCalls.ToArray())
-            {
-                if (!call.Key) continue;
-                MethodInfo method = call.Key.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .First(m => m.Name == call.Value && m.GetParameters().Length <= args.Length);
-                try
-                {
-                    method.Invoke(call.Key, method.GetParameters().Length == 0 ? null : args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                }
-            }
+            persistentTarget = target;
+            persistentMethod = method;
+        }
+
+        protected void InvokePersistentCall(object arg)
+        {
+            if (persistentTarget) Engine.CallByName(persistentTarget, persistentMethod, arg);
         }
     }
 
@@ -54,7 +46,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            InvokePersistentCalls(new object[0]);
+            InvokePersistentCall(null);
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -74,7 +66,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            InvokePersistentCalls(new object[] { arg0 });
+            InvokePersistentCall(arg0);
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }

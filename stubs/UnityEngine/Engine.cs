@@ -75,13 +75,48 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
-        static Dictionary<string, string> listenerTable = new Dictionary<string, string>();
+        static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
+        static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
+        public const float AnimationClipLength = 1f;
 
-        /// <summary>The calls a scene or prefab wires to its objects' UnityEvent fields: "Class.field" to "Class.Method",
-        /// the method's object being that class's component on the event's object or its nearest parent.</summary>
-        public static void SetListenerTable(IDictionary<string, string> table)
+        /// <summary>The events at the end of the scene's animation clips: "object.state" (the Animator's object and the
+        /// state it plays) to the method the event calls, on the first object up from the Animator's that has it.</summary>
+        public static void SetAnimationEventTable(IDictionary<string, string> table)
         {
-            listenerTable = new Dictionary<string, string>(table);
+            animationEventTable = new Dictionary<string, string>(table);
+        }
+
+        internal static void AnimatorEntered(Animator animator)
+        {
+            animationEvents.RemoveAll(e => e.Key == animator);
+            if (animationEventTable.ContainsKey(animator.name + "." + animator.CurrentState))
+                animationEvents.Add(new KeyValuePair<Animator, float>(animator, Time.time + AnimationClipLength));
+        }
+
+        static void RunAnimationEvents()
+        {
+            foreach (var e in animationEvents.ToArray())
+            {
+                if (!e.Key) animationEvents.Remove(e);
+                if (!e.Key || e.Value > Time.time + 1e-4f || !e.Key.gameObject.activeInHierarchy) continue;
+                animationEvents.Remove(e);
+                string method = animationEventTable[e.Key.name + "." + e.Key.CurrentState];
+                for (Transform t = e.Key.transform; t != null; t = t.parent)
+                {
+                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => FindMethod(mb.GetType(), method, 0) != null).ToList();
+                    foreach (MonoBehaviour mb in receivers) Invoke(mb, method);
+                    if (receivers.Count > 0) break;
+                }
+            }
+        }
+
+        static Dictionary<string, KeyValuePair<Type, string>> listenerTable = new Dictionary<string, KeyValuePair<Type, string>>();
+
+        /// <summary>The persistent listeners a scene or prefab wires to its UnityEvent fields: "Class.field" to the
+        /// component (on the object or a parent) and its method that the event calls.</summary>
+        public static void SetListenerTable(IDictionary<string, KeyValuePair<Type, string>> table)
+        {
+            listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
         }
 
         internal static IEnumerable<Type> PrefabParts(string path)
@@ -100,6 +135,7 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();
+            animationEvents.Clear();
             pendingScene = null;
             pendingOperation = null;
             ActiveSceneName = "";
@@ -152,6 +188,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
+            RunAnimationEvents();
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
@@ -229,7 +266,8 @@ namespace UnityEngine
             }
             if (SceneBuilding != null) SceneBuilding(name);
             roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
-            foreach (GameObject go in roots) FillReferences(go, 0);
+            // Every object the scene holds, children placed under others too, is filled as the loader reads it.
+            foreach (GameObject go in roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).ToList()) FillReferences(go, 0);
             Building = false;
             foreach (GameObject go in roots) if (!go.destroyed && go.activeInHierarchy) Activate(go);
             if (operation != null) operation.isDone = true;
@@ -513,14 +551,12 @@ namespace UnityEngine
             }
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
-                string call;
-                var ev = f.GetValue(target) as Events.UnityEventBase;
-                if (ev == null || ev.persistentCalls.Count > 0 || !(listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)
-                    || listenerTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out call))) continue;
-                string[] parts = call.Split('.');
-                Component receiver = null;
-                for (Transform t = go.transform; t != null && receiver == null; t = t.parent) receiver = t.gameObject.GetComponent(parts[0]);
-                if (receiver != null) ev.persistentCalls.Add(new KeyValuePair<Object, string>(receiver, parts[1]));
+                KeyValuePair<Type, string> call;
+                if (!(f.GetValue(target) is Events.UnityEventBase e) || !listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)) continue;
+                for (Transform t = go.transform; t != null && !e.HasPersistentCall; t = t.parent)
+                {
+                    if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
+                }
             }
         }
 
@@ -556,7 +592,8 @@ namespace UnityEngine
                     Component own = go.GetComponent(type);
                     if (own != null) return own;
                 }
-                if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
+                // A game class the scene already holds is that object, unless the reference table describes the object.
+                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
                     Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
                                                 .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
@@ -700,11 +737,6 @@ namespace UnityEngine
             object fresh = Activator.CreateInstance(type);
             // An engine part's own state (listeners, animation state) starts anew; a serializable class of the game is copied.
             if (!engineType) CopyFields(value, fresh, map, false);
-            if (value is Events.UnityEventBase ev)
-            {
-                ((Events.UnityEventBase)fresh).persistentCalls = ev.persistentCalls
-                    .Select(c => new KeyValuePair<Object, string>((Object)CopyValue(c.Key, map, true), c.Value)).ToList();
-            }
             return fresh;
         }
     }

@@ -118,7 +118,7 @@ namespace UnityEngine
                     }
                 }
             }
-            // A body or collider switched off leaves its contacts: switched on again, it touches anew.
+            // A contact ends with its colliders: destroyed, disabled or made inactive (a pooled coin lands anew).
             contacts.RemoveWhere(p => !p.Key || !p.Value || !p.Key.isActiveAndEnabled || !p.Value.isActiveAndEnabled);
         }
 
