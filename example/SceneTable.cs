@@ -36,12 +36,13 @@ namespace Start
         /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
         {
-            { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
+            { "Prefab/Heroes/", new[] { "SkeletonAnimation", "MeshRenderer" } },
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },

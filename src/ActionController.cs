@@ -634,7 +634,7 @@ public class ActionController : SceneInstance<ActionController>
         {
             GainMainCurrency(-price);
             DataCenter.Instance.PurchasePassiveSkill(heroID, id, index);
-            OnPassiveSkillUpgraded(heroID);
+            SystemExtensions.SafeInvoke(ActionController.OnPassiveSkillUpgraded, heroID);
             return true;
         }
         return false;

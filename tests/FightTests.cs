@@ -11,6 +11,7 @@ namespace Game.Tests
         const string Gold = "MainUIController/mainCurrency";
         const string StageBar = "MainUIController/stageBar/description";
         const string MainHeroCell = "mainHeroCell(Clone)";
+        const string HeroCell = "HeroesTableView/tableViewScript/tableViewCell(Clone)";
 
         static bool Active(string path)
         {
@@ -136,6 +137,61 @@ namespace Game.Tests
             Assert.Equal("22", run.Text(MainHeroCell + "/description"));
             run.Run("tap InputHandler");
             Assert.Equal("0 HP", run.Text(Hp));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AHiredHeroLevelsUpAndKillsEnemiesOverTime()
+        {
+            using var run = GameRun.InJourney(r => GameSave.MainCurrency = 1000);
+            run.Run("press " + HeroCell + " OnFirstClick");
+            Assert.Equal("1", run.Text(HeroCell + "/level"));
+            Assert.Equal("15", run.Text(HeroCell + "/description"));
+            Assert.Equal("950", run.Text(Gold));
+            run.Run("press " + HeroCell + " OnSecondClick");
+            Assert.Equal("11", run.Text(HeroCell + "/level"));
+            Assert.Equal(11, GameSave.GetHeroLevel(1));
+
+            run.Wait(10f);
+            Assert.True(GameSave.EnemyIndex >= 5);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AHeroAtLevelOneThousandWithAllItsSkillsEvolves()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.SetHeroLevel(1, 1000);
+                for (int i = 0; i < GameSetting.PassiveUnlockLevel.Length; i++) GameSave.UnlockPassiveSkill(1, i);
+                GameSave.MainCurrency = 1e40;
+            });
+            Assert.Equal("Evolve", run.Text(HeroCell + "/buttonDescription"));
+            string damage = run.Text(HeroCell + "/description");
+            run.Run("press " + HeroCell + " OnFirstClick");
+            Assert.Equal(1, GameSave.GetHeroEvolveCount(1));
+            Assert.Equal(1000, GameSave.GetHeroLevel(1));
+            Assert.NotEqual(damage, run.Text(HeroCell + "/description"));
+            Assert.StartsWith("Level Up", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void APassiveSkillUnlocksAtItsLevelAndRaisesTheHerosDamage()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.SetHeroLevel(1, 10);
+                GameSave.HighestHero = 1;
+                GameSave.MainCurrency = 10000;
+            });
+            Assert.Equal("Unlock Skill", run.Text(HeroCell + "/buttonDescription"));
+            string damage = run.Text(HeroCell + "/description");
+            run.Run("press " + HeroCell + " OnFirstClick");
+            Assert.True(GameSave.VerifyPassiveSkill(1, 0));
+            // Skill 0 of this hero: +50% of its own damage.
+            Assert.Equal(double.Parse(damage) * 1.5, double.Parse(run.Text(HeroCell + "/description")), 1.0);
+            Assert.StartsWith("Level Up", run.Text(HeroCell + "/buttonDescription"));
             Assert.Empty(run.Exceptions());
         }
 
