@@ -181,8 +181,7 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney(r =>
             {
-                GameSave.SetHeroLevel(1, 10);
-                GameSave.HighestHero = 1;
+                HireFirstHero(r);
                 GameSave.MainCurrency = 10000;
             });
             Assert.Equal("Unlock Skill", run.Text(HeroCell + "/buttonDescription"));
@@ -192,6 +191,50 @@ namespace Game.Tests
             // Skill 0 of this hero: +50% of its own damage.
             Assert.Equal(double.Parse(damage) * 1.5, double.Parse(run.Text(HeroCell + "/description")), 1.0);
             Assert.StartsWith("Level Up", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        static void HireFirstHero(GameRun run)
+        {
+            GameSave.SetHeroLevel(1, 10);
+            GameSave.HighestHero = 1;
+        }
+
+        [Fact]
+        public void AHeroWoundedByRetributionRevivesForGems()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                HireFirstHero(r);
+                GameSave.SetActiveSkillLevel(ActiveSkillData.Retribution, 1);
+                GameSave.PremiumCurrency = 10;
+            });
+            run.Run("press ActionController UseActiveSkill " + ActiveSkillData.Retribution, "wait 3");
+            Assert.Equal("txt_master_1 is wounded!", run.Text("RevivePopup(Clone)/description"));
+            Assert.Equal("Recover", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Equal(0, DataCenter.Instance.TotalHeroDPS);
+
+            run.Run("press RevivePopup(Clone) OnClick", "wait 1");
+            Assert.Equal(7, GameSave.PremiumCurrency);
+            Assert.StartsWith("Unlock Skill", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Equal(159, DataCenter.Instance.TotalHeroDPS);
+            Assert.Null(Commands.Find("RevivePopup(Clone)"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void ADeadHeroRevivesWhenItsTimerEnds()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                HireFirstHero(r);
+                GameSave.SetHeroDeadTime(1, 5);
+            });
+            Assert.Equal("Recover", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Equal("Back in <color=#1A89FFFF>00:04</color>", run.Text(HeroCell + "/countDownText"));
+            run.Wait(5f);
+            Assert.Equal("Unlock Skill", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Equal(159, DataCenter.Instance.TotalHeroDPS);
             Assert.Empty(run.Exceptions());
         }
 
