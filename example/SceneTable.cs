@@ -45,6 +45,7 @@ namespace Start
             { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
         };
@@ -75,6 +76,7 @@ namespace Start
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
             { "TaskPopup.stepIcon", 2 },
+            { "GameServicesPopup.pages", 2 },
             { "TaskPopup.stepDescription", 2 },
             { "TaskPopup.stepProgressBar", 2 },
             { "StageProgress.roundTexts", 3 },

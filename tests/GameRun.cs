@@ -43,11 +43,15 @@ namespace Game.Tests
             return run;
         }
 
-        /// <summary>Quits (OnApplicationQuit, the save written) and starts again on the same save.</summary>
-        public void Restart()
+        /// <summary>Quits (OnApplicationQuit, the save written) and starts again on the same save; quit false: the app is
+        /// killed, only what was already written stays.</summary>
+        public void Restart(bool quit = true)
         {
-            Application.Quit();
-            Engine.Frame();
+            if (quit)
+            {
+                Application.Quit();
+                Engine.Frame();
+            }
             Engine.Reset();
             Boot();
         }
