@@ -45,17 +45,17 @@ namespace Game.Tests
         public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
         {
             using var run = WithGems(60);
-            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "wait 12");
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "wait 12");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.GetPurchaseRecord(ShopItemData.CoinRain));
             Assert.True(GameSave.MainCurrency > 0);
 
-            run.Run("press tableViewCell(Clone)#2 OnButtonClick", "wait 1");
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#2 OnButtonClick", "wait 1");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
             Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
 
-            run.Run("press tableViewCell(Clone)#10 OnButtonClick", "wait 12");
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#10 OnButtonClick", "wait 12");
             Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
         }
 
@@ -63,11 +63,11 @@ namespace Game.Tests
         public void ARealMoneyPackGoesToTheStoreAndGrantsNothingUnpaid()
         {
             using var run = GameRun.InJourney();
-            run.Run("press shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            run.Run("press ShopEffect/tableViewScript/shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.GoldUp));
             Assert.Equal(1f, GameSave.StoreGoldPermanentMultiplier);
 
-            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
             Assert.Equal("0", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(0, GameSave.IAPPurchaseSuccess);
 
