@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -46,18 +47,30 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
+        static void Killed(GameRun run)
+        {
+            run.Restart(false);
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+        }
+
         [Fact]
-        public void TheAutosaveKeepsTheGoldOfAGameThatIsKilled()
+        public void TheAutosaveAndThePauseKeepTheGoldOfAGameThatIsKilled()
         {
             using var run = Started();
             run.Run("press mainHeroCell(Clone) OnFirstClick", "wait 5");
             string gold = run.Text(Gold);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
-
-            run.Restart(false);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            Killed(run);
             Assert.Equal(gold, run.Text(Gold));
+
+            run.Run("press mainHeroCell(Clone) OnFirstClick");
+            Engine.ApplicationPause(true);
+            gold = run.Text(Gold);
+            run.Run("press mainHeroCell(Clone) OnFirstClick");
+            Killed(run);
+            Assert.Equal(gold, run.Text(Gold));
+            Assert.Equal("32", run.Text(Level));
         }
 
         [Fact]
