@@ -1,0 +1,63 @@
+using System.Reflection;
+using CalviNor;
+using Start;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class OfflineTests
+    {
+        /// <summary>The time server's answer, which a machine without network never gets.</summary>
+        static void TimeServerAnswers(int time)
+        {
+            var answer = (MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
+            answer(time);
+        }
+
+        /// <summary>A new start on a save last seen by the time server that long ago, with hero 1 dead for deadTime more seconds.</summary>
+        static GameRun AwayFor(int seconds, float deadTime)
+        {
+            int now = InGameTimer.CurrentSystemTime;
+            var run = GameRun.InJourney(r =>
+            {
+                GameSave.LastEffectiveServerGameTime = now - seconds;
+                GameSave.SetHeroLevel(1, 10);
+                GameSave.HighestHero = 1;
+                GameSave.SetHeroDeadTime(1, deadTime);
+            });
+            TimeServerAnswers(now);
+            run.Wait(1.5f);
+            return run;
+        }
+
+        [Fact]
+        public void AnHourAwayRevivesADeadHeroAndItsGoldIsCollectedDoubledAfterAVideo()
+        {
+            using var run = AwayFor(3600, 1000);
+            Assert.Equal(159, DataCenter.Instance.TotalHeroDPS);
+            double bonus = GameSave.OfflineBonus;
+            Assert.True(bonus > 0);
+            Assert.Equal("Offline Gold", run.Text("TutorialHints(Clone)/titleText"));
+
+            run.Run("tap TutorialHints(Clone)/confirmButton", "tap OfflineBonus(Clone)", "wait 1");
+            Assert.Equal("Double It", run.Text("OfflinePopup(Clone)/confirmButtonText"));
+            double gold = DataCenter.Instance.MainCurrency;
+            run.Run("tap OfflinePopup(Clone)/confirmButton", "wait 5");
+            // The hero's kills meanwhile add a little.
+            Assert.InRange(DataCenter.Instance.MainCurrency - gold, 2 * bonus, 2.05 * bonus);
+            Assert.Equal(0, GameSave.OfflineBonus);
+            Assert.Null(Commands.Find("OfflineBonus(Clone)"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void UnderFiveMinutesAwayEarnsNoGoldButShortensADeadHerosWait()
+        {
+            using var run = AwayFor(200, 500);
+            Assert.Equal(0, GameSave.OfflineBonus);
+            Assert.Null(Commands.Find("OfflineBonus(Clone)"));
+            Assert.InRange(DataCenter.Instance.HeroDic[1].DeadTime, 295f, 302f);
+            Assert.Empty(run.Exceptions());
+        }
+    }
+}
