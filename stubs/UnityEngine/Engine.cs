@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         static Dictionary<string, Type[][]> sceneTable = new Dictionary<string, Type[][]>();
         static string pendingScene;
         static AsyncOperation pendingOperation;
@@ -134,6 +134,8 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
+            Bodies.Clear();
+            Colliders.Clear();
             pendingDestroys.Clear();
             animationEvents.Clear();
             pendingScene = null;
@@ -225,9 +227,14 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
+        internal static readonly List<Rigidbody2D> Bodies = new List<Rigidbody2D>();
+        internal static readonly List<Collider2D> Colliders = new List<Collider2D>();
+
         internal static void Track(Component c)
         {
             if (c is MonoBehaviour mb) behaviours.Add(mb);
+            else if (c is Rigidbody2D body) Bodies.Add(body);
+            else if (c is Collider2D collider) Colliders.Add(collider);
         }
 
         internal static void AddCoroutine(Coroutine co) { coroutines.Add(co); }
@@ -411,7 +418,7 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            var key = (type, name, argCount);
             MethodInfo found;
             if (methodCache.TryGetValue(key, out found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -81,7 +81,8 @@ namespace UnityEngine
 
         static IEnumerable<Collider2D> Colliders()
         {
-            return Object.FindObjectsOfType(typeof(Collider2D)).Cast<Collider2D>();
+            Engine.Colliders.RemoveAll(c => !c);
+            return Engine.Colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
         }
 
         /// <summary>One physics step of the frame: gravity, motion, landing.</summary>
@@ -89,7 +90,9 @@ namespace UnityEngine
         {
             List<Collider2D> all = Colliders().ToList();
             List<Collider2D> ground = all.Where(c => c.GetComponent<Rigidbody2D>() == null).ToList();
-            foreach (Rigidbody2D body in Object.FindObjectsOfType(typeof(Rigidbody2D)).Cast<Rigidbody2D>())
+            Engine.Bodies.RemoveAll(b => !b);
+            if (Engine.Bodies.Count == 0) return;
+            foreach (Rigidbody2D body in Engine.Bodies.Where(b => b.gameObject.activeInHierarchy).ToList())
             {
                 body.velocity += gravity * body.gravityScale * dt;
                 body.transform.position += (Vector3)(body.velocity * dt);
