@@ -19,7 +19,7 @@ namespace Start
         /// <summary>Runs one command line; returns false when it is not understood.</summary>
         public bool Run(string line)
         {
-            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = Words(line);
             if (words.Length == 0 || words[0].StartsWith("#")) return true;
             switch (words[0])
             {
@@ -48,6 +48,13 @@ namespace Start
             }
             output.WriteLine("? tap PATH | press PATH METHOD [ARG] | wait SECONDS | show | quit");
             return false;
+        }
+
+        /// <summary>The words of a line; a path with spaces is written in double quotes.</summary>
+        static string[] Words(string line)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|\\S+")
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
         }
 
         /// <summary>The full path of an object: the names from its root down, separated by '/'.</summary>

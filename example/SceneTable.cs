@@ -18,6 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -43,6 +44,15 @@ namespace Start
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
+            { "Prefab/ShareSelfie", new[] { "ShareSelfieController" } },
+            { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
+            { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentOptOutDonePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrestigePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrizesPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoDataPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoInternetPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultPopup", new[] { "SimplePopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -50,6 +60,8 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "FriendCodeTableView.mainRewardCell", "FriendRewardMainCell" },
+            { "FriendCodeTableView.tableViewCell", "FriendRewardCell" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -59,6 +71,9 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "GameServicesPopup.pages", 2 },
+            { "FuelSDKUIManager.eventTabs", 1 },
+            { "PelreRaPopup.pages", 4 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>

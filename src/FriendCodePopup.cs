@@ -13,6 +13,11 @@ public class FriendCodePopup : SimplePopup {
         friendCode.text = Singleton<PlayFabManager>.Instance.SelfFriendCode;
     }
 
+    public void AddFriend(string code)
+    {
+        PlayFabHelper.AddFriendWaitingList(code);
+    }
+
     public void InviteFBFriend()
     {
         SocialMenu.Instance.InviteFriends();

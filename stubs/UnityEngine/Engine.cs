@@ -10,7 +10,7 @@ namespace UnityEngine
     /// <summary>
     /// Plays the engine player's part: the start and the tests hand it the scene table, load a scene
     /// and run frames. Each frame advances Time by <see cref="FrameStep"/>, then runs Start, Update,
-    /// coroutines, Invoke, LateUpdate, end-of-frame coroutines and the pending Destroy calls.
+    /// coroutines, Invoke, LateUpdate, OnPostRender on the cameras' scripts, end-of-frame coroutines and the pending Destroy calls.
     /// </summary>
     public static class Engine
     {
@@ -144,6 +144,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
