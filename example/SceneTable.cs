@@ -17,7 +17,7 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
             "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
         };
 
@@ -42,6 +42,7 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
+            { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
             { "Prefab/ShareSelfie", new[] { "ShareSelfieController" } },
@@ -62,6 +63,12 @@ namespace Start
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
             { "FriendCodeTableView.mainRewardCell", "FriendRewardMainCell" },
             { "FriendCodeTableView.tableViewCell", "FriendRewardCell" },
+            { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
+            { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "HeroesTableView.tableViewCell", "HeroCell" },
+            { "HeroesTableView.weaponCell", "ReturnCell" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -74,6 +81,8 @@ namespace Start
             { "GameServicesPopup.pages", 2 },
             { "FuelSDKUIManager.eventTabs", 1 },
             { "PelreRaPopup.pages", 4 },
+            { "MultiButton.buttons", 3 },
+            { "MainHeroUpgradeButton.priceTags", 3 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
