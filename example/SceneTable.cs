@@ -45,7 +45,7 @@ namespace Start
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
-            { "Prefab/ShareSelfie", new[] { "ShareSelfieController" } },
+            { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
             { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
             { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/TournamentOptOutDonePopup", new[] { "SimplePopup" } },

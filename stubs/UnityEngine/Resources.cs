@@ -63,8 +63,8 @@ namespace UnityEngine
             }
             string name = Path.GetFileName(path);
             Type script = FindScript(name);
-            Type transformType = script != null && IsUiScript(script) ? typeof(RectTransform) : null;
-            var go = new GameObject(name, transformType, true);
+            bool ui = (script != null && IsUiScript(script)) || Engine.PrefabParts(path).Any(t => typeof(RectTransform).IsAssignableFrom(t) || IsUiScript(t));
+            var go = new GameObject(name, ui ? typeof(RectTransform) : null, true);
             bool wasBuilding = Engine.Building;
             Engine.Building = true;
             try
