@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.Equal("Shared!", run.Text("SimplePopup(Clone)/descriptionText"));
 
             run.Run("tap SimplePopup(Clone)/confirmButton", "wait 1", "press SocialMenu PublishScreenshot", "wait 1");
-            Assert.Equal("txt_no_internet", run.Text("SimplePopup(Clone)/descriptionText"));
+            Assert.Equal("No internet connection. Please try again later.", run.Text("SimplePopup(Clone)/descriptionText"));
             Assert.Empty(run.Exceptions());
         }
 
