@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFacebookPostWithoutThePublishPermissionAsksForItFirst()
+        public void AFacebookPostWithoutThePublishPermissionAsksForItAndOfflineOnesAreRefused()
         {
             using var run = GameRun.InJourney();
             run.Run("press SocialMenu OnLoginButtonClick", "press SocialMenu PublishScore 12");
@@ -42,6 +42,8 @@ namespace Game.Tests
 
             run.Run("tap SimplePopup(Clone)/confirmButton", "wait 1", "press SocialMenu PublishScreenshot", "wait 1");
             Assert.Equal("No internet connection. Please try again later.", run.Text("SimplePopup(Clone)/descriptionText"));
+            run.Run("press SocialMenu InviteFriends");
+            Assert.Contains("Branch.getShortURL failed: no network connection", run.Log.ToString());
             Assert.Empty(run.Exceptions());
         }
 
@@ -58,6 +60,12 @@ namespace Game.Tests
             run.Run("press mainRewardCell(Clone) collectRewards");
             Assert.True(DataCenter.Instance.HemanCustomization[79]);
             Assert.Equal("2/3", run.Text("mainRewardCell(Clone)/progressNum"));
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Run("wait 11", "press MainUIController ShowSocialPopup", "wait 1");
+            Assert.Equal(ownCode, run.Text("FriendCodePopup(Clone)/friendCode"));
+            Assert.Equal(2, PlayFabManager.Instance.FriendGameData.Count);
             Assert.Empty(run.Exceptions());
         }
 
@@ -78,9 +86,11 @@ namespace Game.Tests
         [Fact]
         public void AJoinedTournamentEndsAndItsPrizesAreCollected()
         {
-            using var run = GameRun.InJourney();
-            run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
+            using var run = new GameRun(r => GameSave.TotalRound = 7);
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Run("wait 1", Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
             Assert.Equal("#1", run.Text("TournamentInfoPopup(Clone)/leaderList/leader1/leaderPosition"));
+            Assert.Equal("7", run.Text("TournamentInfoPopup(Clone)/leaderList/leader1/leaderPoints"));
             Assert.Equal(GameModeType.Tournament, ActionController.GameMode);
 
             FuelLocalServer.EndEvent("local-1");
