@@ -75,6 +75,50 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
+        static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
+        static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
+        public const float AnimationClipLength = 1f;
+
+        /// <summary>The events at the end of the scene's animation clips: "object.state" (the Animator's object and the
+        /// state it plays) to the method the event calls, on the first object up from the Animator's that has it.</summary>
+        public static void SetAnimationEventTable(IDictionary<string, string> table)
+        {
+            animationEventTable = new Dictionary<string, string>(table);
+        }
+
+        internal static void AnimatorEntered(Animator animator)
+        {
+            animationEvents.RemoveAll(e => e.Key == animator);
+            if (animationEventTable.ContainsKey(animator.name + "." + animator.CurrentState))
+                animationEvents.Add(new KeyValuePair<Animator, float>(animator, Time.time + AnimationClipLength));
+        }
+
+        static void RunAnimationEvents()
+        {
+            foreach (var e in animationEvents.ToArray())
+            {
+                if (!e.Key) animationEvents.Remove(e);
+                if (!e.Key || e.Value > Time.time + 1e-4f || !e.Key.gameObject.activeInHierarchy) continue;
+                animationEvents.Remove(e);
+                string method = animationEventTable[e.Key.name + "." + e.Key.CurrentState];
+                for (Transform t = e.Key.transform; t != null; t = t.parent)
+                {
+                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => FindMethod(mb.GetType(), method, 0) != null).ToList();
+                    foreach (MonoBehaviour mb in receivers) Invoke(mb, method);
+                    if (receivers.Count > 0) break;
+                }
+            }
+        }
+
+        static Dictionary<string, KeyValuePair<Type, string>> listenerTable = new Dictionary<string, KeyValuePair<Type, string>>();
+
+        /// <summary>The persistent listeners a scene or prefab wires to its UnityEvent fields: "Class.field" to the
+        /// component (on the object or a parent) and its method that the event calls.</summary>
+        public static void SetListenerTable(IDictionary<string, KeyValuePair<Type, string>> table)
+        {
+            listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -91,6 +135,7 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();
+            animationEvents.Clear();
             pendingScene = null;
             pendingOperation = null;
             ActiveSceneName = "";
@@ -143,6 +188,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
+            RunAnimationEvents();
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
             foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
@@ -221,7 +267,8 @@ namespace UnityEngine
             }
             if (SceneBuilding != null) SceneBuilding(name);
             roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
-            foreach (GameObject go in roots) FillReferences(go, 0);
+            // Every object the scene holds, children placed under others too, is filled as the loader reads it.
+            foreach (GameObject go in roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).ToList()) FillReferences(go, 0);
             Building = false;
             foreach (GameObject go in roots) if (!go.destroyed && go.activeInHierarchy) Activate(go);
             if (operation != null) operation.isDone = true;
@@ -503,6 +550,15 @@ namespace UnityEngine
                 if (filled is Component c && f.FieldType == typeof(GameObject)) filled = c.gameObject;
                 if (filled != null) f.SetValue(target, filled);
             }
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                KeyValuePair<Type, string> call;
+                if (!(f.GetValue(target) is Events.UnityEventBase e) || !listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)) continue;
+                for (Transform t = go.transform; t != null && !e.HasPersistentCall; t = t.parent)
+                {
+                    if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
+                }
+            }
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
@@ -537,7 +593,8 @@ namespace UnityEngine
                     Component own = go.GetComponent(type);
                     if (own != null) return own;
                 }
-                if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
+                // A game class the scene already holds is that object, unless the reference table describes the object.
+                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
                     Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
                                                 .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);

@@ -1,0 +1,137 @@
+using System;
+using Billing;
+using CalviNor;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EconomyTests
+    {
+        const int Day = 86400;
+
+        [Fact]
+        public void TheDailyRewardIsClaimedOnceADayAndAMissedDayRestartsTheStreak()
+        {
+            using var run = GameRun.InJourney();
+            int now = InGameTimer.CurrentSystemTime;
+            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "tap DailyRewardButton(Clone)", "wait 1",
+                "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
+            Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(1, GameSave.DailyRewardIndex);
+
+            run.Run("press DailyRewardHandler OnServerTimeUpdated " + (now + 3600), "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            Assert.Equal(5, GameSave.PremiumCurrency);
+            Assert.Equal(1, GameSave.DailyRewardIndex);
+
+            GameSave.LastDailyRewardCollectTime -= Day;
+            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            Assert.Equal(2, GameSave.DailyRewardIndex);
+            Assert.Equal("txt_daily_reward_desc_2", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
+
+            GameSave.LastDailyRewardCollectTime -= 2 * Day + 1;
+            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "wait 1");
+            Assert.Equal(0, GameSave.DailyRewardIndex);
+            Assert.Empty(run.Exceptions());
+        }
+        static GameRun WithGems(long gems)
+        {
+            var run = new GameRun(r => GameSave.PremiumCurrency = gems);
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            return run;
+        }
+
+        [Fact]
+        public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
+        {
+            using var run = WithGems(60);
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "wait 12");
+            Assert.Equal(10, GameSave.PremiumCurrency);
+            Assert.Equal(1, GameSave.GetPurchaseRecord(ShopItemData.CoinRain));
+            Assert.True(GameSave.MainCurrency > 0);
+
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#2 OnButtonClick", "wait 1");
+            Assert.Equal(10, GameSave.PremiumCurrency);
+            Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
+            Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
+
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#10 OnButtonClick", "wait 12");
+            Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
+        }
+
+        [Fact]
+        public void ARealMoneyPackGoesToTheStoreAndGrantsNothingUnpaid()
+        {
+            using var run = GameRun.InJourney();
+            run.Run("press ShopEffect/tableViewScript/shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.GoldUp));
+            Assert.Equal(1f, GameSave.StoreGoldPermanentMultiplier);
+
+            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            Assert.Equal("0", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(0, GameSave.IAPPurchaseSuccess);
+
+            Store.ApprovePayment("gem_pack_1");
+            run.Run("press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(1, GameSave.IAPPurchaseSuccess);
+        }
+
+        [Fact]
+        public void RestoringPurchasesWithNothingBoughtSaysSo()
+        {
+            using var run = GameRun.InJourney();
+            run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) RestorePurchase", "wait 1");
+            Assert.Equal("There is nothing to restore.", run.Text("SimplePopup(Clone)/descriptionText"));
+        }
+        [Fact]
+        public void TheSubDollarOfferIsShownAtStageElevenForSeventyTwoHoursAndItsPurchaseGoesToTheStore()
+        {
+            using var run = new GameRun(r =>
+            {
+                GameSave.HighestRound = 11;
+                GameSave.EasterEventEndDate = DateTime.Now.AddDays(2).ToString("g");
+            });
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.StartsWith("1d 23:", run.Text("BundleButton/timerText/text"));
+
+            run.Run("tap SubdollarButton(Clone)", "wait 1");
+            Assert.Equal("$0.99", run.Text("TripleDpsPopup(Clone)/price"));
+            Assert.StartsWith("2d 23:", run.Text("TripleDpsPopup(Clone)/timerText/text"));
+
+            run.Run("press TripleDpsPopup(Clone) GoToStore", "wait 1", "press Bundle22(Clone) OnButtonClick", "wait 1");
+            Assert.Null(run.Text("TripleDpsPopup(Clone)/price"));
+            Assert.Equal("Buy", run.Text("Bundle22(Clone)/buttonText"));
+            Assert.Equal(1f, GameSave.StoreDPSPermanentMultiplierSubdollar);
+
+            Store.ApprovePayment("exclusive_pack");
+            run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
+            Assert.Equal("Purchased", run.Text("Bundle22(Clone)/buttonText"));
+            Assert.Equal(2f, GameSave.StoreDPSPermanentMultiplierSubdollar);
+        }
+
+        [Fact]
+        public void AnExpiredSubDollarOfferIsGoneAndStaysGone()
+        {
+            using var run = new GameRun(r =>
+            {
+                GameSave.HighestRound = 11;
+                GameSave.SubdollarEndDate = DateTime.Now.AddHours(-1).ToString("g");
+            });
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(6f);
+            Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.Null(run.Text("Bundle22(Clone)/price"));
+            Assert.True(GameSave.HaveShownSubdollar2);
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
+            Assert.Null(run.Text("Bundle22(Clone)/price"));
+            Assert.Empty(run.Exceptions());
+        }
+    }
+}
