@@ -19,6 +19,7 @@ namespace Start
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
             "SubdollarController", "BundleButton",
+            "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -52,6 +53,15 @@ namespace Start
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
+            { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
+            { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
+            { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentOptOutDonePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrestigePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrizesPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoDataPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoInternetPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultPopup", new[] { "SimplePopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -59,6 +69,8 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "FriendCodeTableView.mainRewardCell", "FriendRewardMainCell" },
+            { "FriendCodeTableView.tableViewCell", "FriendRewardCell" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
             { "MainHeroTableView.customizationCell", "CustomizationCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
@@ -84,6 +96,9 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "GameServicesPopup.pages", 2 },
+            { "FuelSDKUIManager.eventTabs", 1 },
+            { "PelreRaPopup.pages", 4 },
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
             { "TaskPopup.stepIcon", 2 },
