@@ -104,7 +104,6 @@ namespace Start
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
             { "TaskPopup.stepIcon", 2 },
-            { "GameServicesPopup.pages", 2 },
             { "TaskPopup.stepDescription", 2 },
             { "TaskPopup.stepProgressBar", 2 },
             { "StageProgress.roundTexts", 3 },
