@@ -20,6 +20,7 @@ namespace Start
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
             "SubdollarController", "BundleButton",
             "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
+            "ArtifactHandler", "ArtifactTableView",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -44,6 +45,7 @@ namespace Start
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Effect/GiftEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
+            { "Prefab/Popup/ArtifactPopup", new[] { "SimplePopup" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
@@ -91,6 +93,7 @@ namespace Start
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "ActiveSkillButtonManager.activeSkillPrefab", "ActiveSkillTimer RectTransform" },
+            { "ArtifactTableView.tableViewCell", "ArtifactCell" },
             { "FairyEffectTimerHandler.fairyEffectTimers", "FairyTimer UITweenFadeCrossAnimation" },
         };
 

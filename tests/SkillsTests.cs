@@ -91,5 +91,67 @@ namespace Game.Tests
             Assert.Equal(1.5f, GameSave.FairyDPSMultiplier);
             Assert.Empty(run.Exceptions());
         }
+    
+
+        const string ArtifactCell = "ArtifactTableView/tableViewScript/tableViewCell(Clone)";
+
+        static GameRun WithArtifactSeed(long relics, long gems, int heroLevel = 1)
+        {
+            return InJourney(() =>
+            {
+                GameSave.IsNewGame = false;
+                // The first draw with this seed is artifact 35: weak-point damage, +30% all damage a level.
+                GameSave.ArtifactRandomSeed = -8364775;
+                GameSave.Relics = relics;
+                GameSave.PremiumCurrency = gems;
+                GameSave.SetHeroLevel(0, heroLevel);
+            });
+        }
+
+        [Fact]
+        public void AnArtifactBoughtWithRelicsRaisesDamageAndIsUpgradedThenSalvaged()
+        {
+            using var run = WithArtifactSeed(100, 100, 120);
+            Assert.Equal("167.48K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            run.Run("press ArtifactHandler PurchaseArtifact", "press SpinPopup(Clone) StartSpin", "wait 4");
+            Assert.Equal("txt_artifact_name_35", run.Text("WeaponSpinResultHandler/name"));
+            run.Run("press WeaponSpinResultHandler Comfirm", "press SpinPopup(Clone) Close", "wait 1");
+            Assert.Equal("97", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.Equal("+ All Damage 30%", run.Text("ArtifactHandler/damageDisplay"));
+            Assert.Equal("217.72K", run.Text("MainMenuInfoUpdater/tapDamage"));
+
+            run.Run("press " + ArtifactCell + " OnButtonClick", "wait 1");
+            Assert.Equal("2", run.Text(ArtifactCell + "/level"));
+            Assert.Equal("93", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.Equal("+ All Damage 60%", run.Text("ArtifactHandler/damageDisplay"));
+
+            // Salvaging costs gems and gives back relics for the levels bought.
+            run.Run("press " + ArtifactCell + " OnCellButtonClick", "wait 1", "tap ArtifactPopup(Clone)/confirmButton", "wait 1");
+            Assert.Null(run.Text(ArtifactCell + "/level"));
+            Assert.Equal("100", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.Equal("98", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("167.48K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void WithoutRelicsAnArtifactPurchaseAndUpgradeAreRefusedButAFreeUpgradeIsNot()
+        {
+            using var run = WithArtifactSeed(3, 0);
+            run.Run("press ArtifactHandler PurchaseArtifact", "press SpinPopup(Clone) StartSpin", "wait 4",
+                "press WeaponSpinResultHandler Comfirm", "press SpinPopup(Clone) Close", "wait 1");
+            Assert.Equal("0", run.Text("MainMenuInfoUpdater/keyCount"));
+            run.Run("press ArtifactHandler PurchaseArtifact", "wait 1");
+            Assert.Null(run.Text("SpinPopup(Clone)/descriptionText"));
+            Assert.Single(DataCenter.Instance.ArtifactsList);
+
+            run.Run("press " + ArtifactCell + " OnButtonClick", "wait 1");
+            Assert.Equal("1", run.Text(ArtifactCell + "/level"));
+            ArtifactTableView.IsFreeUpgrade = true;
+            run.Run("press " + ArtifactCell + " OnButtonClick", "wait 1");
+            Assert.Equal("2", run.Text(ArtifactCell + "/level"));
+            Assert.Equal("0", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.False(ArtifactTableView.IsFreeUpgrade);
+        }
     }
 }
