@@ -46,6 +46,7 @@ namespace Start
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Effect/GiftEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Popup/ArtifactPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/HeroDetailPopup", new[] { "WeaponListPopup" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
@@ -94,6 +95,8 @@ namespace Start
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "ActiveSkillButtonManager.activeSkillPrefab", "ActiveSkillTimer RectTransform" },
             { "ArtifactTableView.tableViewCell", "ArtifactCell" },
+            { "SpinPopup.description", "TextMeshProUGUI" },
+            { "WeaponListPopup.iconPrefab", "WeaponListIcon" },
             { "FairyEffectTimerHandler.fairyEffectTimers", "FairyTimer UITweenFadeCrossAnimation" },
         };
 
@@ -118,6 +121,8 @@ namespace Start
             { "DailyRewardCellGroup.cellList", 7 },
             { "ActiveSkillButtonManager.skillBoxs", 10 },
             { "FairyEffectTimerHandler.fairyEffectTimers", 2 },
+            { "WeaponSpinResultHandler.weaponIcons", 10 },
+            { "WeaponListPopup.pageAnimation", 2 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>

@@ -1,10 +1,12 @@
+using System.Collections;
 using CalviNor;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// One weapon in the weapon list: its icon, or the lock while the weapon is not drawn yet, its level
-/// and the frame its level has reached (GameSetting.EvolveLevel, as in the weapon detail popup).
+/// and the frame its level has reached (GameSetting.EvolveLevel, as in the weapon detail popup). Its button
+/// opens the weapon detail popup; a weapon belongs to the hero of its id.
 /// </summary>
 public class WeaponListIcon : MonoBehaviour
 {
@@ -44,6 +46,19 @@ public class WeaponListIcon : MonoBehaviour
     public void SetLevelText()
     {
         levelText.text = Localization.Get("txt_level") + ". " + GameSave.GetWeaponLevel(Id);
+    }
+
+    public void ShowDetail()
+    {
+        Hashtable table = new Hashtable();
+        table[PopupProperty.Prefab] = Resources.Load("Prefab/Popup/WeaponDetailPopup") as GameObject;
+        table["weaponLevel"] = Localization.Get("txt_level") + ". " + GameSave.GetWeaponLevel(Id);
+        table["damageModifier"] = "+" + GameSave.GetWeaponModifier(Id).ToPercentage();
+        table["heroName"] = Localization.Get(DataCenter.HeroDataDic[Id].Name);
+        table["iconId"] = DataCenter.WeaponDataDic[Id].Icon;
+        table["id"] = Id;
+        // Over the weapon list it was opened from.
+        SceneInstance<PopupManager>.Instance.ShowPopup(table);
     }
 
     public void SetWeaponFrame()

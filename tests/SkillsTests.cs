@@ -153,5 +153,35 @@ namespace Game.Tests
             Assert.Equal("0", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.False(ArtifactTableView.IsFreeUpgrade);
         }
+    
+
+        [Fact]
+        public void AWeaponDrawSpendsThePointsAndRaisesItsHerosDamageAndTheListShowsIt()
+        {
+            using var run = InJourney(() =>
+            {
+                GameSave.IsNewGame = false;
+                // The draws with this seed are weapons 7, 7 (+50% each to hero 7) and 18 (+100% to hero 18).
+                GameSave.WeaponRandomSeed = -8298889;
+                GameSave.CachedWeaponPointReward = 3;
+                GameSave.SetHeroLevel(7, 10);
+            });
+            Assert.Equal("652.96K", run.Text("MainMenuInfoUpdater/heroDamage"));
+            run.Run("press ActionController CollectTournamentReward", "wait 1", "tap WeaponUpgrade(Clone)", "wait 1",
+                "press WeaponSpinPopup(Clone) StartSpin", "wait 4");
+            Assert.Equal(2, GameSave.GetWeaponLevel(7));
+            Assert.Equal(1, GameSave.GetWeaponLevel(18));
+            Assert.Equal(0, DataCenter.Instance.WeaponPoint);
+            Assert.Equal("1.31M", run.Text("MainMenuInfoUpdater/heroDamage"));
+            run.Run("press WeaponSpinResultHandler Close", "press WeaponSpinPopup(Clone) Close", "wait 1");
+            Assert.Null(Start.Commands.Find("WeaponUpgrade(Clone)"));
+
+            run.Run("press HeroesTableView/tableViewScript/tableViewCell(Clone)#6 ShowHeroDetail", "wait 1");
+            Assert.Equal("Weapon Lv 2: +100% damage", run.Text("HeroDetailPopup(Clone)/weaponDescription"));
+            run.Run("press HeroDetailPopup(Clone) ShowWeaponList", "wait 1", "press Weapon18 ShowDetail", "wait 1");
+            Assert.Equal("Lv. 1", run.Text("WeaponDetailPopup(Clone)/weaponLevel"));
+            Assert.Equal("+100%", run.Text("WeaponDetailPopup(Clone)/damageModifier"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
