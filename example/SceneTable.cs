@@ -17,13 +17,13 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "WhatsNewHandler",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
         {
-            { BootScene, new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
+            { BootScene, new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager", "SpeechRecognizer" } },
             { "opening", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "opening 2", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "GameScene", journey },
@@ -43,6 +43,9 @@ namespace Start
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
+            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
+            { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
+            { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -50,6 +53,15 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
+            { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
+            { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "SettingMenu.musicButton", "ImageSetter" },
+            { "SettingMenu.sfxButton", "ImageSetter" },
+            { "SettingMenu.voButton", "ImageSetter" },
+            { "SettingMenu.notificationButton", "ImageSetter" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -59,12 +71,22 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "MultiButton.buttons", 3 },
+            { "MainHeroUpgradeButton.priceTags", 3 },
+            { "PrestigePopup.dataTexts", 5 },
+            { "MathGatePopup.numberButtons", 10 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+        };
+
+        /// <summary>The calls the scenes and prefabs wire to their objects' events: "Class.eventField" to "Class.Method" on the same object.</summary>
+        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
+        {
+            { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
@@ -76,17 +98,32 @@ namespace Start
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
+        static Dictionary<string, Type> types;
+
+        /// <summary>What prefabs hold besides their fields' objects: the settings' switches carry their stop mark as first child.</summary>
+        static void PlacePrefabObjects(string path, GameObject prefab)
+        {
+            if (path != "Prefab/Popup/SettingPopup") return;
+            foreach (string button in new[] { "musicButton", "sfxButton", "voButton", "notificationButton" })
+            {
+                Engine.AddChild(prefab.transform.Find(button).gameObject, "stop", types["ImageSetter"]);
+            }
+        }
+
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
             Engine.SceneBuilding -= PlaceObjects;
             Engine.SceneBuilding += PlaceObjects;
-            var types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
+            Engine.PrefabBuilding -= PlacePrefabObjects;
+            Engine.PrefabBuilding += PlacePrefabObjects;
+            types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
             Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
+            Engine.SetListenerTable(Listeners);
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

@@ -12,6 +12,25 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal abstract int Count { get; }
+
+        // The calls a scene or prefab wires (persistent listeners): kept through Instantiate, their targets remapped.
+        readonly List<Object> persistentTargets = new List<Object>();
+        readonly List<string> persistentMethods = new List<string>();
+
+        internal void AddPersistentListener(Object target, string method)
+        {
+            for (int i = 0; i < persistentTargets.Count; i++) if (persistentTargets[i] == target && persistentMethods[i] == method) return;
+            persistentTargets.Add(target);
+            persistentMethods.Add(method);
+        }
+
+        protected void InvokePersistent(object arg)
+        {
+            for (int i = 0; i < persistentTargets.Count; i++)
+            {
+                if (persistentTargets[i] is MonoBehaviour mb && mb) Engine.CallByName(mb, persistentMethods[i], arg);
+            }
+        }
     }
 
     [Serializable]
@@ -29,6 +48,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent(null);
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -48,6 +68,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }

@@ -75,6 +75,30 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
+        static Dictionary<string, string> listenerTable = new Dictionary<string, string>();
+
+        /// <summary>The calls a scene or prefab wires to its objects' UnityEvent fields (persistent listeners):
+        /// "Class.eventField" to "Class.Method" of a script on the same object.</summary>
+        public static void SetListenerTable(IDictionary<string, string> table)
+        {
+            listenerTable = new Dictionary<string, string>(table);
+        }
+
+        /// <summary>Raised when a prefab is made, after its references are filled: the start adds what the prefab holds
+        /// besides them (children no field names).</summary>
+        public static event Action<string, GameObject> PrefabBuilding;
+
+        internal static void BuildingPrefab(string path, GameObject prefab)
+        {
+            if (PrefabBuilding != null) PrefabBuilding(path, prefab);
+        }
+
+        /// <summary>A child the scene or prefab holds: made as the loader makes one, carrying the given components.</summary>
+        public static GameObject AddChild(GameObject parent, string name, params Type[] components)
+        {
+            return BlankChild(parent, name, null, false, 0, components);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -484,8 +508,7 @@ namespace UnityEngine
                     continue;
                 }
                 object value = f.GetValue(target);
-                string key = target.GetType().Name + "." + f.Name;
-                if (!referenceTable.ContainsKey(key) && !arrayTable.ContainsKey(key)) key = f.DeclaringType.Name + "." + f.Name;
+                string key = TableKey(target.GetType().Name + "." + f.Name) ?? TableKey(f.DeclaringType.Name + "." + f.Name) ?? "";
                 Type[] parts;
                 Type type = referenceTable.TryGetValue(key, out parts) ? parts[0] : f.FieldType;
                 int count;
@@ -501,6 +524,28 @@ namespace UnityEngine
                 else filled = Blank(type, f.Name, f, go, depth, parts);
                 if (filled is Component c && f.FieldType == typeof(GameObject)) filled = c.gameObject;
                 if (filled != null) f.SetValue(target, filled);
+            }
+            if (target is Component) Wire((Component)target, go);
+        }
+
+        /// <summary>A reference or array entry of the start's tables: one for the active scene ("Scene:Class.field") first.</summary>
+        static string TableKey(string key)
+        {
+            string scoped = ActiveSceneName + ":" + key;
+            if (referenceTable.ContainsKey(scoped) || arrayTable.ContainsKey(scoped)) return scoped;
+            return referenceTable.ContainsKey(key) || arrayTable.ContainsKey(key) ? key : null;
+        }
+
+        static void Wire(Component target, GameObject go)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                string call;
+                var unityEvent = f.GetValue(target) as Events.UnityEventBase;
+                if (unityEvent == null || !listenerTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out call)) continue;
+                string[] parts = call.Split('.');
+                Component receiver = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == parts[0]);
+                if (receiver != null) unityEvent.AddPersistentListener(receiver, parts[1]);
             }
         }
 

@@ -75,6 +75,7 @@ namespace UnityEngine
                     if (go.GetComponent(part) == null) go.AddComponent(part);
                 }
                 Engine.FillReferences(go, 0);
+                Engine.BuildingPrefab(path, go);
             }
             finally
             {
