@@ -33,7 +33,8 @@ namespace Start
             { "SetCloudSaveScene", new[] { "SetCloudSave" } },
         };
 
-        /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>
+        /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/');
+        /// naming that class too sets its place in the order Awake and OnEnable run; "RectTransform" makes the prefab a UI object.</summary>
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
         {
             { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
@@ -41,8 +42,8 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
-            { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
-            { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
+            { "Prefab/Popup/WhatsNewPopup", new[] { "RectTransform", "PopupUIWebView", "WhatsNewPopup" } },
+            { "Prefab/Popup/TutorialPopup", new[] { "RectTransform", "PopupUIWebView" } },
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
             { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
@@ -58,6 +59,9 @@ namespace Start
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
             { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "BarHandler.monsterName", "TMProLocalize" },
+            { "MainUIController.leaveBattleButtonDescription", "UILocalize" },
+            { "StageBar.description", "TMProLocalize" },
             { "SettingMenu.musicButton", "ImageSetter" },
             { "SettingMenu.sfxButton", "ImageSetter" },
             { "SettingMenu.voButton", "ImageSetter" },
@@ -100,14 +104,18 @@ namespace Start
 
         static Dictionary<string, Type> types;
 
-        /// <summary>What prefabs hold besides their fields' objects: the settings' switches carry their stop mark as first child.</summary>
+        /// <summary>What prefabs hold besides their fields' objects: the settings' switches carry their stop mark as first child;
+        /// the news' "don't show again" box starts unticked.</summary>
         static void PlacePrefabObjects(string path, GameObject prefab)
         {
-            if (path != "Prefab/Popup/SettingPopup") return;
-            foreach (string button in new[] { "musicButton", "sfxButton", "voButton", "notificationButton" })
+            if (path == "Prefab/Popup/SettingPopup")
             {
-                Engine.AddChild(prefab.transform.Find(button).gameObject, "stop", types["ImageSetter"]);
+                foreach (string button in new[] { "musicButton", "sfxButton", "voButton", "notificationButton" })
+                {
+                    Engine.AddChild(prefab.transform.Find(button).gameObject, "stop", types["ImageSetter"]);
+                }
             }
+            if (path == "Prefab/Popup/WhatsNewPopup") prefab.transform.Find("check").GetComponent<UnityEngine.UI.Image>().enabled = false;
         }
 
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>

@@ -266,6 +266,14 @@ public class PluginWrapper : Singleton<PluginWrapper>
 
     public void ShowTermsOfService() { Application.OpenURL(cargo.TermsOfServiceLink); }
 
-    public void ShowTutorial() { Application.OpenURL(cargo.TutorialLink); }
+    /// <summary>
+    /// The tutorial pages open in the game's own web view popup (TutorialPopup loads TutorialLink).
+    /// </summary>
+    public void ShowTutorial()
+    {
+        System.Collections.Hashtable parameters = new System.Collections.Hashtable();
+        parameters[PopupProperty.Prefab] = Resources.Load<GameObject>("Prefab/Popup/TutorialPopup");
+        SceneInstance<PopupManager>.Instance.ShowPopup(parameters);
+    }
     #endregion
 }

@@ -9,7 +9,7 @@ namespace CalviNor
 {
 	/// <summary>
 	/// The texts, fonts and font size offset of the current language, read from
-	/// Resources/Localization/{language}. A key with no text gives the key itself.
+	/// Resources/Localization/{language}. A key with no text in any language gives the key itself.
 	/// </summary>
 	public class Localization
 	{
@@ -59,7 +59,8 @@ namespace CalviNor
 		}
 
 		/// <summary>
-		/// A language with no data file reads the English texts but keeps its name.
+		/// A language with no data file reads the English texts but keeps its name; a key its file
+		/// lacks reads the English text.
 		/// </summary>
 		private static Localization Load(string language)
 		{
@@ -70,6 +71,16 @@ namespace CalviNor
 			}
 			Localization localization = JsonConvert.DeserializeObject<Localization>(data.text);
 			localization.languageName = language;
+			if (language != DefaultLanguage)
+			{
+				foreach (KeyValuePair<string, string> text in Load(DefaultLanguage).texts)
+				{
+					if (!localization.texts.ContainsKey(text.Key))
+					{
+						localization.texts[text.Key] = text.Value;
+					}
+				}
+			}
 			return localization;
 		}
 

@@ -581,7 +581,8 @@ namespace UnityEngine
                     Component own = go.GetComponent(type);
                     if (own != null) return own;
                 }
-                if (!prefab && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
+                // The scene's one object of a game class, unless the start's tables say what this reference holds.
+                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
                     Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
                                                 .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);

@@ -63,16 +63,18 @@ namespace UnityEngine
             }
             string name = Path.GetFileName(path);
             Type script = FindScript(name);
-            Type transformType = script != null && IsUiScript(script) ? typeof(RectTransform) : null;
+            // The table may name the script among its parts (their order is the order Awake and OnEnable run) and a RectTransform.
+            var parts = Engine.PrefabParts(path).ToList();
+            if (script != null && !parts.Contains(script)) parts.Insert(0, script);
+            Type transformType = (script != null && IsUiScript(script)) || parts.Contains(typeof(RectTransform)) ? typeof(RectTransform) : null;
             var go = new GameObject(name, transformType, true);
             bool wasBuilding = Engine.Building;
             Engine.Building = true;
             try
             {
-                if (script != null) go.AddComponent(script);
-                foreach (Type part in Engine.PrefabParts(path).Concat(asked == null ? new Type[0] : new[] { asked }))
+                foreach (Type part in parts.Concat(asked == null ? new Type[0] : new[] { asked }))
                 {
-                    if (go.GetComponent(part) == null) go.AddComponent(part);
+                    if (!typeof(Transform).IsAssignableFrom(part) && go.GetComponent(part) == null) go.AddComponent(part);
                 }
                 Engine.FillReferences(go, 0);
                 Engine.BuildingPrefab(path, go);
