@@ -17,7 +17,7 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "WhatsNewHandler",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView", "WhatsNewHandler",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -47,6 +47,7 @@ namespace Start
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
             { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
+            { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -54,11 +55,13 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
-            { "MainHeroTableView.customizationCell", "CustomizationCell" },
-            { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
-            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "HeroesTableView.tableViewCell", "HeroCell" },
+            { "HeroesTableView.weaponCell", "ReturnCell" },
+            { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
             { "BarHandler.monsterName", "TMProLocalize" },
             { "MainUIController.leaveBattleButtonDescription", "UILocalize" },
             { "StageBar.description", "TMProLocalize" },
