@@ -25,7 +25,7 @@ namespace Start
             {
                 case "tap":
                     if (words.Length < 2) break;
-                    Tap(words[1]);
+                    Tap(string.Join(" ", words.Skip(1)));
                     Engine.Frame();
                     return true;
                 case "press":

@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using CalviNor;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The start, the age gate, prestige, the second journey, the settings, the news and the sounds, as the start runs them.</summary>
+    public class FlowTests
+    {
+        /// <summary>The scenes the game passes through until it reaches the given one.</summary>
+        static List<string> ScenesUntil(string scene)
+        {
+            var scenes = new List<string> { Engine.ActiveSceneName };
+            for (int i = 0; i < 900 && Engine.ActiveSceneName != scene; i++)
+            {
+                Engine.Frame();
+                if (scenes.Last() != Engine.ActiveSceneName) scenes.Add(Engine.ActiveSceneName);
+            }
+            return scenes;
+        }
+
+        static T Find<T>(string path) where T : Component { return Commands.Find(path).GetComponent<T>(); }
+
+        [Fact]
+        public void ANewGameGoesThroughTheOpeningIntoTheJourneyAndTheNextStartStraightThere()
+        {
+            using (var run = new GameRun())
+            {
+                Assert.Equal(new[] { "boot", "opening", "GameScene" }, ScenesUntil("GameScene"));
+                Assert.False(GameSave.IsNewGame);
+
+                run.Restart();
+                Assert.Equal(new[] { "boot", "GameScene" }, ScenesUntil("GameScene"));
+                Assert.Empty(run.Exceptions());
+            }
+        }
+
+        [Fact]
+        public void AnUnfinishedPrestigeResumesInThePrestigeSceneAndEndsInTheJourneyWithItsRelics()
+        {
+            using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.IsTimeTravelling = true; GameSave.CachedRelics = 5; }))
+            {
+                run.WaitForScene("PrestigeScene");
+                run.Run("press PrestigeHandler Prestige");
+                run.WaitForScene("GameScene");
+                run.Wait(15);
+                Assert.Equal("5", run.Text("MainMenuInfoUpdater/keyCount"));
+                Assert.False(GameSave.IsTimeTravelling);
+            }
+        }
+
+        [Fact]
+        public void InACoppaCountryTheBirthdayIsAskedBeforeTheGame()
+        {
+            using (var run = new GameRun(r => GameSave.GeoIpLocationCountryCode = "US"))
+            {
+                run.Wait(3);
+                Assert.Equal("boot", Engine.ActiveSceneName);
+                run.Run("press BirthdayPopup(Clone) SelectDate", "press datePicker AddYears -20", "press datePicker Done");
+                Assert.Equal(DateTime.Today.AddYears(-20).ToString("dd-MM-yyyy"), run.Text("BirthdayPopup(Clone)/selectedDateText"));
+                run.Run("press BirthdayPopup(Clone) EnterGame");
+                run.WaitForScene("GameScene");
+                Assert.Equal(DateTime.Today.AddYears(-20).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), GameSave.PlayerBirthday);
+                Assert.True(PluginWrapper.Instance.IsValidAge);
+
+                run.Restart();
+                run.WaitForScene("GameScene");
+                Assert.Empty(run.Exceptions());
+            }
+        }
+
+        [Fact]
+        public void AnInvalidSavedBirthdayShowsThePickerAgain()
+        {
+            using (var run = new GameRun(r =>
+            {
+                GameSave.GeoIpLocationCountryCode = "US";
+                GameSave.IsValidBirthday = true;
+                GameSave.PlayerBirthday = "not a date";
+            }))
+            {
+                run.Wait(5);
+                Assert.Equal("boot", Engine.ActiveSceneName);
+                Assert.NotNull(Commands.Find("BirthdayPopup(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void APrestigeGrantsItsRelicsAndResetsTheProgress()
+        {
+            using (var run = new GameRun(r => { GameSave.SetHeroLevel(0, 400); GameSave.TotalRound = 40; }))
+            {
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                run.Run("press ActiveSkillButtonManager TimeTravelSkill", "wait 1");
+                Assert.Equal("<sprite=2> 14", run.Text("PrestigePopup(Clone)/dataTexts (4)"));
+                run.Run("press PrestigePopup(Clone) Comfirm");
+                run.WaitForScene("PrestigeScene");
+                run.Run("press PrestigeHandler Prestige");
+                run.WaitForScene("GameScene");
+                run.Wait(15);
+
+                Assert.Equal("14", run.Text("MainMenuInfoUpdater/keyCount"));
+                Assert.Equal(1, GameSave.PrestigeTimes);
+                Assert.Equal(1, GameSave.GetHeroLevel(0));
+                Assert.Equal("Stage 1 - 1 / 10", run.Text("stageBar/description"));
+                Assert.Empty(run.Exceptions());
+            }
+        }
+
+        [Fact]
+        public void APrestigeWithNoBonusIsRefused()
+        {
+            using (var run = new GameRun(r => { GameSave.SetHeroLevel(0, 400); GameSave.StoreRelicsPermanentMultiplier = 0; }))
+            {
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                run.Run("press ActiveSkillButtonManager TimeTravelSkill", "wait 1", "press PrestigePopup(Clone) Comfirm", "wait 2");
+                Assert.Equal("GameScene", Engine.ActiveSceneName);
+                Assert.False(GameSave.IsTimeTravelling);
+                Assert.Equal(0, GameSave.PrestigeTimes);
+            }
+        }
+
+        [Fact]
+        public void TheSecondJourneyOpensFromTheSwitchCellWithItsOwnData()
+        {
+            using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.SetHeroLevel(0, 1000); }))
+            {
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                Assert.Equal("Switch Journey", run.Text("switchJourneyCell/switchJourneyText"));
+                run.Run("press switchJourneyCell SwitchJourneyButtonOnClick", "wait 1", "tap SecondJourneyInfoPopup(Clone)/confirmButton");
+                Assert.Equal(new[] { "opening 2", "GameScene 2" }, ScenesUntil("GameScene 2"));
+                run.Wait(1);
+                Assert.True(GameSave.IsSecondJourney);
+                Assert.Equal("Champion", run.Text("mainHeroCell(Clone)/name"));
+                Assert.Equal("1", run.Text("mainHeroCell(Clone)/level"));
+                Assert.Empty(run.Exceptions());
+            }
+        }
+
+        [Fact]
+        public void EachJourneyKeepsItsProgressAndTheReturnCellComesBackToTheFirst()
+        {
+            using (var run = new GameRun(r =>
+            {
+                GameSave.IsNewGame = false;
+                GameSave.FirstTimeSwitchJourney = false;
+                GameSave.SwitchToJourney(GameSave.Journey.SecondJourney);
+                GameSave.SetHeroLevel(0, 50);
+                GameSave.SwitchToJourney(GameSave.Journey.FirstJourney);
+                GameSave.SetHeroLevel(0, 1000);
+                GameSave.TotalRound = 12;
+            }))
+            {
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                string firstStage = run.Text("stageBar/description");
+                run.Run("press switchJourneyCell SwitchJourneyButtonOnClick");
+                run.WaitForScene("SwitchJourneyScene");
+                run.Run("press SwitchJourneySceneHandler Prestige");
+                run.WaitForScene("GameScene 2");
+                run.Wait(1);
+                Assert.Equal("50", run.Text("mainHeroCell(Clone)/level"));
+                Assert.Equal("Stage 1 - 1 / 10", run.Text("stageBar/description"));
+
+                run.Run("press customizationCell(Clone) SwitchJourney");
+                run.WaitForScene("SwitchJourneyScene");
+                run.Run("press SwitchJourneySceneHandler Prestige");
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                Assert.True(GameSave.IsFirstJourney);
+                Assert.Equal("1000", run.Text("mainHeroCell(Clone)/level"));
+                Assert.Equal(firstStage, run.Text("stageBar/description"));
+            }
+        }
+
+        [Fact]
+        public void TheSettingsSwitchTheMusicTheLanguageAndReplayTheStory()
+        {
+            using (var run = GameRun.InJourney())
+            try
+            {
+                run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ToggleMusic False");
+                Assert.False(GameSave.MusicOn);
+                Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
+
+                run.Run("press SettingPopup(Clone) ChangeLanguages French");
+                Assert.StartsWith("Ennemi ", run.Text("hpBar/monsterName"));
+                Assert.Equal("Étape 1 - 1 / 10", run.Text("stageBar/description"));
+
+                run.Run("press SettingPopup(Clone) ShowStory");
+                Assert.Equal(new[] { "opening", "GameScene" }, ScenesUntil("GameScene"));
+                run.Restart();
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                Assert.StartsWith("Ennemi ", run.Text("hpBar/monsterName"));
+                Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
+                Assert.Empty(run.Exceptions());
+            }
+            finally
+            {
+                Localization.language = "English";
+            }
+        }
+
+        [Fact]
+        public void NotificationsTurnBackOnOnlyBehindTheMathGate()
+        {
+            using (var run = GameRun.InJourney())
+            {
+                Assert.True(GameSave.NotificationOn);
+                run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ToggleNotification");
+                Assert.False(GameSave.NotificationOn);
+
+                run.Run("press SettingPopup(Clone) ToggleNotification", "wait 1");
+                int[] terms = run.Text("MathGatePopup(Clone)/formulaString").Split(' ').Where(w => char.IsDigit(w[0])).Select(int.Parse).ToArray();
+                run.Run("tap MathGatePopup(Clone)/numberButtons (1)", "tap MathGatePopup(Clone)/numberButtons (0)", "tap MathGatePopup(Clone)/numberButtons (0)",
+                    "press MathGatePopup(Clone) Enter", "wait 1");
+                Assert.False(GameSave.NotificationOn);
+                Assert.Equal("That is not the right answer. Ask a grown-up for help.", run.Text("SimplePopup(Clone)/descriptionText"));
+
+                run.Run("tap SimplePopup(Clone)/confirmButton", "press MathGatePopup(Clone) Backspace", "press MathGatePopup(Clone) Backspace",
+                    "press MathGatePopup(Clone) Backspace");
+                foreach (char digit in (terms[0] + terms[1]).ToString()) run.Run("tap MathGatePopup(Clone)/numberButtons (" + digit + ")");
+                run.Run("press MathGatePopup(Clone) Enter", "wait 1");
+                Assert.True(GameSave.NotificationOn);
+                Assert.Null(Commands.Find("MathGatePopup(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void TheNewsShowInTheirWebViewUntilTheyAreNotToBeShownAgain()
+        {
+            using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.GeneralTutorial = -1; }))
+            {
+                run.WaitForScene("GameScene");
+                run.Wait(1);
+                run.Run("press WhatsNewHandler CheckAndDisplayWhatsNewPopup", "wait 1");
+                var page = Find<WebViewObject>("WhatsNewPopup(Clone)");
+                Assert.Equal("https://www.example.com/news/event", page.Url);
+                Assert.True(page.Visible);
+
+                run.Run("press WhatsNewPopup(Clone) DontShowAgain", "press WhatsNewPopup(Clone) Close", "wait 1");
+                Assert.Equal(1, GameSave.NewsVersion);
+                run.Run("press WhatsNewHandler CheckAndDisplayWhatsNewPopup", "wait 1");
+                Assert.Null(Commands.Find("WhatsNewPopup(Clone)"));
+
+                run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ShowTutorial", "wait 1");
+                Assert.Equal("https://www.example.com/tutorial?lang=English&platform=android", Find<WebViewObject>("TutorialPopup(Clone)").Url);
+                Assert.Empty(run.Exceptions());
+            }
+        }
+    }
+}
