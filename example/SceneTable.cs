@@ -18,6 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView", "WhatsNewHandler",
+            "SubdollarController", "BundleButton",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -48,6 +49,11 @@ namespace Start
             { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
+            { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
+            { "Prefab/RewardButtons/", new[] { "Button" } },
+            { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -61,10 +67,17 @@ namespace Start
             { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
             { "HeroesTableView.tableViewCell", "HeroCell" },
             { "HeroesTableView.weaponCell", "ReturnCell" },
+            { "StageBar.description", "UILocalize Text" },
+            { "BarHandler.monsterName", "UILocalize Text" },
+            { "MainUIController.leaveBattleButtonDescription", "UILocalize Text" },
+            { "DailyRewardPopup.collectButton", "Button ImageSetter" },
+            { "ShopTableView.tableViewCell", "ShopCell" },
+            { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
+            { "ShopCell.price", "TextMeshProUGUI" },
+            { "BundleCell.button", "Button TextMeshProUGUI" },
+            { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
+            { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
-            { "BarHandler.monsterName", "TMProLocalize" },
-            { "MainUIController.leaveBattleButtonDescription", "UILocalize" },
-            { "StageBar.description", "TMProLocalize" },
             { "SettingMenu.musicButton", "ImageSetter" },
             { "SettingMenu.sfxButton", "ImageSetter" },
             { "SettingMenu.voButton", "ImageSetter" },
@@ -79,9 +92,16 @@ namespace Start
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
             { "MultiButton.buttons", 3 },
+            { "StageProgress.stageIcons", 3 },
+            { "TaskPopup.stepIcon", 2 },
+            { "TaskPopup.stepDescription", 2 },
+            { "TaskPopup.stepProgressBar", 2 },
+            { "StageProgress.roundTexts", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
             { "PrestigePopup.dataTexts", 5 },
             { "MathGatePopup.numberButtons", 10 },
+            { "HeroUpgradeButton.priceTags", 3 },
+            { "DailyRewardCellGroup.cellList", 7 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
@@ -90,19 +110,51 @@ namespace Start
             { "FloatInEffect.duration", "1" },
         };
 
-        /// <summary>The calls the scenes and prefabs wire to their objects' events: "Class.eventField" to "Class.Method" on the same object.</summary>
+        /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
+        public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
+        {
+            { "stageTransition.Victory", "OnStageTransitionEnd" },
+            { "stageTransition.fadeout", "OnStageTransitionEnd" },
+        };
+
+        /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",
+        /// the component on the object or one of its parents.</summary>
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
-        /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on.</summary>
+        /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>
         static void PlaceObjects(string scene)
         {
             if (scene != "GameScene" && scene != "GameScene 2") return;
             var ground = new GameObject("CoinCollider");
             ground.AddComponent<BoxCollider2D>().size = new Vector2(20f, 1f);
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            PlaceShop(scene);
+        }
+
+        /// <summary>The effect shop at the path BundleNotificationPopup finds it by, with its bundle rows: the sub-dollar
+        /// offer (22), after the two bundles of the second journey (20, 21).</summary>
+        static void PlaceShop(string scene)
+        {
+            var shopMenu = new GameObject("ShopMenu");
+            shopMenu.transform.SetParent(new GameObject("Menus").transform, false);
+            var shop = new GameObject("ShopEffect");
+            shop.transform.SetParent(shopMenu.transform, false);
+            int[] bundles = scene == "GameScene 2" ? new[] { 20, 21, 22 } : new[] { 22 };
+            Set(shop.AddComponent<ShopTableView>(), "bundleCells", bundles
+                .Select(id => (GameTableViewCell)Set(Resources.Load<BundleCell>("Prefab/Shop/Bundle" + id), "bundleId", id)).ToArray());
+        }
+
+        static T Set<T>(T target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); break; }
+            }
+            return target;
         }
 
         static Dictionary<string, Type> types;
@@ -134,7 +186,9 @@ namespace Start
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
-            Engine.SetListenerTable(Listeners);
+            Engine.SetAnimationEventTable(AnimationEvents);
+            Engine.SetListenerTable(Listeners.Where(e => types.ContainsKey(e.Value.Split('.')[0])).ToDictionary(e => e.Key,
+                e => new KeyValuePair<Type, string>(types[e.Value.Split('.')[0]], e.Value.Split('.')[1])));
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

@@ -11,25 +11,23 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        // The listener a scene or prefab wires (a target and its method's name), remapped when the object is copied.
+        MonoBehaviour persistentTarget;
+        string persistentMethod;
+
         internal abstract int Count { get; }
 
-        // The calls a scene or prefab wires (persistent listeners): kept through Instantiate, their targets remapped.
-        readonly List<Object> persistentTargets = new List<Object>();
-        readonly List<string> persistentMethods = new List<string>();
+        internal bool HasPersistentCall { get { return persistentTarget != null; } }
 
-        internal void AddPersistentListener(Object target, string method)
+        internal void SetPersistentCall(MonoBehaviour target, string method)
         {
-            for (int i = 0; i < persistentTargets.Count; i++) if (persistentTargets[i] == target && persistentMethods[i] == method) return;
-            persistentTargets.Add(target);
-            persistentMethods.Add(method);
+            persistentTarget = target;
+            persistentMethod = method;
         }
 
-        protected void InvokePersistent(object arg)
+        protected void InvokePersistentCall(object arg)
         {
-            for (int i = 0; i < persistentTargets.Count; i++)
-            {
-                if (persistentTargets[i] is MonoBehaviour mb && mb) Engine.CallByName(mb, persistentMethods[i], arg);
-            }
+            if (persistentTarget) Engine.CallByName(persistentTarget, persistentMethod, arg);
         }
     }
 
@@ -48,7 +46,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            InvokePersistent(null);
+            InvokePersistentCall(null);
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -68,7 +66,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            InvokePersistent(arg0);
+            InvokePersistentCall(arg0);
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }
