@@ -191,8 +191,10 @@ namespace Game.Tests
                 Assert.False(GameSave.MusicOn);
                 Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
 
+                string english = run.Text("hpBar/monsterName");
                 run.Run("press SettingPopup(Clone) ChangeLanguages French");
-                Assert.StartsWith("Ennemi ", run.Text("hpBar/monsterName"));
+                Assert.NotEqual(english, run.Text("hpBar/monsterName"));
+                Assert.Equal(Localization.Get(DataCenter.Instance.CurrentEnemy.Name), run.Text("hpBar/monsterName"));
                 Assert.Equal("Étape 1 - 1 / 10", run.Text("stageBar/description"));
 
                 run.Run("press SettingPopup(Clone) ShowStory");
@@ -200,7 +202,8 @@ namespace Game.Tests
                 run.Restart();
                 run.WaitForScene("GameScene");
                 run.Wait(1);
-                Assert.StartsWith("Ennemi ", run.Text("hpBar/monsterName"));
+                Assert.Equal("French", Localization.language);
+                Assert.Equal(Localization.Get(DataCenter.Instance.CurrentEnemy.Name), run.Text("hpBar/monsterName"));
                 Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
                 Assert.Empty(run.Exceptions());
             }
@@ -221,14 +224,14 @@ namespace Game.Tests
 
                 run.Run("press SettingPopup(Clone) ToggleNotification", "wait 1");
                 int[] terms = run.Text("MathGatePopup(Clone)/formulaString").Split(' ').Where(w => char.IsDigit(w[0])).Select(int.Parse).ToArray();
-                run.Run("tap MathGatePopup(Clone)/numberButtons (1)", "tap MathGatePopup(Clone)/numberButtons (0)", "tap MathGatePopup(Clone)/numberButtons (0)",
+                run.Run("tap \"MathGatePopup(Clone)/numberButtons (1)\"", "tap \"MathGatePopup(Clone)/numberButtons (0)\"", "tap \"MathGatePopup(Clone)/numberButtons (0)\"",
                     "press MathGatePopup(Clone) Enter", "wait 1");
                 Assert.False(GameSave.NotificationOn);
                 Assert.Equal("That is not the right answer. Ask a grown-up for help.", run.Text("SimplePopup(Clone)/descriptionText"));
 
                 run.Run("tap SimplePopup(Clone)/confirmButton", "press MathGatePopup(Clone) Backspace", "press MathGatePopup(Clone) Backspace",
                     "press MathGatePopup(Clone) Backspace");
-                foreach (char digit in (terms[0] + terms[1]).ToString()) run.Run("tap MathGatePopup(Clone)/numberButtons (" + digit + ")");
+                foreach (char digit in (terms[0] + terms[1]).ToString()) run.Run("tap \"MathGatePopup(Clone)/numberButtons (" + digit + ")\"");
                 run.Run("press MathGatePopup(Clone) Enter", "wait 1");
                 Assert.True(GameSave.NotificationOn);
                 Assert.Null(Commands.Find("MathGatePopup(Clone)"));

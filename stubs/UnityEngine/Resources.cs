@@ -66,8 +66,8 @@ namespace UnityEngine
             // The table may name the script among its parts (their order is the order Awake and OnEnable run) and a RectTransform.
             var parts = Engine.PrefabParts(path).ToList();
             if (script != null && !parts.Contains(script)) parts.Insert(0, script);
-            Type transformType = (script != null && IsUiScript(script)) || parts.Contains(typeof(RectTransform)) ? typeof(RectTransform) : null;
-            var go = new GameObject(name, transformType, true);
+            bool ui = parts.Any(t => typeof(RectTransform).IsAssignableFrom(t) || IsUiScript(t));
+            var go = new GameObject(name, ui ? typeof(RectTransform) : null, true);
             bool wasBuilding = Engine.Building;
             Engine.Building = true;
             try
