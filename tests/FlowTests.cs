@@ -196,6 +196,7 @@ namespace Game.Tests
                 Assert.NotEqual(english, run.Text("hpBar/monsterName"));
                 Assert.Equal(Localization.Get(DataCenter.Instance.CurrentEnemy.Name), run.Text("hpBar/monsterName"));
                 Assert.Equal("Étape 1 - 1 / 10", run.Text("stageBar/description"));
+                Assert.Equal("Hero 3", Localization.Get("txt_master_3"));
 
                 run.Run("press SettingPopup(Clone) ShowStory");
                 Assert.Equal(new[] { "opening", "GameScene" }, ScenesUntil("GameScene"));
@@ -258,6 +259,57 @@ namespace Game.Tests
                 run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ShowTutorial", "wait 1");
                 Assert.Equal("https://www.example.com/tutorial?lang=English&platform=android", Find<WebViewObject>("TutorialPopup(Clone)").Url);
                 Assert.Empty(run.Exceptions());
+            }
+        }
+
+        static GameRun InSecondJourneyWithGold()
+        {
+            var run = new GameRun(r =>
+            {
+                GameSave.IsNewGame = false;
+                GameSave.SwitchToJourney(GameSave.Journey.SecondJourney);
+                GameSave.MainCurrency = 100000;
+            });
+            run.WaitForScene("GameScene 2");
+            run.Wait(1);
+            return run;
+        }
+
+        const string Hero = "HeroesTableView/tableViewScript/tableViewCell(Clone)#";
+        static AudioSource Voice { get { return Find<AudioSource>("InGameVoiceOverController/voAudioSource/baseAudioSource"); } }
+        static AudioSource Sound { get { return SoundManager.Instance.GetComponents<AudioSource>().First(a => !a.loop); } }
+
+        [Fact]
+        public void AVoiceOverAnswersAHiredHeroAndAMenuTapClicks()
+        {
+            using (var run = InSecondJourneyWithGold())
+            {
+                run.Run("press " + Hero + "0 OnFirstClick");
+                Assert.StartsWith("unlock_master_", Voice.clip.name);
+                Assert.True(Voice.isPlaying);
+                Assert.Equal(1f, Voice.volume);
+
+                run.Run("tap \"menuButtons (1)\"");
+                Assert.Equal("MenuButtonClick", Sound.clip.name);
+                Assert.True(Sound.isPlaying);
+            }
+        }
+
+        [Fact]
+        public void MutedSwitchesSilenceTheVoiceTheSoundsAndTheMusic()
+        {
+            using (var run = InSecondJourneyWithGold())
+            {
+                run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ToggleVO False",
+                    "press SettingPopup(Clone) ToggleSfx False", "press SettingPopup(Clone) ToggleMusic False", "press SettingPopup(Clone) Close", "wait 1");
+                Assert.Equal(0f, Voice.volume);
+                Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
+
+                run.Run("press " + Hero + "0 OnFirstClick", "tap \"menuButtons (1)\"", "wait 2");
+                Assert.False(Voice.isPlaying);
+                Assert.DoesNotContain("unlock_master_", run.Log.ToString());
+                Assert.False(Sound.isPlaying);
+                Assert.Equal(1, GameSave.GetHeroLevel(1));
             }
         }
     }
