@@ -17,7 +17,7 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
             "SubdollarController", "BundleButton",
         };
 
@@ -42,6 +42,9 @@ namespace Start
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
+            { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
+            { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
@@ -63,6 +66,15 @@ namespace Start
             { "BundleCell.button", "Button TextMeshProUGUI" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
+            { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
+            { "MainHeroTableView.customizationCell", "CustomizationCell" },
+            { "MainHeroTableView.pelreraCell", "PelreraCell" },
+            { "MainHeroTableView.tableViewCell", "ActiveSkillCell" },
+            { "HeroesTableView.tableViewCell", "HeroCell" },
+            { "HeroesTableView.weaponCell", "ReturnCell" },
+            { "StageBar.description", "UILocalize Text" },
+            { "BarHandler.monsterName", "UILocalize Text" },
+            { "MainUIController.leaveBattleButtonDescription", "UILocalize Text" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -73,6 +85,14 @@ namespace Start
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
             { "DailyRewardCellGroup.cellList", 7 },
+            { "MultiButton.buttons", 3 },
+            { "StageProgress.stageIcons", 3 },
+            { "TaskPopup.stepIcon", 2 },
+            { "TaskPopup.stepDescription", 2 },
+            { "TaskPopup.stepProgressBar", 2 },
+            { "StageProgress.roundTexts", 3 },
+            { "MainHeroUpgradeButton.priceTags", 3 },
+            { "HeroUpgradeButton.priceTags", 3 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
@@ -86,6 +106,13 @@ namespace Start
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
+        };
+
+        /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
+        public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
+        {
+            { "stageTransition.Victory", "OnStageTransitionEnd" },
+            { "stageTransition.fadeout", "OnStageTransitionEnd" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>
@@ -134,6 +161,7 @@ namespace Start
             Engine.SetValueTable(Values);
             Engine.SetListenerTable(Listeners.Where(e => types.ContainsKey(e.Value.Split('.')[0])).ToDictionary(e => e.Key,
                 e => new KeyValuePair<Type, string>(types[e.Value.Split('.')[0]], e.Value.Split('.')[1])));
+            Engine.SetAnimationEventTable(AnimationEvents);
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

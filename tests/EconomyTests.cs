@@ -8,6 +8,7 @@ namespace Game.Tests
     public class EconomyTests
     {
         const int Day = 86400;
+        const string Shop = "ShopEffect/tableViewScript/";
 
         [Fact]
         public void TheDailyRewardIsClaimedOnceADayAndAMissedDayRestartsTheStreak()
@@ -33,29 +34,21 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
         }
-        static GameRun WithGems(long gems)
-        {
-            var run = new GameRun(r => GameSave.PremiumCurrency = gems);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
-            return run;
-        }
-
         [Fact]
         public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
         {
-            using var run = WithGems(60);
-            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "wait 12");
+            using var run = GameRun.InJourney(r => GameSave.PremiumCurrency = 60);
+            run.Run("press " + Shop + "tableViewCell(Clone)#0 OnButtonClick", "wait 12");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.GetPurchaseRecord(ShopItemData.CoinRain));
             Assert.True(GameSave.MainCurrency > 0);
 
-            run.Run("press tableViewCell(Clone)#2 OnButtonClick", "wait 1");
+            run.Run("press " + Shop + "tableViewCell(Clone)#2 OnButtonClick", "wait 1");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
             Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
 
-            run.Run("press tableViewCell(Clone)#10 OnButtonClick", "wait 12");
+            run.Run("press " + Shop + "tableViewCell(Clone)#10 OnButtonClick", "wait 12");
             Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
         }
 
@@ -63,11 +56,11 @@ namespace Game.Tests
         public void ARealMoneyPackGoesToTheStoreAndGrantsNothingUnpaid()
         {
             using var run = GameRun.InJourney();
-            run.Run("press shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            run.Run("press " + Shop + "shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.GoldUp));
             Assert.Equal(1f, GameSave.StoreGoldPermanentMultiplier);
 
-            run.Run("press tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            run.Run("press " + Shop + "tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
             Assert.Equal("0", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(0, GameSave.IAPPurchaseSuccess);
 
@@ -87,13 +80,11 @@ namespace Game.Tests
         [Fact]
         public void TheSubDollarOfferIsShownAtStageElevenForSeventyTwoHoursAndItsPurchaseGoesToTheStore()
         {
-            using var run = new GameRun(r =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.HighestRound = 11;
                 GameSave.EasterEventEndDate = DateTime.Now.AddDays(2).ToString("g");
             });
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
             Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.StartsWith("1d 23:", run.Text("BundleButton/timerText/text"));
 
@@ -115,13 +106,12 @@ namespace Game.Tests
         [Fact]
         public void AnExpiredSubDollarOfferIsGoneAndStaysGone()
         {
-            using var run = new GameRun(r =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.HighestRound = 11;
                 GameSave.SubdollarEndDate = DateTime.Now.AddHours(-1).ToString("g");
             });
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(6f);
+            run.Wait(5f);
             Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.Null(run.Text("Bundle22(Clone)/price"));
             Assert.True(GameSave.HaveShownSubdollar2);
