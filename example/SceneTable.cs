@@ -64,6 +64,7 @@ namespace Start
             { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
             { "ShopCell.price", "TextMeshProUGUI" },
             { "BundleCell.button", "Button TextMeshProUGUI" },
+            { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },

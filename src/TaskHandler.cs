@@ -201,6 +201,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         if (currentStepIndex >= currentTask.StepList.Count)
         {
             currentTaskIndex++;
+            GameSave.TaskTutorial = currentTaskIndex;
 
             if (currentTaskIndex < TotalTask)
             {

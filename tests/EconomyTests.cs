@@ -123,5 +123,32 @@ namespace Game.Tests
             Assert.Null(run.Text("Bundle22(Clone)/price"));
             Assert.Empty(run.Exceptions());
         }
+        [Fact]
+        public void AStarterTaskFollowsTheGameMovesOnWhenDoneAndIsResumedAfterARestart()
+        {
+            using var run = GameRun.InJourney(r => GameSave.MainCurrency = 1e6);
+            Assert.Equal("<sprite=0>\n0/100", run.Text("TaskHandler/previewBar/textProgress"));
+
+            ActionController.Instance.GainMainCurrency(1);
+            run.Wait(1f);
+            Assert.Equal("1000001/100", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+            Assert.Equal("0/10", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskPopup(Clone) Next", "wait 1");
+            Assert.Equal("txt_task_name_0", run.Text("TaskPopup(Clone)/taskName"));
+
+            run.Run("press TaskPopup(Clone) Close", "wait 1");
+            ActionController.Instance.UpgradeMainHero(10);
+            run.Wait(1f);
+            Assert.Equal("10/10", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskPopup(Clone) Next", "wait 1");
+            Assert.Equal("txt_task_name_1", run.Text("TaskPopup(Clone)/taskName"));
+            Assert.Equal("0/1000", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
