@@ -59,14 +59,6 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
-            { "DailyRewardPopup.collectButton", "Button ImageSetter" },
-            { "ShopTableView.tableViewCell", "ShopCell" },
-            { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
-            { "ShopCell.price", "TextMeshProUGUI" },
-            { "BundleCell.button", "Button TextMeshProUGUI" },
-            { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
-            { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
-            { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
             { "MainHeroTableView.customizationCell", "CustomizationCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
@@ -76,6 +68,14 @@ namespace Start
             { "StageBar.description", "UILocalize Text" },
             { "BarHandler.monsterName", "UILocalize Text" },
             { "MainUIController.leaveBattleButtonDescription", "UILocalize Text" },
+            { "DailyRewardPopup.collectButton", "Button ImageSetter" },
+            { "ShopTableView.tableViewCell", "ShopCell" },
+            { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
+            { "ShopCell.price", "TextMeshProUGUI" },
+            { "BundleCell.button", "Button TextMeshProUGUI" },
+            { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
+            { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
+            { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -85,7 +85,6 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
-            { "DailyRewardCellGroup.cellList", 7 },
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
             { "TaskPopup.stepIcon", 2 },
@@ -94,6 +93,7 @@ namespace Start
             { "StageProgress.roundTexts", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
             { "HeroUpgradeButton.priceTags", 3 },
+            { "DailyRewardCellGroup.cellList", 7 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
@@ -102,18 +102,18 @@ namespace Start
             { "FloatInEffect.duration", "1" },
         };
 
-        /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",
-        /// the component on the object or one of its parents.</summary>
-        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
-        {
-            { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
-        };
-
         /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
         public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
         {
             { "stageTransition.Victory", "OnStageTransitionEnd" },
             { "stageTransition.fadeout", "OnStageTransitionEnd" },
+        };
+
+        /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",
+        /// the component on the object or one of its parents.</summary>
+        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
+        {
+            { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>
@@ -160,9 +160,9 @@ namespace Start
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
             Engine.SetPrefabTable(Resolve(Prefabs, types));
             Engine.SetValueTable(Values);
+            Engine.SetAnimationEventTable(AnimationEvents);
             Engine.SetListenerTable(Listeners.Where(e => types.ContainsKey(e.Value.Split('.')[0])).ToDictionary(e => e.Key,
                 e => new KeyValuePair<Type, string>(types[e.Value.Split('.')[0]], e.Value.Split('.')[1])));
-            Engine.SetAnimationEventTable(AnimationEvents);
             Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }

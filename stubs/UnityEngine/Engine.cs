@@ -75,15 +75,6 @@ namespace UnityEngine
             valueTable = new Dictionary<string, string>(table);
         }
 
-        static Dictionary<string, KeyValuePair<Type, string>> listenerTable = new Dictionary<string, KeyValuePair<Type, string>>();
-
-        /// <summary>The persistent listeners a scene or prefab wires to its UnityEvent fields: "Class.field" to the
-        /// component (on the object or a parent) and its method that the event calls.</summary>
-        public static void SetListenerTable(IDictionary<string, KeyValuePair<Type, string>> table)
-        {
-            listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
-        }
-
         static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
         static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
         public const float AnimationClipLength = 1f;
@@ -117,6 +108,15 @@ namespace UnityEngine
                     if (receivers.Count > 0) break;
                 }
             }
+        }
+
+        static Dictionary<string, KeyValuePair<Type, string>> listenerTable = new Dictionary<string, KeyValuePair<Type, string>>();
+
+        /// <summary>The persistent listeners a scene or prefab wires to its UnityEvent fields: "Class.field" to the
+        /// component (on the object or a parent) and its method that the event calls.</summary>
+        public static void SetListenerTable(IDictionary<string, KeyValuePair<Type, string>> table)
+        {
+            listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
         }
 
         internal static IEnumerable<Type> PrefabParts(string path)
