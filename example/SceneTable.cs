@@ -50,8 +50,9 @@ namespace Start
             { "Prefab/RewardButtons/", new[] { "Button" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
-            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
+            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu", "StatisticsUpdate" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
+            { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table

@@ -150,5 +150,42 @@ namespace Game.Tests
             Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
             Assert.Empty(run.Exceptions());
         }
+        [Fact]
+        public void TheStatisticsCountHeroLevelsAndTheHighestStageWhoseEleventhBringsTheOffer()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.TotalRound = 9;
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 100);
+                GameSave.MainCurrency = 1e6;
+                GameSave.TaskTutorial = TaskHandler.TotalTask;
+            });
+            ActionController.Instance.UpgradeHero(1, 1);
+            ActionController.Instance.UpgradeHero(1, 9);
+            for (int kills = 0; kills < 2; kills++)
+            {
+                for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
+                run.Wait(2f);
+            }
+            Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
+
+            run.Wait(5f);
+            run.Run("press MainUIController ShowSetting", "wait 1");
+            Assert.Equal("10", run.Text("SettingPopup(Clone)/totalHeroLevel"));
+            Assert.Equal("11", run.Text("SettingPopup(Clone)/highestLevel"));
+            Assert.NotEqual("00:00:00", run.Text("SettingPopup(Clone)/timePlayed"));
+        }
+
+        [Fact]
+        public void AnAchievementRewardIsCollectedOncePerLevelReached()
+        {
+            using var run = GameRun.InJourney(r => UnityEngine.PlayerPrefs.SetString("AchievementLevel", "{\"3\": 2}"));
+            run.Run("press ActionController CollectAchievementReward 4", "press ActionController CollectAchievementReward 3",
+                "press ActionController CollectAchievementReward 3", "press ActionController CollectAchievementReward 3", "wait 1");
+            Assert.Equal("6", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(2, GameSave.GetAchievementRewardLevel(3));
+            Assert.Equal(0, GameSave.GetAchievementRewardLevel(4));
+        }
     }
 }
