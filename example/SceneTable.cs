@@ -53,6 +53,8 @@ namespace Start
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu", "StatisticsUpdate" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
             { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/CalendarPopupPreEvent", new[] { "WinterfestPrePopup" } },
+            { "Prefab/Popup/CalendarPopup", new[] { "WinterfestCalendarPopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table

@@ -10,6 +10,16 @@ namespace Game.Tests
         const int Day = 86400;
         const string Shop = "ShopEffect/tableViewScript/";
 
+        /// <summary>Taps down the stage's last enemy, then its boss: the next stage.</summary>
+        static void KillTheLastEnemyAndTheBoss(GameRun run)
+        {
+            for (int kills = 0; kills < 2; kills++)
+            {
+                for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
+                run.Wait(2f);
+            }
+        }
+
         [Fact]
         public void TheDailyRewardIsClaimedOnceADayAndAMissedDayRestartsTheStreak()
         {
@@ -163,11 +173,7 @@ namespace Game.Tests
             });
             ActionController.Instance.UpgradeHero(1, 1);
             ActionController.Instance.UpgradeHero(1, 9);
-            for (int kills = 0; kills < 2; kills++)
-            {
-                for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
-                run.Wait(2f);
-            }
+            KillTheLastEnemyAndTheBoss(run);
             Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
 
             run.Wait(5f);
@@ -186,6 +192,27 @@ namespace Game.Tests
             Assert.Equal("6", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(2, GameSave.GetAchievementRewardLevel(3));
             Assert.Equal(0, GameSave.GetAchievementRewardLevel(4));
+        }
+        [Fact]
+        public void TheWinterfestPrePopupCountsDownToTheStartAndTwoHundredStagesADayUnlockACalendarPage()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.WinterfestCalendarStartDate = DateTime.Now.AddDays(3).ToString("g");
+                GameSave.StagesPassedToday = 199;
+                GameSave.TotalRound = 3;
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 100);
+            });
+            run.Run("press MainUIController ShowCalendarPopupPreEvent", "wait 1");
+            Assert.StartsWith("2d 23:", run.Text("CalendarPopupPreEvent(Clone)/timerText/text"));
+            Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
+
+            KillTheLastEnemyAndTheBoss(run);
+            Assert.Equal(200, GameSave.StagesPassedToday);
+            Assert.Equal(2, GameSave.CalendarPageBUnlockStatus);
+            Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
+            Assert.Empty(run.Exceptions());
         }
     }
 }
