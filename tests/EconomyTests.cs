@@ -214,5 +214,27 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
             Assert.Empty(run.Exceptions());
         }
+        [Fact]
+        public void RemoteCreditsAreGrantedEachByItsTypeOnceWithAPopup()
+        {
+            using var run = GameRun.InJourney(r => GameSave.CachedRemoteCredits = "[" +
+                "{'ProductType':'Gems','Message':'Sorry','Quantity':50,'Source':'support'}," +
+                "{'ProductType':'DEBUG_KEY','Message':'','Quantity':7,'Source':'support'}," +
+                "{'ProductType':'DEBUG_WP','Message':'','Quantity':3,'Source':'support'}," +
+                "{'ProductType':'DEBUG_GOLD_SECOND','Message':'','Quantity':2,'Source':'support'}]");
+            run.Wait(5f);
+            Assert.Equal("50", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("7", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.Equal(3, DataCenter.Instance.WeaponPoint);
+            Assert.Equal(string.Empty, GameSave.CachedRemoteCredits);
+            Assert.Equal("Reward 50 from Gems\nSorry", run.Text("SimplePopup(Clone)/descriptionText"));
+            GameSave.ToggleJourney();
+            Assert.Equal(170, GameSave.MainCurrency, 6);
+            GameSave.ToggleJourney();
+
+            run.Wait(5f);
+            Assert.Equal("50", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
