@@ -18,7 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
-            "SubdollarController", "BundleButton",
+            "SubdollarController", "BundleButton", "MenuInfoUpdater",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -77,6 +77,7 @@ namespace Start
             { "ShopCell.price", "TextMeshProUGUI" },
             { "BundleCell.button", "Button TextMeshProUGUI" },
             { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
+            { "MenuInfoUpdater.baseMenu", "UITweenFadeCrossAnimation" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
         };
@@ -97,12 +98,15 @@ namespace Start
             { "MainHeroUpgradeButton.priceTags", 3 },
             { "HeroUpgradeButton.priceTags", 3 },
             { "DailyRewardCellGroup.cellList", 7 },
+            { "MenuInfoUpdater.currencyIcons", 7 },
+            { "MenuSwitcher.transitions", 2 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+            { "MenuSwitcher.fadeInOnStart", "true" },
         };
 
         /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
@@ -117,6 +121,7 @@ namespace Start
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
+            { "MenuController.OnMenuSwitched", "MenuInfoUpdater.OnMenuSwitched" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>

@@ -10,6 +10,12 @@ namespace Game.Tests
         const int Day = 86400;
         const string Shop = "ShopEffect/tableViewScript/";
 
+        static bool Active(string path)
+        {
+            UnityEngine.GameObject go = Start.Commands.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
         /// <summary>Taps down the stage's last enemy, then its boss: the next stage.</summary>
         static void KillTheLastEnemyAndTheBoss(GameRun run)
         {
@@ -136,7 +142,8 @@ namespace Game.Tests
         [Fact]
         public void AStarterTaskFollowsTheGameMovesOnWhenDoneAndIsResumedAfterARestart()
         {
-            using var run = GameRun.InJourney(r => GameSave.MainCurrency = 1e6);
+            // An earlier run in this process may have left a task popup open: its static flag stays set.
+            using var run = GameRun.InJourney(r => { TaskPopup.IsShowing = false; GameSave.MainCurrency = 1e6; });
             Assert.Equal("<sprite=0>\n0/100", run.Text("TaskHandler/previewBar/textProgress"));
 
             ActionController.Instance.GainMainCurrency(1);
@@ -234,6 +241,35 @@ namespace Game.Tests
 
             run.Wait(5f);
             Assert.Equal("50", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Empty(run.Exceptions());
+        }
+        [Fact]
+        public void TheMenuTabsAndTheShopSwitcherShowTheirPanelAndTheBarsFollowTheGame()
+        {
+            using var run = GameRun.InJourney(r => GameSave.TaskTutorial = TaskHandler.TotalTask);
+            Assert.True(Active("MenuController/menuAnimations (0)"));
+            run.Run("press MenuController SwitchMenu 1", "press menuSwitcher Switch 1", "wait 1");
+            Assert.False(Active("MenuController/menuAnimations (0)"));
+            Assert.True(Active("MenuController/menuAnimations (1)"));
+            Assert.True(Active("menuSwitcher/transitions (1)"));
+            Assert.False(Active("menuSwitcher/transitions (0)"));
+
+            ActionController.Instance.GainMainCurrency(500);
+            ActionController.Instance.GainPremiumCurrency(5);
+            run.Wait(1f);
+            Assert.Equal("500", run.Text("MainUIController/mainCurrency"));
+            Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("0", run.Text("MenuInfoUpdater/currencyInfoText"));
+
+            run.Run("press MenuController SwitchActiveSkillMenu", "wait 1");
+            Assert.False(Active("MenuController/menuAnimations (1)"));
+            Assert.True(Active("MenuInfoUpdater/baseMenu"));
+            Assert.Equal("500", run.Text("MenuInfoUpdater/currencyInfoText"));
+            ActionController.Instance.UpgradeMainHero(1);
+            run.Wait(1f);
+            Assert.Equal("Tap Damage 2", run.Text("MenuInfoUpdater/battleInfoText"));
+            Assert.Equal("2", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             Assert.Empty(run.Exceptions());
         }
     }

@@ -557,6 +557,9 @@ namespace UnityEngine
                 {
                     if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
                 }
+                // Else a scene object of the scene's own that has it.
+                if (!e.HasPersistentCall && !go.isAsset && objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
+                        .Select(x => x.GetComponent(call.Key)).FirstOrDefault(x => x != null) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
             }
         }
 
