@@ -19,6 +19,7 @@ namespace Start
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
             "SubdollarController", "BundleButton", "MenuInfoUpdater",
+            "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
         };
 
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
@@ -37,14 +38,16 @@ namespace Start
         /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
         {
-            { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
+            { "Prefab/Heroes/", new[] { "SkeletonAnimation", "MeshRenderer" } },
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
             { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
@@ -55,6 +58,15 @@ namespace Start
             { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/CalendarPopupPreEvent", new[] { "WinterfestPrePopup" } },
             { "Prefab/Popup/CalendarPopup", new[] { "WinterfestCalendarPopup" } },
+            { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
+            { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
+            { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentOptOutDonePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrestigePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentPrizesPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoDataPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultNoInternetPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/TournamentResultPopup", new[] { "SimplePopup" } },
         };
 
         /// <summary>What a reference holds where the field's type can't say: the concrete type (the cell prefab of a table
@@ -62,6 +74,8 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "FriendCodeTableView.mainRewardCell", "FriendRewardMainCell" },
+            { "FriendCodeTableView.tableViewCell", "FriendRewardCell" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
             { "MainHeroTableView.customizationCell", "CustomizationCell" },
             { "MainHeroTableView.pelreraCell", "PelreraCell" },
@@ -89,6 +103,9 @@ namespace Start
             { "MenuController.menuButtons", 2 },
             { "MenuController.menuAnimations", 2 },
             { "MenuController.buttonStyleSetters", 2 },
+            { "GameServicesPopup.pages", 2 },
+            { "FuelSDKUIManager.eventTabs", 1 },
+            { "PelreRaPopup.pages", 4 },
             { "MultiButton.buttons", 3 },
             { "StageProgress.stageIcons", 3 },
             { "TaskPopup.stepIcon", 2 },
