@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Billing;
 using CalviNor;
 using Xunit;
@@ -9,6 +10,14 @@ namespace Game.Tests
     {
         const int Day = 86400;
         const string Shop = "ShopEffect/tableViewScript/";
+
+        /// <summary>The time server's answer, which a machine without network never gets; the game takes it on its next second.</summary>
+        static void TimeServerAnswers(GameRun run, int time)
+        {
+            var answer = (MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
+            answer(time);
+            run.Wait(1.2f);
+        }
 
         static bool Active(string path)
         {
@@ -31,25 +40,28 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney();
             int now = InGameTimer.CurrentSystemTime;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "tap DailyRewardButton(Clone)", "wait 1",
-                "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
+            TimeServerAnswers(run, now);
+            run.Run("tap DailyRewardButton(Clone)", "wait 1", "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
             Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + (now + 3600), "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            TimeServerAnswers(run, now + 3600);
+            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(5, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
             GameSave.LastDailyRewardCollectTime -= Day;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            TimeServerAnswers(run, now + 3600);
+            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(2, GameSave.DailyRewardIndex);
             Assert.Equal("txt_daily_reward_desc_2", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
 
             GameSave.LastDailyRewardCollectTime -= 2 * Day + 1;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "wait 1");
+            TimeServerAnswers(run, now + 3600);
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
         }
+
         [Fact]
         public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
         {
@@ -201,7 +213,7 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.GetAchievementRewardLevel(4));
         }
         [Fact]
-        public void TheWinterfestPrePopupCountsDownToTheStartAndTwoHundredStagesADayUnlockACalendarPage()
+        public void TheWinterfestPrePopupCountsDownToTheStartAndTwoHundredStagesADayUnlockACalendarPageUntilTheNextDay()
         {
             using var run = GameRun.InJourney(r =>
             {
@@ -219,6 +231,11 @@ namespace Game.Tests
             Assert.Equal(200, GameSave.StagesPassedToday);
             Assert.Equal(2, GameSave.CalendarPageBUnlockStatus);
             Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
+
+            GameSave.LastEffectiveServerGameTime = InGameTimer.CurrentSystemTime - Day;
+            TimeServerAnswers(run, InGameTimer.CurrentSystemTime);
+            Assert.Equal(0, GameSave.StagesPassedToday);
+            Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
             Assert.Empty(run.Exceptions());
         }
         [Fact]
