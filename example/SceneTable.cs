@@ -18,7 +18,7 @@ namespace Start
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
             "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView", "WhatsNewHandler",
-            "SubdollarController", "BundleButton",
+            "SubdollarController", "BundleButton", "MenuInfoUpdater",
             "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
         };
 
@@ -39,22 +39,27 @@ namespace Start
         /// naming that class too sets its place in the order Awake and OnEnable run; "RectTransform" makes the prefab a UI object.</summary>
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
         {
-            { "Prefab/Heroes/", new[] { "SkeletonAnimation" } },
+            { "Prefab/Heroes/", new[] { "SkeletonAnimation", "MeshRenderer" } },
             { "Prefab/Enemies/", new[] { "SkeletonAnimation" } },
             { "Prefab/BG/", new[] { "SpriteReference" } },
             { "Prefab/OrkoUI", new[] { "FairyAnimator" } },
             { "Prefab/Effect/DamageEffectObject", new[] { "FloatInEffect" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "RectTransform", "PopupUIWebView", "WhatsNewPopup" } },
             { "Prefab/Popup/TutorialPopup", new[] { "RectTransform", "PopupUIWebView" } },
-            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
+            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu", "StatisticsUpdate" } },
             { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
             { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
+            { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
+            { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/CalendarPopupPreEvent", new[] { "WinterfestPrePopup" } },
+            { "Prefab/Popup/CalendarPopup", new[] { "WinterfestCalendarPopup" } },
             { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
             { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
             { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
@@ -87,6 +92,8 @@ namespace Start
             { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
             { "ShopCell.price", "TextMeshProUGUI" },
             { "BundleCell.button", "Button TextMeshProUGUI" },
+            { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
+            { "MenuInfoUpdater.baseMenu", "UITweenFadeCrossAnimation" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
@@ -117,12 +124,15 @@ namespace Start
             { "MathGatePopup.numberButtons", 10 },
             { "HeroUpgradeButton.priceTags", 3 },
             { "DailyRewardCellGroup.cellList", 7 },
+            { "MenuInfoUpdater.currencyIcons", 7 },
+            { "MenuSwitcher.transitions", 2 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+            { "MenuSwitcher.fadeInOnStart", "true" },
         };
 
         /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
@@ -137,6 +147,7 @@ namespace Start
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
+            { "MenuController.OnMenuSwitched", "MenuInfoUpdater.OnMenuSwitched" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>

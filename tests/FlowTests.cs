@@ -292,6 +292,7 @@ namespace Game.Tests
                 run.Run("tap \"menuButtons (1)\"");
                 Assert.Equal("MenuButtonClick", Sound.clip.name);
                 Assert.True(Sound.isPlaying);
+                Assert.Empty(run.Exceptions());
             }
         }
 
