@@ -17,8 +17,8 @@ namespace Start
             "DailyRewardHandler", "StatisticsHandler", "TaskHandler", "TransitionHandler", "CameraShaker", "BattleEffect",
             "StageProgress", "TextEffectContainer", "InGameCoordinate", "SmokeHandler", "CurrencyAnimation", "PopupContainer",
             "PopupManager", "InGameVoiceOverController", "WeaponSpinResultHandler", "ArtifactGiftController", "GPGSController",
-            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView",
-            "SubdollarController", "BundleButton",
+            "ActiveSkillButtonManager", "MenuController", "MainMenuInfoUpdater", "MainHeroTableView", "HeroesTableView", "WhatsNewHandler",
+            "SubdollarController", "BundleButton", "MenuInfoUpdater",
             "SocialMenu", "SocialWrapper", "ShareSelfieContainer", "PlayFabHelper", "FuelSDKUIManager", "PelreRaCallbackHandler", "PelreRaController",
             "ArtifactHandler", "ArtifactTableView",
         };
@@ -26,7 +26,7 @@ namespace Start
         /// <summary>Scene name to its objects: each the name of its script, then the other components the object carries.</summary>
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
         {
-            { BootScene, new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
+            { BootScene, new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager", "SpeechRecognizer" } },
             { "opening", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "opening 2", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "GameScene", journey },
@@ -36,7 +36,8 @@ namespace Start
             { "SetCloudSaveScene", new[] { "SetCloudSave" } },
         };
 
-        /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/').</summary>
+        /// <summary>What the project's prefabs carry beyond the game class their name gives (a path, or a folder ending in '/');
+        /// naming that class too sets its place in the order Awake and OnEnable run; "RectTransform" makes the prefab a UI object.</summary>
         public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
         {
             { "Prefab/Heroes/", new[] { "SkeletonAnimation", "MeshRenderer" } },
@@ -47,18 +48,22 @@ namespace Start
             { "Prefab/Effect/GiftEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Popup/ArtifactPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/HeroDetailPopup", new[] { "WeaponListPopup" } },
+            { "Prefab/Popup/WhatsNewPopup", new[] { "RectTransform", "PopupUIWebView", "WhatsNewPopup" } },
+            { "Prefab/Popup/TutorialPopup", new[] { "RectTransform", "PopupUIWebView" } },
+            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu", "StatisticsUpdate" } },
+            { "Prefab/Popup/SecondJourneyInfoPopup", new[] { "SimplePopup" } },
+            { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
-            { "Prefab/Popup/WhatsNewPopup", new[] { "PopupUIWebView" } },
-            { "Prefab/Popup/TutorialPopup", new[] { "PopupUIWebView" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
-            { "Prefab/Effect/RainEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
-            { "Prefab/Popup/SettingPopup", new[] { "SettingMenu" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
+            { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/CalendarPopupPreEvent", new[] { "WinterfestPrePopup" } },
+            { "Prefab/Popup/CalendarPopup", new[] { "WinterfestCalendarPopup" } },
             { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
             { "Prefab/Popup/FriendCodePopup", new[] { "FriendCodeTableView" } },
             { "Prefab/Popup/FacebookSharePopup", new[] { "SimplePopup" } },
@@ -91,6 +96,8 @@ namespace Start
             { "ShopTableView.shopIAPCell", "ShopNonConsumableCell" },
             { "ShopCell.price", "TextMeshProUGUI" },
             { "BundleCell.button", "Button TextMeshProUGUI" },
+            { "TaskPopup.copyTarget", "UITweenFadeCrossAnimation" },
+            { "MenuInfoUpdater.baseMenu", "UITweenFadeCrossAnimation" },
             { "DailyRewardCell.dayText", "TextMeshProUGUI TMProLocalize" },
             { "DailyRewardCell.quantityText", "TextMeshProUGUI TMProLocalize" },
             { "ActiveSkillButtonManager.activeSkillPrefab", "ActiveSkillTimer RectTransform" },
@@ -98,6 +105,11 @@ namespace Start
             { "SpinPopup.description", "TextMeshProUGUI" },
             { "WeaponListPopup.iconPrefab", "WeaponListIcon" },
             { "FairyEffectTimerHandler.fairyEffectTimers", "FairyTimer UITweenFadeCrossAnimation" },
+            { "GameScene 2:MainHeroTableView.customizationCell", "ReturnCell" },
+            { "SettingMenu.musicButton", "ImageSetter" },
+            { "SettingMenu.sfxButton", "ImageSetter" },
+            { "SettingMenu.voButton", "ImageSetter" },
+            { "SettingMenu.notificationButton", "ImageSetter" },
         };
 
         /// <summary>How many elements the scene gives an array or list field.</summary>
@@ -117,18 +129,23 @@ namespace Start
             { "TaskPopup.stepProgressBar", 2 },
             { "StageProgress.roundTexts", 3 },
             { "MainHeroUpgradeButton.priceTags", 3 },
+            { "PrestigePopup.dataTexts", 5 },
+            { "MathGatePopup.numberButtons", 10 },
             { "HeroUpgradeButton.priceTags", 3 },
             { "DailyRewardCellGroup.cellList", 7 },
             { "ActiveSkillButtonManager.skillBoxs", 10 },
             { "FairyEffectTimerHandler.fairyEffectTimers", 2 },
             { "WeaponSpinResultHandler.weaponIcons", 10 },
             { "WeaponListPopup.pageAnimation", 2 },
+            { "MenuInfoUpdater.currencyIcons", 7 },
+            { "MenuSwitcher.transitions", 2 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>
         public static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             { "FloatInEffect.duration", "1" },
+            { "MenuSwitcher.fadeInOnStart", "true" },
         };
 
         /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
@@ -143,6 +160,7 @@ namespace Start
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
             { "FloatingAnimator.onFinished", "GiftEffectHandler.Explosion" },
+            { "MenuController.OnMenuSwitched", "MenuInfoUpdater.OnMenuSwitched" },
         };
 
         /// <summary>What the journey scenes hold besides scripts: the ground the dropped coins land on; the shop.</summary>
@@ -178,12 +196,30 @@ namespace Start
             return target;
         }
 
+        static Dictionary<string, Type> types;
+
+        /// <summary>What prefabs hold besides their fields' objects: the settings' switches carry their stop mark as first child;
+        /// the news' "don't show again" box starts unticked.</summary>
+        static void PlacePrefabObjects(string path, GameObject prefab)
+        {
+            if (path == "Prefab/Popup/SettingPopup")
+            {
+                foreach (string button in new[] { "musicButton", "sfxButton", "voButton", "notificationButton" })
+                {
+                    Engine.AddChild(prefab.transform.Find(button).gameObject, "stop", types["ImageSetter"]);
+                }
+            }
+            if (path == "Prefab/Popup/WhatsNewPopup") prefab.transform.Find("check").GetComponent<UnityEngine.UI.Image>().enabled = false;
+        }
+
         /// <summary>Hands the tables to the engine; a script not in the build is left out.</summary>
         public static void Install()
         {
             Engine.SceneBuilding -= PlaceObjects;
             Engine.SceneBuilding += PlaceObjects;
-            var types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
+            Engine.PrefabBuilding -= PlacePrefabObjects;
+            Engine.PrefabBuilding += PlacePrefabObjects;
+            types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
             Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
                 .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Billing;
 using CalviNor;
 using Xunit;
@@ -8,54 +9,74 @@ namespace Game.Tests
     public class EconomyTests
     {
         const int Day = 86400;
+        const string Shop = "ShopEffect/tableViewScript/";
+
+        /// <summary>The time server's answer, which a machine without network never gets; the game takes it on its next second.</summary>
+        static void TimeServerAnswers(GameRun run, int time)
+        {
+            var answer = (MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
+            answer(time);
+            run.Wait(1.2f);
+        }
+
+        static bool Active(string path)
+        {
+            UnityEngine.GameObject go = Start.Commands.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        /// <summary>Taps down the stage's last enemy, then its boss: the next stage.</summary>
+        static void KillTheLastEnemyAndTheBoss(GameRun run)
+        {
+            for (int kills = 0; kills < 2; kills++)
+            {
+                for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
+                run.Wait(2f);
+            }
+        }
 
         [Fact]
         public void TheDailyRewardIsClaimedOnceADayAndAMissedDayRestartsTheStreak()
         {
             using var run = GameRun.InJourney();
             int now = InGameTimer.CurrentSystemTime;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "tap DailyRewardButton(Clone)", "wait 1",
-                "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
+            TimeServerAnswers(run, now);
+            run.Run("tap DailyRewardButton(Clone)", "wait 1", "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
             Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + (now + 3600), "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            TimeServerAnswers(run, now + 3600);
+            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(5, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
             GameSave.LastDailyRewardCollectTime -= Day;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            TimeServerAnswers(run, now + 3600);
+            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(2, GameSave.DailyRewardIndex);
-            Assert.Equal("txt_daily_reward_desc_2", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
+            Assert.Equal("Today's reward: 10 gems", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
 
             GameSave.LastDailyRewardCollectTime -= 2 * Day + 1;
-            run.Run("press DailyRewardHandler OnServerTimeUpdated " + now, "wait 1");
+            TimeServerAnswers(run, now + 3600);
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
-        }
-        static GameRun WithGems(long gems)
-        {
-            var run = new GameRun(r => GameSave.PremiumCurrency = gems);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
-            return run;
         }
 
         [Fact]
         public void AGemPowerUpIsPaidInGemsAndRefusedWithoutEnoughAndAVideoItemPaysAfterTheAd()
         {
-            using var run = WithGems(60);
-            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "wait 12");
+            using var run = GameRun.InJourney(r => GameSave.PremiumCurrency = 60);
+            run.Run("press " + Shop + "tableViewCell(Clone)#0 OnButtonClick", "wait 12");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.GetPurchaseRecord(ShopItemData.CoinRain));
             Assert.True(GameSave.MainCurrency > 0);
 
-            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#2 OnButtonClick", "wait 1");
+            run.Run("press " + Shop + "tableViewCell(Clone)#2 OnButtonClick", "wait 1");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
             Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
 
-            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#10 OnButtonClick", "wait 12");
+            run.Run("press " + Shop + "tableViewCell(Clone)#10 OnButtonClick", "wait 12");
             Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
         }
 
@@ -63,11 +84,11 @@ namespace Game.Tests
         public void ARealMoneyPackGoesToTheStoreAndGrantsNothingUnpaid()
         {
             using var run = GameRun.InJourney();
-            run.Run("press ShopEffect/tableViewScript/shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            run.Run("press " + Shop + "shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.GoldUp));
             Assert.Equal(1f, GameSave.StoreGoldPermanentMultiplier);
 
-            run.Run("press ShopEffect/tableViewScript/tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
+            run.Run("press " + Shop + "tableViewCell(Clone)#0 OnButtonClick", "press StorePopupCell(Clone)#0 OnClick", "wait 1");
             Assert.Equal("0", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(0, GameSave.IAPPurchaseSuccess);
 
@@ -87,13 +108,11 @@ namespace Game.Tests
         [Fact]
         public void TheSubDollarOfferIsShownAtStageElevenForSeventyTwoHoursAndItsPurchaseGoesToTheStore()
         {
-            using var run = new GameRun(r =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.HighestRound = 11;
                 GameSave.EasterEventEndDate = DateTime.Now.AddDays(2).ToString("g");
             });
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
             Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.StartsWith("1d 23:", run.Text("BundleButton/timerText/text"));
 
@@ -115,13 +134,12 @@ namespace Game.Tests
         [Fact]
         public void AnExpiredSubDollarOfferIsGoneAndStaysGone()
         {
-            using var run = new GameRun(r =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.HighestRound = 11;
                 GameSave.SubdollarEndDate = DateTime.Now.AddHours(-1).ToString("g");
             });
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(6f);
+            run.Wait(5f);
             Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.Null(run.Text("Bundle22(Clone)/price"));
             Assert.True(GameSave.HaveShownSubdollar2);
@@ -131,6 +149,144 @@ namespace Game.Tests
             run.Wait(1f);
             Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.Null(run.Text("Bundle22(Clone)/price"));
+            Assert.Empty(run.Exceptions());
+        }
+        [Fact]
+        public void AStarterTaskFollowsTheGameMovesOnWhenDoneAndIsResumedAfterARestart()
+        {
+            // An earlier run in this process may have left a task popup open: its static flag stays set.
+            using var run = GameRun.InJourney(r => { TaskPopup.IsShowing = false; GameSave.MainCurrency = 1e6; });
+            Assert.Equal("<sprite=0>\n0/100", run.Text("TaskHandler/previewBar/textProgress"));
+
+            ActionController.Instance.GainMainCurrency(1);
+            run.Wait(1f);
+            Assert.Equal("1000001/100", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+            Assert.Equal("0/10", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskPopup(Clone) Next", "wait 1");
+            Assert.Equal("First Steps", run.Text("TaskPopup(Clone)/taskName"));
+
+            run.Run("press TaskPopup(Clone) Close", "wait 1");
+            ActionController.Instance.UpgradeMainHero(10);
+            run.Wait(1f);
+            Assert.Equal("10/10", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskPopup(Clone) Next", "wait 1");
+            Assert.Equal("Build a Team", run.Text("TaskPopup(Clone)/taskName"));
+            Assert.Equal("0/1000", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
+            Assert.Empty(run.Exceptions());
+        }
+        [Fact]
+        public void TheStatisticsCountHeroLevelsAndTheHighestStageWhoseEleventhBringsTheOffer()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.TotalRound = 9;
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 100);
+                GameSave.MainCurrency = 1e6;
+                GameSave.TaskTutorial = TaskHandler.TotalTask;
+            });
+            ActionController.Instance.UpgradeHero(1, 1);
+            ActionController.Instance.UpgradeHero(1, 9);
+            KillTheLastEnemyAndTheBoss(run);
+            Assert.StartsWith("2d 23:", run.Text("SubdollarButton(Clone)/timerText/text"));
+
+            run.Wait(5f);
+            run.Run("press MainUIController ShowSetting", "wait 1");
+            Assert.Equal("10", run.Text("SettingPopup(Clone)/totalHeroLevel"));
+            Assert.Equal("11", run.Text("SettingPopup(Clone)/highestLevel"));
+            Assert.NotEqual("00:00:00", run.Text("SettingPopup(Clone)/timePlayed"));
+        }
+
+        [Fact]
+        public void AnAchievementRewardIsCollectedOncePerLevelReached()
+        {
+            using var run = GameRun.InJourney(r => UnityEngine.PlayerPrefs.SetString("AchievementLevel", "{\"3\": 2}"));
+            run.Run("press ActionController CollectAchievementReward 4", "press ActionController CollectAchievementReward 3",
+                "press ActionController CollectAchievementReward 3", "press ActionController CollectAchievementReward 3", "wait 1");
+            Assert.Equal("6", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal(2, GameSave.GetAchievementRewardLevel(3));
+            Assert.Equal(0, GameSave.GetAchievementRewardLevel(4));
+        }
+        [Fact]
+        public void TheWinterfestPrePopupCountsDownToTheStartAndTwoHundredStagesADayUnlockACalendarPageUntilTheNextDay()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.WinterfestCalendarStartDate = DateTime.Now.AddDays(3).ToString("g");
+                GameSave.StagesPassedToday = 199;
+                GameSave.TotalRound = 3;
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 100);
+            });
+            run.Run("press MainUIController ShowCalendarPopupPreEvent", "wait 1");
+            Assert.StartsWith("2d 23:", run.Text("CalendarPopupPreEvent(Clone)/timerText/text"));
+            Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
+
+            KillTheLastEnemyAndTheBoss(run);
+            Assert.Equal(200, GameSave.StagesPassedToday);
+            Assert.Equal(2, GameSave.CalendarPageBUnlockStatus);
+            Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
+
+            GameSave.LastEffectiveServerGameTime = InGameTimer.CurrentSystemTime - Day;
+            TimeServerAnswers(run, InGameTimer.CurrentSystemTime);
+            Assert.Equal(0, GameSave.StagesPassedToday);
+            Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
+            Assert.Empty(run.Exceptions());
+        }
+        [Fact]
+        public void RemoteCreditsAreGrantedEachByItsTypeOnceWithAPopup()
+        {
+            using var run = GameRun.InJourney(r => GameSave.CachedRemoteCredits = "[" +
+                "{'ProductType':'Gems','Message':'Sorry','Quantity':50,'Source':'support'}," +
+                "{'ProductType':'DEBUG_KEY','Message':'','Quantity':7,'Source':'support'}," +
+                "{'ProductType':'DEBUG_WP','Message':'','Quantity':3,'Source':'support'}," +
+                "{'ProductType':'DEBUG_GOLD_SECOND','Message':'','Quantity':2,'Source':'support'}]");
+            run.Wait(5f);
+            Assert.Equal("50", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("7", run.Text("MainMenuInfoUpdater/keyCount"));
+            Assert.Equal(3, DataCenter.Instance.WeaponPoint);
+            Assert.Equal(string.Empty, GameSave.CachedRemoteCredits);
+            Assert.Equal("Reward 50 from Gems\nSorry", run.Text("SimplePopup(Clone)/descriptionText"));
+            GameSave.ToggleJourney();
+            Assert.Equal(170, GameSave.MainCurrency, 6);
+            GameSave.ToggleJourney();
+
+            run.Wait(5f);
+            Assert.Equal("50", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Empty(run.Exceptions());
+        }
+        [Fact]
+        public void TheMenuTabsAndTheShopSwitcherShowTheirPanelAndTheBarsFollowTheGame()
+        {
+            using var run = GameRun.InJourney(r => GameSave.TaskTutorial = TaskHandler.TotalTask);
+            Assert.True(Active("MenuController/menuAnimations (0)"));
+            run.Run("press MenuController SwitchMenu 1", "press menuSwitcher Switch 1", "wait 1");
+            Assert.False(Active("MenuController/menuAnimations (0)"));
+            Assert.True(Active("MenuController/menuAnimations (1)"));
+            Assert.True(Active("menuSwitcher/transitions (1)"));
+            Assert.False(Active("menuSwitcher/transitions (0)"));
+
+            ActionController.Instance.GainMainCurrency(500);
+            ActionController.Instance.GainPremiumCurrency(5);
+            run.Wait(1f);
+            Assert.Equal("500", run.Text("MainUIController/mainCurrency"));
+            Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("0", run.Text("MenuInfoUpdater/currencyInfoText"));
+
+            run.Run("press MenuController SwitchActiveSkillMenu", "wait 1");
+            Assert.False(Active("MenuController/menuAnimations (1)"));
+            Assert.True(Active("MenuInfoUpdater/baseMenu"));
+            Assert.Equal("500", run.Text("MenuInfoUpdater/currencyInfoText"));
+            ActionController.Instance.UpgradeMainHero(1);
+            run.Wait(1f);
+            Assert.Equal("Tap Damage 2", run.Text("MenuInfoUpdater/battleInfoText"));
+            Assert.Equal("2", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             Assert.Empty(run.Exceptions());
         }
     }

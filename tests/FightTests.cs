@@ -210,7 +210,7 @@ namespace Game.Tests
                 GameSave.PremiumCurrency = 10;
             });
             run.Run("press ActionController UseActiveSkill " + ActiveSkillData.Retribution, "wait 3");
-            Assert.Equal("txt_master_1 is wounded!", run.Text("RevivePopup(Clone)/description"));
+            Assert.Equal("Hero 1 is wounded!", run.Text("RevivePopup(Clone)/description"));
             Assert.Equal("Recover", run.Text(HeroCell + "/buttonDescription"));
             Assert.Equal(0, DataCenter.Instance.TotalHeroDPS);
 

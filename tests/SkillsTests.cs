@@ -114,7 +114,7 @@ namespace Game.Tests
             using var run = WithArtifactSeed(100, 100, 120);
             Assert.Equal("167.48K", run.Text("MainMenuInfoUpdater/tapDamage"));
             run.Run("press ArtifactHandler PurchaseArtifact", "press SpinPopup(Clone) StartSpin", "wait 4");
-            Assert.Equal("txt_artifact_name_35", run.Text("WeaponSpinResultHandler/name"));
+            Assert.Equal("Frequent Mark", run.Text("WeaponSpinResultHandler/name"));
             run.Run("press WeaponSpinResultHandler Comfirm", "press SpinPopup(Clone) Close", "wait 1");
             Assert.Equal("97", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.Equal("+ All Damage 30%", run.Text("ArtifactHandler/damageDisplay"));

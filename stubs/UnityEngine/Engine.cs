@@ -119,6 +119,21 @@ namespace UnityEngine
             listenerTable = new Dictionary<string, KeyValuePair<Type, string>>(table);
         }
 
+        /// <summary>Raised when a prefab is made, after its references are filled: the start adds what the prefab holds
+        /// besides them (children no field names).</summary>
+        public static event Action<string, GameObject> PrefabBuilding;
+
+        internal static void BuildingPrefab(string path, GameObject prefab)
+        {
+            if (PrefabBuilding != null) PrefabBuilding(path, prefab);
+        }
+
+        /// <summary>A child the scene or prefab holds: made as the loader makes one, carrying the given components.</summary>
+        public static GameObject AddChild(GameObject parent, string name, params Type[] components)
+        {
+            return BlankChild(parent, name, null, false, 0, components);
+        }
+
         internal static IEnumerable<Type> PrefabParts(string path)
         {
             foreach (var entry in prefabTable)
@@ -539,8 +554,7 @@ namespace UnityEngine
                     continue;
                 }
                 object value = f.GetValue(target);
-                string key = target.GetType().Name + "." + f.Name;
-                if (!referenceTable.ContainsKey(key) && !arrayTable.ContainsKey(key)) key = f.DeclaringType.Name + "." + f.Name;
+                string key = TableKey(target.GetType().Name + "." + f.Name) ?? TableKey(f.DeclaringType.Name + "." + f.Name) ?? "";
                 Type[] parts;
                 Type type = referenceTable.TryGetValue(key, out parts) ? parts[0] : f.FieldType;
                 int count;
@@ -565,7 +579,18 @@ namespace UnityEngine
                 {
                     if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
                 }
+                // Else a scene object of the scene's own that has it.
+                if (!e.HasPersistentCall && !go.isAsset && objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
+                        .Select(x => x.GetComponent(call.Key)).FirstOrDefault(x => x != null) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
             }
+        }
+
+        /// <summary>A reference or array entry of the start's tables: one for the active scene ("Scene:Class.field") first.</summary>
+        static string TableKey(string key)
+        {
+            string scoped = ActiveSceneName + ":" + key;
+            if (referenceTable.ContainsKey(scoped) || arrayTable.ContainsKey(scoped)) return scoped;
+            return referenceTable.ContainsKey(key) || arrayTable.ContainsKey(key) ? key : null;
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
