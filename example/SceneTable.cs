@@ -48,6 +48,7 @@ namespace Start
             { "Prefab/Effect/GiftEffect", new[] { "GiftEffectHandler", "FloatingAnimator" } },
             { "Prefab/Popup/ArtifactPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/HeroDetailPopup", new[] { "WeaponListPopup" } },
+            { "Prefab/Popup/CustomizationPopup", new[] { "CustomizationHeroPopup" } },
             { "Prefab/Popup/WhatsNewPopup", new[] { "RectTransform", "PopupUIWebView", "WhatsNewPopup" } },
             { "Prefab/Popup/TutorialPopup", new[] { "RectTransform", "PopupUIWebView" } },
             { "Prefab/Popup/SettingPopup", new[] { "SettingMenu", "StatisticsUpdate" } },

@@ -183,5 +183,36 @@ namespace Game.Tests
             Assert.Equal("+100%", run.Text("WeaponDetailPopup(Clone)/damageModifier"));
             Assert.Empty(run.Exceptions());
         }
+    
+
+        [Fact]
+        public void ACostumeUnlockedWithGemsAddsItsBonusAndTheChosenOneIsPutOnWhenThePopupCloses()
+        {
+            using var run = InJourney(() =>
+            {
+                GameSave.SetHeroLevel(0, 120);
+                GameSave.PremiumCurrency = 500;
+            });
+            run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
+            Assert.Equal("120", run.Text("CustomizationPopup(Clone)/lvText"));
+
+            // The popup's costume rows (not in the scripts) unlock, preview and save the choice through these calls.
+            CustomizationContentData gun = DataCenter.CustomizationContentDic["gun_1_weapon"];
+            Assert.True(ActionController.Instance.UnlockCustomization(gun));
+            Assert.False(ActionController.Instance.UnlockCustomization(DataCenter.CustomizationContentDic["winter_1_weapon"]));
+            CustomizationHeroPopup.Instance.SetCustomization(gun, false);
+            GameSave.SetSelectedCustomization(gun.Catergory, gun.Mark);
+            run.Run("press CustomizationPopup(Clone) Close", "wait 1");
+            Assert.Equal("200", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+
+            run.Restart();
+            run.WaitForScene(GameSave.CurrentJourneySceneName);
+            run.Wait(1f);
+            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
