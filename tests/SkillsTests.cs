@@ -1,4 +1,6 @@
 using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -46,7 +48,6 @@ namespace Game.Tests
             Assert.Equal("284.71K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.Empty(run.Exceptions());
         }
-    
 
         [Fact]
         public void ASkillUpgradeWithoutTheGoldAndACoolDownSkipWithoutTheGemsAreRefused()
@@ -70,7 +71,6 @@ namespace Game.Tests
             Assert.True(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
             Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
         }
-    
 
         [Fact]
         public void TheFairysGiftPaysOutAndAVideoFairyPaysAfterItsVideo()
@@ -91,7 +91,6 @@ namespace Game.Tests
             Assert.Equal(1.5f, GameSave.FairyDPSMultiplier);
             Assert.Empty(run.Exceptions());
         }
-    
 
         const string ArtifactCell = "ArtifactTableView/tableViewScript/tableViewCell(Clone)";
 
@@ -153,7 +152,6 @@ namespace Game.Tests
             Assert.Equal("0", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.False(ArtifactTableView.IsFreeUpgrade);
         }
-    
 
         [Fact]
         public void AWeaponDrawSpendsThePointsAndRaisesItsHerosDamageAndTheListShowsIt()
@@ -183,7 +181,6 @@ namespace Game.Tests
             Assert.Equal("+100%", run.Text("WeaponDetailPopup(Clone)/damageModifier"));
             Assert.Empty(run.Exceptions());
         }
-    
 
         [Fact]
         public void ACostumeUnlockedWithGemsAddsItsBonusAndTheChosenOneIsPutOnWhenThePopupCloses()
@@ -212,6 +209,77 @@ namespace Game.Tests
             run.Wait(1f);
             Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+            Assert.Empty(run.Exceptions());
+        }
+
+        /// <summary>A finger drawn through the corners (screen pixels) on the battle field, as the engine's event system
+        /// delivers it to InputHandler: press, a drag event a frame, release.</summary>
+        static void Draw(params Vector2[] corners)
+        {
+            InputHandler input = UnityEngine.Object.FindObjectOfType<InputHandler>();
+            Vector2 last = corners[0];
+            Input.mousePosition = last;
+            input.OnPointerDown(new PointerEventData { position = last, pressPosition = last });
+            for (int i = 1; i < corners.Length; i++)
+            {
+                for (int step = 1; step <= 8; step++)
+                {
+                    Vector2 point = Vector2.Lerp(corners[i - 1], corners[i], step / 8f);
+                    Input.mousePosition = point;
+                    input.OnDrag(new PointerEventData { position = point, delta = point - last });
+                    last = point;
+                    Engine.Frame();
+                }
+            }
+            input.OnPointerUp(new PointerEventData { position = last });
+        }
+
+        static GameRun WithAHero()
+        {
+            return InJourney(() =>
+            {
+                GameSave.SetHeroLevel(0, 120);
+                GameSave.SetHeroLevel(1, 10);
+                GameSave.SetActiveSkillLevel(ActiveSkillData.TapForAll, 1);
+            });
+        }
+
+        [Fact]
+        public void DrawingTheStagesSymbolGivesTheBiggerDpsBonusAnotherShapeTheSmallerAndAScribbleNone()
+        {
+            using var run = WithAHero();
+            Assert.Equal("159", run.Text("MainMenuInfoUpdater/heroDamage"));
+
+            // Stage 1's symbol is the V.
+            Draw(new Vector2(300, 1400), new Vector2(540, 1000), new Vector2(780, 1400));
+            run.Wait(1f);
+            Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
+
+            Draw(new Vector2(300, 1400), new Vector2(300, 1000), new Vector2(700, 1000), new Vector2(700, 1400), new Vector2(300, 1400));
+            run.Wait(1f);
+            Assert.Equal("191", run.Text("MainMenuInfoUpdater/heroDamage"));
+
+            Draw(new Vector2(300, 1000), new Vector2(800, 1100));
+            run.Wait(1f);
+            Assert.Equal(GestureShape.Square, ActiveEffectController.Instance.CurrentStageSymbol);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AMatchedPhraseRaisesDpsOnceOrRunsItsSkillStronger()
+        {
+            using var run = WithAHero();
+            // The phrases by the effect they run: -1 the main hero's DPS bonus, else an active skill.
+            var phrases = DataCenter.CurrentDataConfiguration.SpeechRecognizerMatchDic;
+            ActiveEffectController.Instance.ExecuteActiveSkillBySpeech(phrases[-1]);
+            run.Wait(1f);
+            Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
+            Assert.False(ActiveEffectController.Instance.VerifySpeechActiveSkill(-1));
+
+            // "tap for all" runs that skill at 1.2 times its power: 1 + 0.7 * 1.2 times 167.48K.
+            ActiveEffectController.Instance.ExecuteActiveSkillBySpeech(phrases[ActiveSkillData.TapForAll]);
+            run.Wait(1f);
+            Assert.Equal("308.16K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.Empty(run.Exceptions());
         }
     }
