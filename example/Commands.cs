@@ -33,6 +33,11 @@ namespace Start
                     Press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                     Engine.Frame();
                     return true;
+                case "drag":
+                    if (words.Length < 4) break;
+                    Drag(words[1], words.Skip(2).Select(ParsePoint).ToArray());
+                    Engine.Frame();
+                    return true;
                 case "wait":
                     float seconds;
                     if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) break;
@@ -46,7 +51,7 @@ namespace Start
                     Engine.Frame();
                     return true;
             }
-            output.WriteLine("? tap PATH | press PATH METHOD [ARG] | wait SECONDS | show | quit");
+            output.WriteLine("? tap PATH | drag PATH X,Y X,Y ... | press PATH METHOD [ARG] | wait SECONDS | show | quit");
             return false;
         }
 
@@ -109,6 +114,46 @@ namespace Start
                 if (c is IPointerUpHandler up) Deliver(() => up.OnPointerUp(data));
                 if (c is IPointerClickHandler click) Deliver(() => click.OnPointerClick(data));
                 if (c is MonoBehaviour mb) Deliver(() => Invoke(mb, "OnMouseDown"));
+            }
+        }
+
+        static Vector2 ParsePoint(string text)
+        {
+            string[] xy = text.Split(',');
+            return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>A finger drawn on that object through the points (screen pixels): press at the first, a drag event a
+        /// frame, eight to each next point, release at the last, as the engine's event system delivers a stroke.</summary>
+        public void Drag(string path, Vector2[] points)
+        {
+            GameObject target = Find(path);
+            if (target == null)
+            {
+                output.WriteLine("no active object " + path);
+                return;
+            }
+            Vector2 last = points[0];
+            Input.mousePosition = last;
+            foreach (IPointerDownHandler down in target.GetComponents<IPointerDownHandler>())
+            {
+                Deliver(() => down.OnPointerDown(new PointerEventData { position = points[0], pressPosition = points[0] }));
+            }
+            for (int i = 1; i < points.Length; i++)
+            {
+                for (int step = 1; step <= 8; step++)
+                {
+                    Vector2 point = Vector2.Lerp(points[i - 1], points[i], step / 8f);
+                    var data = new PointerEventData { position = point, pressPosition = points[0], delta = point - last };
+                    Input.mousePosition = point;
+                    foreach (IDragHandler drag in target.GetComponents<IDragHandler>()) Deliver(() => drag.OnDrag(data));
+                    last = point;
+                    Engine.Frame();
+                }
+            }
+            foreach (IPointerUpHandler up in target.GetComponents<IPointerUpHandler>())
+            {
+                Deliver(() => up.OnPointerUp(new PointerEventData { position = last, pressPosition = points[0] }));
             }
         }
 

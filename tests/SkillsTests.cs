@@ -212,28 +212,6 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
-        /// <summary>A finger drawn through the corners (screen pixels) on the battle field, as the engine's event system
-        /// delivers it to InputHandler: press, a drag event a frame, release.</summary>
-        static void Draw(params Vector2[] corners)
-        {
-            InputHandler input = UnityEngine.Object.FindObjectOfType<InputHandler>();
-            Vector2 last = corners[0];
-            Input.mousePosition = last;
-            input.OnPointerDown(new PointerEventData { position = last, pressPosition = last });
-            for (int i = 1; i < corners.Length; i++)
-            {
-                for (int step = 1; step <= 8; step++)
-                {
-                    Vector2 point = Vector2.Lerp(corners[i - 1], corners[i], step / 8f);
-                    Input.mousePosition = point;
-                    input.OnDrag(new PointerEventData { position = point, delta = point - last });
-                    last = point;
-                    Engine.Frame();
-                }
-            }
-            input.OnPointerUp(new PointerEventData { position = last });
-        }
-
         static GameRun WithAHero()
         {
             return InJourney(() =>
@@ -251,15 +229,15 @@ namespace Game.Tests
             Assert.Equal("159", run.Text("MainMenuInfoUpdater/heroDamage"));
 
             // Stage 1's symbol is the V.
-            Draw(new Vector2(300, 1400), new Vector2(540, 1000), new Vector2(780, 1400));
+            run.Run("drag InputHandler 300,1400 540,1000 780,1400");
             run.Wait(1f);
             Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
 
-            Draw(new Vector2(300, 1400), new Vector2(300, 1000), new Vector2(700, 1000), new Vector2(700, 1400), new Vector2(300, 1400));
+            run.Run("drag InputHandler 300,1400 300,1000 700,1000 700,1400 300,1400");
             run.Wait(1f);
             Assert.Equal("191", run.Text("MainMenuInfoUpdater/heroDamage"));
 
-            Draw(new Vector2(300, 1000), new Vector2(800, 1100));
+            run.Run("drag InputHandler 300,1000 800,1100");
             run.Wait(1f);
             Assert.Equal(GestureShape.Square, ActiveEffectController.Instance.CurrentStageSymbol);
             Assert.Empty(run.Exceptions());
