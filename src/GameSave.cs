@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// The player's save, kept in PlayerPrefs under the member's own name, so the next start resumes.
-/// Nothing is cached here: every read comes from PlayerPrefs. Each journey keeps its own stage,
-/// gold, relics, heroes, skills, artifacts and weapons: the second journey's keys carry the
-/// "SecondJourney_" prefix. Values kept by id are one JSON object per key, id to value.
+/// Every read comes from PlayerPrefs. Each journey keeps its own stage, gold, relics, heroes,
+/// skills, artifacts and weapons: the second journey's keys carry the "SecondJourney_" prefix.
+/// Values kept by id are one JSON object per key, id to value, parsed again only when its text changes.
 /// </summary>
 public static class GameSave
 {
@@ -337,10 +337,21 @@ public static class GameSave
         PlayerPrefs.SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
     }
 
+    // Each key's last table, with the text it was read from or written as.
+    private static readonly Dictionary<string, KeyValuePair<string, object>> tables = new Dictionary<string, KeyValuePair<string, object>>();
+
     private static Dictionary<string, T> GetTable<T>(string key)
     {
         string json = PlayerPrefs.GetString(key);
-        return string.IsNullOrEmpty(json) ? new Dictionary<string, T>() : JsonConvert.DeserializeObject<Dictionary<string, T>>(json);
+        KeyValuePair<string, object> last;
+        Dictionary<string, T> table;
+        if (tables.TryGetValue(key, out last) && last.Key == json && (table = last.Value as Dictionary<string, T>) != null)
+        {
+            return table;
+        }
+        table = string.IsNullOrEmpty(json) ? new Dictionary<string, T>() : JsonConvert.DeserializeObject<Dictionary<string, T>>(json);
+        tables[key] = new KeyValuePair<string, object>(json, table);
+        return table;
     }
 
     private static T GetById<T>(string key, string id, T defaultValue)
@@ -353,7 +364,9 @@ public static class GameSave
     {
         Dictionary<string, T> table = GetTable<T>(key);
         table[id] = value;
-        PlayerPrefs.SetString(key, JsonConvert.SerializeObject(table));
+        string json = JsonConvert.SerializeObject(table);
+        PlayerPrefs.SetString(key, json);
+        tables[key] = new KeyValuePair<string, object>(json, table);
     }
     #endregion
 }
