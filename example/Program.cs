@@ -8,9 +8,7 @@ namespace Start
     {
         public static int Main(string[] args)
         {
-            SceneTable.Install();
-            Engine.LoadScene(SceneTable.BootScene);
-            Engine.RunFrames(1);
+            Boot();
             var commands = new Commands(Console.Out);
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -23,6 +21,14 @@ namespace Start
                 Engine.Frame();
             }
             return 0;
+        }
+
+        /// <summary>Hands the scene table to the engine, loads the boot scene and runs its first frame.</summary>
+        public static void Boot()
+        {
+            SceneTable.Install();
+            Engine.LoadScene(SceneTable.BootScene);
+            Engine.RunFrames(1);
         }
     }
 }

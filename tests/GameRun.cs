@@ -24,14 +24,7 @@ namespace Game.Tests
             Commands = new Commands(Log);
             Engine.Reset();
             if (beforeStart != null) beforeStart(this);
-            Boot();
-        }
-
-        void Boot()
-        {
-            SceneTable.Install();
-            Engine.LoadScene(SceneTable.BootScene);
-            Engine.RunFrames(1);
+            Program.Boot();
         }
 
         /// <summary>A new game: from the boot scene through the opening into the journey scene; beforeStart may seed the save.</summary>
@@ -53,7 +46,7 @@ namespace Game.Tests
                 Engine.Frame();
             }
             Engine.Reset();
-            Boot();
+            Program.Boot();
         }
 
         public void Wait(float seconds) { Engine.RunSeconds(seconds); }
