@@ -93,14 +93,18 @@ namespace Start
             return null;
         }
 
-        public void Tap(string path)
+        /// <summary>The object a command acts on; when there is none, says so.</summary>
+        GameObject Target(string path)
         {
             GameObject target = Find(path);
-            if (target == null)
-            {
-                output.WriteLine("no active object " + path);
-                return;
-            }
+            if (target == null) output.WriteLine("no active object " + path);
+            return target;
+        }
+
+        public void Tap(string path)
+        {
+            GameObject target = Target(path);
+            if (target == null) return;
             Camera camera = Camera.main;
             Vector3 screen = camera == null ? target.transform.position : camera.WorldToScreenPoint(target.transform.position);
             Input.mousePosition = new Vector3(screen.x, screen.y, 0);
@@ -127,12 +131,8 @@ namespace Start
         /// frame, eight to each next point, release at the last, as the engine's event system delivers a stroke.</summary>
         public void Drag(string path, Vector2[] points)
         {
-            GameObject target = Find(path);
-            if (target == null)
-            {
-                output.WriteLine("no active object " + path);
-                return;
-            }
+            GameObject target = Target(path);
+            if (target == null) return;
             Vector2 last = points[0];
             Input.mousePosition = last;
             foreach (IPointerDownHandler down in target.GetComponents<IPointerDownHandler>())
@@ -179,26 +179,15 @@ namespace Start
         /// <summary>The button a scene wires to the object's public method: its persistent listener, with its one argument.</summary>
         public void Press(string path, string method, string argument)
         {
-            GameObject target = Find(path);
-            if (target == null)
-            {
-                output.WriteLine("no active object " + path);
-                return;
-            }
+            GameObject target = Target(path);
+            if (target == null) return;
             foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
             {
                 MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
                 if (m == null) continue;
                 object[] args = argument == null ? new object[0] : new[] { Convert(argument, m.GetParameters()[0].ParameterType) };
-                try
-                {
-                    m.Invoke(mb, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                }
+                Deliver(() => m.Invoke(mb, args));
                 return;
             }
             output.WriteLine("no public method " + method + " on " + path);
