@@ -226,19 +226,20 @@ namespace Start
             types = System.Reflection.Assembly.Load("Game").GetTypes().Concat(typeof(Spine.Unity.SkeletonAnimation).Assembly.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
             Engine.SetSceneTable(Scenes.ToDictionary(e => e.Key, e => e.Value.Select(o => o.Split(' '))
-                .Where(o => types.ContainsKey(o[0])).Select(o => o.Where(types.ContainsKey).Select(n => types[n]).ToArray()).ToArray()));
-            Engine.SetPrefabTable(Resolve(Prefabs, types));
+                .Where(o => types.ContainsKey(o[0])).Select(Resolve).ToArray()));
+            Engine.SetPrefabTable(Prefabs.ToDictionary(e => e.Key, e => Resolve(e.Value)));
             Engine.SetValueTable(Values);
             Engine.SetAnimationEventTable(AnimationEvents);
             Engine.SetListenerTable(Listeners.Where(e => types.ContainsKey(e.Value.Split('.')[0])).ToDictionary(e => e.Key,
                 e => new KeyValuePair<Type, string>(types[e.Value.Split('.')[0]], e.Value.Split('.')[1])));
-            Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => e.Value.Split(' ').Where(types.ContainsKey).Select(n => types[n]).ToArray())
+            Engine.SetReferenceTable(References.ToDictionary(e => e.Key, e => Resolve(e.Value.Split(' ')))
                 .Where(e => e.Value.Length > 0).ToDictionary(e => e.Key, e => e.Value), Arrays);
         }
 
-        static Dictionary<string, Type[]> Resolve(Dictionary<string, string[]> names, Dictionary<string, Type> types)
+        /// <summary>The types the names give, those not in the build left out.</summary>
+        static Type[] Resolve(IEnumerable<string> names)
         {
-            return names.ToDictionary(e => e.Key, e => e.Value.Where(types.ContainsKey).Select(n => types[n]).ToArray());
+            return names.Where(types.ContainsKey).Select(n => types[n]).ToArray();
         }
     }
 }
