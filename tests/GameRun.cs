@@ -11,18 +11,15 @@ namespace Game.Tests
     /// The game as the README's start runs it: the start's scene table, the boot scene, frames and typed input,
     /// on a save of its own in a temporary folder. Restart() quits and starts again on the same save.
     /// </summary>
-    public sealed class GameRun : IDisposable
+    public sealed class GameRun : FreshSave
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         public readonly StringWriter Log = new StringWriter();
         public readonly Commands Commands;
 
         public GameRun(Action<GameRun> beforeStart = null)
         {
-            Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
             Debug.Output = Log;
             Commands = new Commands(Log);
-            Engine.Reset();
             if (beforeStart != null) beforeStart(this);
             Program.Boot();
         }
@@ -74,11 +71,10 @@ namespace Game.Tests
         /// <summary>The exceptions the game logged, which a test can require to be none.</summary>
         public string[] Exceptions() { return Log.ToString().Split('\n').Where(l => l.StartsWith("Exception:")).ToArray(); }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Engine.Reset();
+            base.Dispose();
             Debug.Output = Console.Out;
-            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
         }
     }
 }

@@ -1,12 +1,11 @@
 using System;
-using System.IO;
 using CalviNor;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class GameSaveTests : IDisposable
+    public class GameSaveTests : FreshSave
     {
         class TapCounter : GameSaveObject
         {
@@ -15,20 +14,6 @@ namespace Game.Tests
             public override void Save() { GameSave.TapAllTimes = Taps; }
 
             public override void Load() { Taps = GameSave.TapAllTimes; }
-        }
-
-        readonly string folder = Path.Combine(Path.GetTempPath(), "gamesave-" + Guid.NewGuid().ToString("N"));
-
-        public GameSaveTests()
-        {
-            Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using CalviNor;
 using TMPro;
 using UnityEngine;
@@ -7,20 +5,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LocalizationTests
+    public class LocalizationTests : FreshSave
     {
-        static void Fresh()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "loc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", folder);
-            Engine.Reset();
-        }
-
         [Fact]
         public void LocalizeShowsItsKeysTextWithTheParametersFilled()
         {
-            Fresh();
             var label = new GameObject("label").AddComponent<TMProLocalize>();
             TextMeshProUGUI field = label.TextField;
 
@@ -38,7 +27,6 @@ namespace Game.Tests
         [Fact]
         public void SwitchingTheLanguageRefreshesTextsAndFontSizes()
         {
-            Fresh();
             var go = new GameObject("label");
             var label = go.AddComponent<TMProLocalize>();
             TextMeshProUGUI field = label.TextField;

@@ -9,22 +9,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class PopupTests : IDisposable
+    public class PopupTests : FreshSave
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "popup-" + Guid.NewGuid().ToString("N"));
-
         public PopupTests()
         {
-            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", folder);
-            Engine.Reset();
             Engine.SetSceneTable(new Dictionary<string, Type[][]> { { "popups", new[] { new[] { typeof(PopupContainer) }, new[] { typeof(PopupManager) } } } });
             Engine.LoadScene("popups");
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         static Hashtable Message(string title, ButtonFormat confirm)

@@ -1,25 +1,14 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class ServicesTests : IDisposable
+    public class ServicesTests : FreshSave
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-
         public ServicesTests()
         {
-            Environment.SetEnvironmentVariable(Application.DataPathVariable, folder);
-            Engine.Reset();
             Start.SceneTable.Install();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class TableViewTests
+    public class TableViewTests : FreshSave
     {
         public class SkillRowCell : GameTableViewCell
         {
@@ -20,7 +20,6 @@ namespace Game.Tests
         [Fact]
         public void TheTableGivesEveryDataRowACellAndRefreshesThemWhenShownAgain()
         {
-            Engine.Reset();
             var table = Object.Instantiate(Resources.Load<HeroPassiveSkillTableView>("Prefab/SkillTable"));
             // The cell prefab, as the scene wires it.
             typeof(TableViewBase).GetField("tableViewCell", BindingFlags.NonPublic | BindingFlags.Instance)

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>A new start of the engine on a save of its own in a temporary folder, deleted at the end.</summary>
+    public class FreshSave : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+
+        public FreshSave()
+        {
+            Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
+            Engine.Reset();
+        }
+
+        public virtual void Dispose()
+        {
+            Engine.Reset();
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        }
+    }
+}
