@@ -144,9 +144,7 @@ namespace Game.Tests
             Assert.Null(run.Text("Bundle22(Clone)/price"));
             Assert.True(GameSave.HaveShownSubdollar2);
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Assert.Null(run.Text("SubdollarButton(Clone)/timerText/text"));
             Assert.Null(run.Text("Bundle22(Clone)/price"));
             Assert.Empty(run.Exceptions());
@@ -173,9 +171,7 @@ namespace Game.Tests
             Assert.Equal("Build a Team", run.Text("TaskPopup(Clone)/taskName"));
             Assert.Equal("0/1000", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
             Assert.Empty(run.Exceptions());
         }

@@ -93,10 +93,8 @@ namespace Game.Tests
         [Fact]
         public void APrestigeGrantsItsRelicsAndResetsTheProgress()
         {
-            using (var run = new GameRun(r => { GameSave.SetHeroLevel(0, 400); GameSave.TotalRound = 40; }))
+            using (var run = GameRun.InJourney(r => { GameSave.SetHeroLevel(0, 400); GameSave.TotalRound = 40; }))
             {
-                run.WaitForScene("GameScene");
-                run.Wait(1);
                 run.Run("press ActiveSkillButtonManager TimeTravelSkill", "wait 1");
                 Assert.Equal("<sprite=2> 14", run.Text("PrestigePopup(Clone)/dataTexts (4)"));
                 run.Run("press PrestigePopup(Clone) Comfirm");
@@ -116,10 +114,8 @@ namespace Game.Tests
         [Fact]
         public void APrestigeWithNoBonusIsRefused()
         {
-            using (var run = new GameRun(r => { GameSave.SetHeroLevel(0, 400); GameSave.StoreRelicsPermanentMultiplier = 0; }))
+            using (var run = GameRun.InJourney(r => { GameSave.SetHeroLevel(0, 400); GameSave.StoreRelicsPermanentMultiplier = 0; }))
             {
-                run.WaitForScene("GameScene");
-                run.Wait(1);
                 run.Run("press ActiveSkillButtonManager TimeTravelSkill", "wait 1", "press PrestigePopup(Clone) Comfirm", "wait 2");
                 Assert.Equal("GameScene", Engine.ActiveSceneName);
                 Assert.False(GameSave.IsTimeTravelling);
@@ -130,10 +126,8 @@ namespace Game.Tests
         [Fact]
         public void TheSecondJourneyOpensFromTheSwitchCellWithItsOwnData()
         {
-            using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.SetHeroLevel(0, 1000); }))
+            using (var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.SetHeroLevel(0, 1000); }))
             {
-                run.WaitForScene("GameScene");
-                run.Wait(1);
                 Assert.Equal("Switch Journey", run.Text("switchJourneyCell/switchJourneyText"));
                 run.Run("press switchJourneyCell SwitchJourneyButtonOnClick", "wait 1", "tap SecondJourneyInfoPopup(Clone)/confirmButton");
                 Assert.Equal(new[] { "opening 2", "GameScene 2" }, ScenesUntil("GameScene 2"));
@@ -148,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void EachJourneyKeepsItsProgressAndTheReturnCellComesBackToTheFirst()
         {
-            using (var run = new GameRun(r =>
+            using (var run = GameRun.InJourney(r =>
             {
                 GameSave.IsNewGame = false;
                 GameSave.FirstTimeSwitchJourney = false;
@@ -159,8 +153,6 @@ namespace Game.Tests
                 GameSave.TotalRound = 12;
             }))
             {
-                run.WaitForScene("GameScene");
-                run.Wait(1);
                 string firstStage = run.Text("stageBar/description");
                 run.Run("press switchJourneyCell SwitchJourneyButtonOnClick");
                 run.WaitForScene("SwitchJourneyScene");
@@ -200,9 +192,7 @@ namespace Game.Tests
 
                 run.Run("press SettingPopup(Clone) ShowStory");
                 Assert.Equal(new[] { "opening", "GameScene" }, ScenesUntil("GameScene"));
-                run.Restart();
-                run.WaitForScene("GameScene");
-                run.Wait(1);
+                run.RestartInJourney();
                 Assert.Equal("French", Localization.language);
                 Assert.Equal(Localization.Get(DataCenter.Instance.CurrentEnemy.Name), run.Text("hpBar/monsterName"));
                 Assert.True(SoundManager.Instance.GetComponents<AudioSource>().First(a => a.loop).mute);
@@ -242,10 +232,8 @@ namespace Game.Tests
         [Fact]
         public void TheNewsShowInTheirWebViewUntilTheyAreNotToBeShownAgain()
         {
-            using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.GeneralTutorial = -1; }))
+            using (var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.GeneralTutorial = -1; }))
             {
-                run.WaitForScene("GameScene");
-                run.Wait(1);
                 run.Run("press WhatsNewHandler CheckAndDisplayWhatsNewPopup", "wait 1");
                 var page = Find<WebViewObject>("WhatsNewPopup(Clone)");
                 Assert.Equal("https://www.example.com/news/event", page.Url);
@@ -264,15 +252,12 @@ namespace Game.Tests
 
         static GameRun InSecondJourneyWithGold()
         {
-            var run = new GameRun(r =>
+            return GameRun.InJourney(r =>
             {
                 GameSave.IsNewGame = false;
                 GameSave.SwitchToJourney(GameSave.Journey.SecondJourney);
                 GameSave.MainCurrency = 100000;
             });
-            run.WaitForScene("GameScene 2");
-            run.Wait(1);
-            return run;
         }
 
         const string Hero = "HeroesTableView/tableViewScript/tableViewCell(Clone)#";

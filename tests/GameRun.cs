@@ -28,8 +28,7 @@ namespace Game.Tests
         public static GameRun InJourney(Action<GameRun> beforeStart = null)
         {
             var run = new GameRun(beforeStart);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.WaitInJourney();
             return run;
         }
 
@@ -44,6 +43,19 @@ namespace Game.Tests
             }
             Engine.Reset();
             Program.Boot();
+        }
+
+        /// <summary>Restart, then waits in the journey scene as InJourney does.</summary>
+        public void RestartInJourney(bool quit = true)
+        {
+            Restart(quit);
+            WaitInJourney();
+        }
+
+        void WaitInJourney()
+        {
+            WaitForScene(GameSave.CurrentJourneySceneName);
+            Wait(1f);
         }
 
         public void Wait(float seconds) { Engine.RunSeconds(seconds); }

@@ -38,20 +38,11 @@ namespace Game.Tests
             string gold = run.Text(Gold);
             Assert.Equal("Stage 1 - 4 / 10", run.Text(StageBar));
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Assert.Equal(gold, run.Text(Gold));
             Assert.Equal("Stage 1 - 4 / 10", run.Text(StageBar));
             Assert.Equal("31", run.Text(Level));
             Assert.Empty(run.Exceptions());
-        }
-
-        static void Killed(GameRun run)
-        {
-            run.Restart(false);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
         }
 
         [Fact]
@@ -61,14 +52,14 @@ namespace Game.Tests
             run.Run("press mainHeroCell(Clone) OnFirstClick", "wait 5");
             string gold = run.Text(Gold);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
-            Killed(run);
+            run.RestartInJourney(quit: false);
             Assert.Equal(gold, run.Text(Gold));
 
             run.Run("press mainHeroCell(Clone) OnFirstClick");
             Engine.ApplicationPause(true);
             gold = run.Text(Gold);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
-            Killed(run);
+            run.RestartInJourney(quit: false);
             Assert.Equal(gold, run.Text(Gold));
             Assert.Equal("32", run.Text(Level));
         }

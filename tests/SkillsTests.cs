@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -8,14 +7,6 @@ namespace Game.Tests
     /// <summary>Active skills, the fairy, artifacts, weapons, costumes and gestures, as the start runs them.</summary>
     public class SkillsTests
     {
-        static GameRun InJourney(Action setUp)
-        {
-            var run = new GameRun(r => setUp());
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
-            return run;
-        }
-
         // Row 2 of the skill table is skill 0; the skill buttons are made in id order.
         const string TapForAllCell = "MainHeroTableView/tableViewScript/tableViewCell(Clone)#1";
         const string SkillButton = "activeSkillPrefab(Clone)";
@@ -23,7 +14,7 @@ namespace Game.Tests
         [Fact]
         public void AnUnlockedSkillRaisesTapDamageForItsDurationThenCoolsDownUntilAVideoSkipsIt()
         {
-            using var run = InJourney(() =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.SetHeroLevel(0, 120);
                 GameSave.MainCurrency = 1000000;
@@ -52,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void ASkillUpgradeWithoutTheGoldAndACoolDownSkipWithoutTheGemsAreRefused()
         {
-            using var run = InJourney(() =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.SetHeroLevel(0, 120);
                 GameSave.MainCurrency = 1000;
@@ -75,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void TheFairysGiftPaysOutAndAVideoFairyPaysAfterItsVideo()
         {
-            using var run = InJourney(() => GameSave.PrestigeTimes = 1);
+            using var run = GameRun.InJourney(r => GameSave.PrestigeTimes = 1);
             run.Run("wait 75");
             // The draw's roll picks the fairy by its weight: 0.34 is the gem rain (free), 0.73 the DPS bonus (video).
             UnityEngine.Random.InitState(5);
@@ -96,7 +87,7 @@ namespace Game.Tests
 
         static GameRun WithArtifactSeed(long relics, long gems, int heroLevel = 1)
         {
-            return InJourney(() =>
+            return GameRun.InJourney(r =>
             {
                 GameSave.IsNewGame = false;
                 // The first draw with this seed is artifact 35: weak-point damage, +30% all damage a level.
@@ -156,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void AWeaponDrawSpendsThePointsAndRaisesItsHerosDamageAndTheListShowsIt()
         {
-            using var run = InJourney(() =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.IsNewGame = false;
                 // The draws with this seed are weapons 7, 7 (+50% each to hero 7) and 18 (+100% to hero 18).
@@ -185,7 +176,7 @@ namespace Game.Tests
         [Fact]
         public void ACostumeUnlockedWithGemsAddsItsBonusAndTheChosenOneIsPutOnWhenThePopupCloses()
         {
-            using var run = InJourney(() =>
+            using var run = GameRun.InJourney(r =>
             {
                 GameSave.SetHeroLevel(0, 120);
                 GameSave.PremiumCurrency = 500;
@@ -204,9 +195,7 @@ namespace Game.Tests
             Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
             Assert.Empty(run.Exceptions());
@@ -214,7 +203,7 @@ namespace Game.Tests
 
         static GameRun WithAHero()
         {
-            return InJourney(() =>
+            return GameRun.InJourney(r =>
             {
                 GameSave.SetHeroLevel(0, 120);
                 GameSave.SetHeroLevel(1, 10);

@@ -19,9 +19,7 @@ namespace Game.Tests
             Assert.True(FB.IsLoggedIn);
             Assert.Null(SocialMenu.Instance.PlayerList);
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Player friend = Assert.Single(SocialMenu.Instance.PlayerList);
             Assert.Equal(("Ann", 42), (friend.Name, friend.Score));
             Assert.Empty(run.Exceptions());
@@ -61,9 +59,8 @@ namespace Game.Tests
             Assert.True(DataCenter.Instance.HemanCustomization[79]);
             Assert.Equal("2/3", run.Text("mainRewardCell(Clone)/progressNum"));
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Run("wait 11", "press MainUIController ShowSocialPopup", "wait 1");
+            run.RestartInJourney();
+            run.Run("wait 10", "press MainUIController ShowSocialPopup", "wait 1");
             Assert.Equal(ownCode, run.Text("FriendCodePopup(Clone)/friendCode"));
             Assert.Equal(2, PlayFabManager.Instance.FriendGameData.Count);
             Assert.Empty(run.Exceptions());
@@ -86,9 +83,8 @@ namespace Game.Tests
         [Fact]
         public void AJoinedTournamentEndsAndItsPrizesAreCollected()
         {
-            using var run = new GameRun(r => GameSave.TotalRound = 7);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Run("wait 1", Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
+            using var run = GameRun.InJourney(r => GameSave.TotalRound = 7);
+            run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
             Assert.Equal("#1", run.Text("TournamentInfoPopup(Clone)/leaderList/leader1/leaderPosition"));
             Assert.Equal("7", run.Text("TournamentInfoPopup(Clone)/leaderList/leader1/leaderPoints"));
             Assert.Equal(GameModeType.Tournament, ActionController.GameMode);
