@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Billing;
 using CalviNor;
 using Xunit;
@@ -11,28 +10,11 @@ namespace Game.Tests
         const int Day = 86400;
         const string Shop = "ShopEffect/tableViewScript/";
 
-        /// <summary>The time server's answer, which a machine without network never gets; the game takes it on its next second.</summary>
-        static void TimeServerAnswers(GameRun run, int time)
-        {
-            var answer = (MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
-            answer(time);
-            run.Wait(1.2f);
-        }
-
-        static bool Active(string path)
-        {
-            UnityEngine.GameObject go = Start.Commands.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         /// <summary>Taps down the stage's last enemy, then its boss: the next stage.</summary>
         static void KillTheLastEnemyAndTheBoss(GameRun run)
         {
-            for (int kills = 0; kills < 2; kills++)
-            {
-                for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
-                run.Wait(2f);
-            }
+            run.Kill(2f);
+            run.Kill(2f);
         }
 
         [Fact]
@@ -40,24 +22,24 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney();
             int now = InGameTimer.CurrentSystemTime;
-            TimeServerAnswers(run, now);
+            run.TimeServerAnswers(now);
             run.Run("tap DailyRewardButton(Clone)", "wait 1", "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
             Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
-            TimeServerAnswers(run, now + 3600);
+            run.TimeServerAnswers(now + 3600);
             run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(5, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
             GameSave.LastDailyRewardCollectTime -= Day;
-            TimeServerAnswers(run, now + 3600);
+            run.TimeServerAnswers(now + 3600);
             run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(2, GameSave.DailyRewardIndex);
             Assert.Equal("Today's reward: 10 gems", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
 
             GameSave.LastDailyRewardCollectTime -= 2 * Day + 1;
-            TimeServerAnswers(run, now + 3600);
+            run.TimeServerAnswers(now + 3600);
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
         }
@@ -229,7 +211,7 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
 
             GameSave.LastEffectiveServerGameTime = InGameTimer.CurrentSystemTime - Day;
-            TimeServerAnswers(run, InGameTimer.CurrentSystemTime);
+            run.TimeServerAnswers(InGameTimer.CurrentSystemTime);
             Assert.Equal(0, GameSave.StagesPassedToday);
             Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
             Assert.Empty(run.Exceptions());
@@ -260,12 +242,12 @@ namespace Game.Tests
         public void TheMenuTabsAndTheShopSwitcherShowTheirPanelAndTheBarsFollowTheGame()
         {
             using var run = GameRun.InJourney(r => GameSave.TaskTutorial = TaskHandler.TotalTask);
-            Assert.True(Active("MenuController/menuAnimations (0)"));
+            Assert.True(run.Active("MenuController/menuAnimations (0)"));
             run.Run("press MenuController SwitchMenu 1", "press menuSwitcher Switch 1", "wait 1");
-            Assert.False(Active("MenuController/menuAnimations (0)"));
-            Assert.True(Active("MenuController/menuAnimations (1)"));
-            Assert.True(Active("menuSwitcher/transitions (1)"));
-            Assert.False(Active("menuSwitcher/transitions (0)"));
+            Assert.False(run.Active("MenuController/menuAnimations (0)"));
+            Assert.True(run.Active("MenuController/menuAnimations (1)"));
+            Assert.True(run.Active("menuSwitcher/transitions (1)"));
+            Assert.False(run.Active("menuSwitcher/transitions (0)"));
 
             ActionController.Instance.GainMainCurrency(500);
             ActionController.Instance.GainPremiumCurrency(5);
@@ -275,8 +257,8 @@ namespace Game.Tests
             Assert.Equal("0", run.Text("MenuInfoUpdater/currencyInfoText"));
 
             run.Run("press MenuController SwitchActiveSkillMenu", "wait 1");
-            Assert.False(Active("MenuController/menuAnimations (1)"));
-            Assert.True(Active("MenuInfoUpdater/baseMenu"));
+            Assert.False(run.Active("MenuController/menuAnimations (1)"));
+            Assert.True(run.Active("MenuInfoUpdater/baseMenu"));
             Assert.Equal("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             ActionController.Instance.UpgradeMainHero(1);
             run.Wait(1f);

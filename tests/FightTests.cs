@@ -13,19 +13,6 @@ namespace Game.Tests
         const string MainHeroCell = "mainHeroCell(Clone)";
         const string HeroCell = "HeroesTableView/tableViewScript/tableViewCell(Clone)";
 
-        static bool Active(string path)
-        {
-            GameObject go = Commands.Find(path);
-            return go != null && go.activeInHierarchy;
-        }
-
-        /// <summary>Taps once a frame until the current enemy falls, then waits for the next one to be born.</summary>
-        static void Kill(GameRun run)
-        {
-            for (int i = 0; i < 300 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
-            run.Wait(1.5f);
-        }
-
         [Fact]
         public void ATapHurtsTheEnemyAndItsKillDropsGoldThatIsCollectedAndTheNextEnemyComes()
         {
@@ -35,7 +22,7 @@ namespace Game.Tests
             Assert.Equal("7 HP", run.Text(Hp));
             Assert.Contains(run.Texts(), l => l.EndsWith("DamageEffectObject(Clone)/textBox: 1"));
 
-            Kill(run);
+            run.Kill();
             Assert.Equal("8 HP", run.Text(Hp));
             Assert.Equal("Stage 1 - 2 / 10", run.Text(StageBar));
             run.Wait(8f);
@@ -67,11 +54,11 @@ namespace Game.Tests
         public void AWeakPointComesOnANormalEnemyAndATapOnItDealsFiftyTimesTheDamage()
         {
             using var run = GameRun.InJourney();
-            for (int i = 0; i < 60 && !Active("WeakPointFocus(Clone)"); i++) run.Wait(0.5f);
+            for (int i = 0; i < 60 && !run.Active("WeakPointFocus(Clone)"); i++) run.Wait(0.5f);
             run.Run("tap WeakPointFocus(Clone)");
             Assert.Equal("0 HP", run.Text(Hp));
             Assert.Contains(run.Texts(), l => l.EndsWith("textBox: 52"));
-            Assert.False(Active("WeakPointFocus(Clone)"));
+            Assert.False(run.Active("WeakPointFocus(Clone)"));
             Assert.Empty(run.Exceptions());
         }
 
@@ -80,25 +67,25 @@ namespace Game.Tests
         {
             // The wave is done and the boss waits for the player.
             using var run = GameRun.InJourney(r => GameSave.EnemyIndex = 10);
-            Assert.True(Active("MainUIController/leaveBattleButton"));
+            Assert.True(run.Active("MainUIController/leaveBattleButton"));
             Assert.Equal("Fight Boss", run.Text("leaveBattleButtonDescription"));
 
             run.Run("press MainUIController BossSwitch", "wait 1.5");
-            Assert.False(Active("MainUIController/hpBar"));
+            Assert.False(run.Active("MainUIController/hpBar"));
             Assert.Equal("28", run.Text("bossHpBar/timeText"));
             run.Run("tap InputHandler", "wait 27");
             Assert.Equal("1", run.Text("bossHpBar/timeText"));
             run.Run("wait 1.5");
-            Assert.False(Active("MainUIController/bossHpBar"));
+            Assert.False(run.Active("MainUIController/bossHpBar"));
             Assert.Equal("8 HP", run.Text(Hp));
             Assert.Equal("Fight Boss", run.Text("leaveBattleButtonDescription"));
             Assert.Equal("Boss Too Strong", run.Text("TutorialHints(Clone)/titleText"));
             Assert.False(GameSave.IsOnProgress);
 
             run.Run("press MainUIController BossSwitch", "wait 1.5");
-            Assert.True(Active("MainUIController/bossHpBar"));
+            Assert.True(run.Active("MainUIController/bossHpBar"));
             run.Run("press MainUIController BossSwitch", "wait 1.5");
-            Assert.False(Active("MainUIController/bossHpBar"));
+            Assert.False(run.Active("MainUIController/bossHpBar"));
             Assert.True(GameSave.BossPaused);
             Assert.Equal("Stage 1 - 10 / 10", run.Text(StageBar));
             Assert.Empty(run.Exceptions());
@@ -114,9 +101,9 @@ namespace Game.Tests
                 GameSave.SetHeroLevel(0, 30);
             });
             Assert.Equal("Stage 5 - 10 / 10", run.Text(StageBar));
-            Kill(run);
-            Assert.True(Active("MainUIController/bossHpBar"));
-            Kill(run);
+            run.Kill();
+            Assert.True(run.Active("MainUIController/bossHpBar"));
+            run.Kill();
             run.Wait(2f);
             Assert.Equal("Stage 6 - 1 / 10", run.Text(StageBar));
             Assert.Equal("bg_2", Commands.Find("GameController/background").GetComponent<SpriteRenderer>().sprite.name);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Start;
 using UnityEngine;
 
@@ -64,6 +65,28 @@ namespace Game.Tests
         {
             for (float t = 0; t < maxSeconds && Engine.ActiveSceneName != scene; t += Engine.FrameStep) Engine.Frame();
             if (Engine.ActiveSceneName != scene) throw new TimeoutException("scene " + scene + " not reached; log:\n" + Log);
+        }
+
+        /// <summary>Taps once a frame until the current enemy falls (30 taps at most), then waits that long for the next one.</summary>
+        public void Kill(float wait = 1.5f)
+        {
+            for (int i = 0; i < 30 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) Run("tap InputHandler");
+            Wait(wait);
+        }
+
+        /// <summary>Whether the object (path as for `tap`) is there and active.</summary>
+        public bool Active(string path)
+        {
+            GameObject go = Commands.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        /// <summary>The time server's answer, which a machine without network never gets; then waits that long for the game to take it.</summary>
+        public void TimeServerAnswers(int time, float wait = 1.2f)
+        {
+            var answer = (CalviNor.MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
+            answer(time);
+            Wait(wait);
         }
 
         public void Run(params string[] commands)

@@ -1,4 +1,3 @@
-using System.Reflection;
 using CalviNor;
 using Start;
 using Xunit;
@@ -7,13 +6,6 @@ namespace Game.Tests
 {
     public class OfflineTests
     {
-        /// <summary>The time server's answer, which a machine without network never gets.</summary>
-        static void TimeServerAnswers(int time)
-        {
-            var answer = (MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
-            answer(time);
-        }
-
         /// <summary>A new start on a save last seen by the time server that long ago, with hero 1 dead for deadTime more seconds.</summary>
         static GameRun AwayFor(int seconds, float deadTime)
         {
@@ -25,8 +17,7 @@ namespace Game.Tests
                 GameSave.HighestHero = 1;
                 GameSave.SetHeroDeadTime(1, deadTime);
             });
-            TimeServerAnswers(now);
-            run.Wait(1.5f);
+            run.TimeServerAnswers(now, 1.5f);
             return run;
         }
 

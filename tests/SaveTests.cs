@@ -10,15 +10,6 @@ namespace Game.Tests
         const string StageBar = "MainUIController/stageBar/description";
         const string Level = "mainHeroCell(Clone)/level";
 
-        static void Kill(GameRun run, int count)
-        {
-            for (int kill = 0; kill < count; kill++)
-            {
-                for (int i = 0; i < 30 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
-                run.Wait(1.5f);
-            }
-        }
-
         static GameRun Started()
         {
             return GameRun.InJourney(r =>
@@ -32,7 +23,7 @@ namespace Game.Tests
         public void TheNextStartResumesAtTheSameStageWithTheSameGoldAndHeroes()
         {
             using var run = Started();
-            Kill(run, 3);
+            for (int kill = 0; kill < 3; kill++) run.Kill();
             run.Wait(8f);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
             string gold = run.Text(Gold);
