@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Start;
 using UnityEngine;
 
@@ -11,35 +12,24 @@ namespace Game.Tests
     /// The game as the README's start runs it: the start's scene table, the boot scene, frames and typed input,
     /// on a save of its own in a temporary folder. Restart() quits and starts again on the same save.
     /// </summary>
-    public sealed class GameRun : IDisposable
+    public sealed class GameRun : FreshSave
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         public readonly StringWriter Log = new StringWriter();
         public readonly Commands Commands;
 
         public GameRun(Action<GameRun> beforeStart = null)
         {
-            Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
             Debug.Output = Log;
             Commands = new Commands(Log);
-            Engine.Reset();
             if (beforeStart != null) beforeStart(this);
-            Boot();
-        }
-
-        void Boot()
-        {
-            SceneTable.Install();
-            Engine.LoadScene(SceneTable.BootScene);
-            Engine.RunFrames(1);
+            Program.Boot();
         }
 
         /// <summary>A new game: from the boot scene through the opening into the journey scene; beforeStart may seed the save.</summary>
         public static GameRun InJourney(Action<GameRun> beforeStart = null)
         {
             var run = new GameRun(beforeStart);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.WaitInJourney();
             return run;
         }
 
@@ -53,7 +43,20 @@ namespace Game.Tests
                 Engine.Frame();
             }
             Engine.Reset();
-            Boot();
+            Program.Boot();
+        }
+
+        /// <summary>Restart, then waits in the journey scene as InJourney does.</summary>
+        public void RestartInJourney(bool quit = true)
+        {
+            Restart(quit);
+            WaitInJourney();
+        }
+
+        void WaitInJourney()
+        {
+            WaitForScene(GameSave.CurrentJourneySceneName);
+            Wait(1f);
         }
 
         public void Wait(float seconds) { Engine.RunSeconds(seconds); }
@@ -62,6 +65,28 @@ namespace Game.Tests
         {
             for (float t = 0; t < maxSeconds && Engine.ActiveSceneName != scene; t += Engine.FrameStep) Engine.Frame();
             if (Engine.ActiveSceneName != scene) throw new TimeoutException("scene " + scene + " not reached; log:\n" + Log);
+        }
+
+        /// <summary>Taps once a frame until the current enemy falls (30 taps at most), then waits that long for the next one.</summary>
+        public void Kill(float wait = 1.5f)
+        {
+            for (int i = 0; i < 30 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) Run("tap InputHandler");
+            Wait(wait);
+        }
+
+        /// <summary>Whether the object (path as for `tap`) is there and active.</summary>
+        public bool Active(string path)
+        {
+            GameObject go = Commands.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        /// <summary>The time server's answer, which a machine without network never gets; then waits that long for the game to take it.</summary>
+        public void TimeServerAnswers(int time, float wait = 1.2f)
+        {
+            var answer = (CalviNor.MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
+            answer(time);
+            Wait(wait);
         }
 
         public void Run(params string[] commands)
@@ -81,11 +106,10 @@ namespace Game.Tests
         /// <summary>The exceptions the game logged, which a test can require to be none.</summary>
         public string[] Exceptions() { return Log.ToString().Split('\n').Where(l => l.StartsWith("Exception:")).ToArray(); }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Engine.Reset();
+            base.Dispose();
             Debug.Output = Console.Out;
-            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
         }
     }
 }

@@ -10,15 +10,6 @@ namespace Game.Tests
         const string StageBar = "MainUIController/stageBar/description";
         const string Level = "mainHeroCell(Clone)/level";
 
-        static void Kill(GameRun run, int count)
-        {
-            for (int kill = 0; kill < count; kill++)
-            {
-                for (int i = 0; i < 30 && DataCenter.Instance.CurrentEnemy.Status != EnemyStatus.Dead; i++) run.Run("tap InputHandler");
-                run.Wait(1.5f);
-            }
-        }
-
         static GameRun Started()
         {
             return GameRun.InJourney(r =>
@@ -32,26 +23,17 @@ namespace Game.Tests
         public void TheNextStartResumesAtTheSameStageWithTheSameGoldAndHeroes()
         {
             using var run = Started();
-            Kill(run, 3);
+            for (int kill = 0; kill < 3; kill++) run.Kill();
             run.Wait(8f);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
             string gold = run.Text(Gold);
             Assert.Equal("Stage 1 - 4 / 10", run.Text(StageBar));
 
-            run.Restart();
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
+            run.RestartInJourney();
             Assert.Equal(gold, run.Text(Gold));
             Assert.Equal("Stage 1 - 4 / 10", run.Text(StageBar));
             Assert.Equal("31", run.Text(Level));
             Assert.Empty(run.Exceptions());
-        }
-
-        static void Killed(GameRun run)
-        {
-            run.Restart(false);
-            run.WaitForScene(GameSave.CurrentJourneySceneName);
-            run.Wait(1f);
         }
 
         [Fact]
@@ -61,14 +43,14 @@ namespace Game.Tests
             run.Run("press mainHeroCell(Clone) OnFirstClick", "wait 5");
             string gold = run.Text(Gold);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
-            Killed(run);
+            run.RestartInJourney(quit: false);
             Assert.Equal(gold, run.Text(Gold));
 
             run.Run("press mainHeroCell(Clone) OnFirstClick");
             Engine.ApplicationPause(true);
             gold = run.Text(Gold);
             run.Run("press mainHeroCell(Clone) OnFirstClick");
-            Killed(run);
+            run.RestartInJourney(quit: false);
             Assert.Equal(gold, run.Text(Gold));
             Assert.Equal("32", run.Text(Level));
         }
