@@ -20,20 +20,11 @@ public class GestureDetector : Singleton<GestureDetector>
 
     public static event MethodGestureShape OnGestureRecognizeEnd;
 
-    private static SpriteReference sprites;
-
     private Dictionary<int, List<Shape>> patterns;
 
     public static SpriteReference Sprites
     {
-        get
-        {
-            if (sprites == null)
-            {
-                sprites = Resources.Load<SpriteReference>(SpritesPath);
-            }
-            return sprites;
-        }
+        get { return Resources.Load<SpriteReference>(SpritesPath); }
     }
 
     /// <summary>
