@@ -9,8 +9,8 @@ using UnityEngine;
 
 /// <summary>
 /// Tournament "local-1" starts when the service is first asked and runs a day; each next one ("local-2" ...)
-/// starts an hour after the last ends. Players are the local player (once joined) and those a test or the
-/// start adds with AddPlayer (or lists under an event's "Players" in fuel.json).
+/// starts an hour after the last ends. Players are the local player (once joined) and those listed under an
+/// event's "Players" in fuel.json.
 /// </summary>
 public static class FuelLocalServer
 {
@@ -95,13 +95,6 @@ public static class FuelLocalServer
             Schedule(store);
             return store;
         }
-    }
-
-    /// <summary>Outside the service: another player in an event's leaderboard.</summary>
-    public static void AddPlayer(string eventId, string name, long score, string countryCode)
-    {
-        Find(eventId).Players.Add(new Player { Name = name, Score = score, CountryCode = countryCode });
-        Save();
     }
 
     /// <summary>Outside the service: ends an event now, as its end time would.</summary>
