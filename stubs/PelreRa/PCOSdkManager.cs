@@ -42,10 +42,6 @@ namespace PelreRa.Sdk
         /// <summary>The result event of the SDK's own mode; code adapter mode is always on here, so it is not raised.</summary>
         public event EventHandler<PCOSdkResultEventArgs> OnSdkResultReturned;
 
-        public bool Fullscreen { get; private set; }
-        public string Localization { get; private set; } = "en";
-        public bool NFCForeground { get; private set; }
-
         /// <summary>True while the scanner is open, from StartCodeScanner until a code is presented.</summary>
         public bool IsScanning { get; private set; }
 
@@ -54,11 +50,12 @@ namespace PelreRa.Sdk
         /// <summary>This machine has no NFC reader.</summary>
         public bool IsNFCAvailable() { return false; }
 
-        public void SetFullscreen(bool fullscreen) { Fullscreen = fullscreen; }
+        /// <summary>The scanner's own screen, language and NFC settings: this scanner shows nothing, so they change nothing.</summary>
+        public void SetFullscreen(bool fullscreen) { }
 
-        public void SetLocalization(string language) { Localization = language; }
+        public void SetLocalization(string language) { }
 
-        public void SetNFCForeground(bool foreground) { NFCForeground = foreground; }
+        public void SetNFCForeground(bool foreground) { }
 
         public void ShowNFCSettings() { Debug.Log("[PCOSdk] no NFC settings on this machine"); }
 

@@ -1,4 +1,4 @@
-// Stand-in for the native web view plugin (WebViewObject): a device view that records the page asked for, its margins and visibility, and reports the page loaded on a later frame; nothing is drawn and no page script runs.
+// Stand-in for the native web view plugin (WebViewObject): a device view that records the page asked for and its visibility, and reports the page loaded on a later frame; nothing is drawn and no page script runs.
 using System;
 using UnityEngine;
 
@@ -9,15 +9,14 @@ public class WebViewObject : MonoBehaviour
 
     public string Url { get; private set; }
     public bool Visible { get; private set; }
-    /// <summary>Left, top, right, bottom, in screen pixels.</summary>
-    public int[] Margins { get; private set; }
 
     /// <summary>callFromJS would carry the page's messages; no page script runs here, so it is never called.</summary>
     public void Init(Action<string> callFromJS, Action<string> loaded) { onLoaded = loaded; }
 
     public void LoadURL(string url) { loading = url; }
 
-    public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
+    /// <summary>Nothing is drawn, so the view's place changes nothing.</summary>
+    public void SetMargins(int left, int top, int right, int bottom) { }
 
     public void SetVisibility(bool visible) { Visible = visible; }
 
