@@ -60,6 +60,8 @@ namespace Start
             { "Prefab/Effect/WeakPointFocus", new[] { "WeakPointHandler" } },
             { "Prefab/Effect/hero_born", new[] { "PointToPointAnimator" } },
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
+            { "Prefab/Popup/SkillPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/MainHeroDetailPopup", new[] { "HeroPopup" } },
             { "Prefab/Popup/OfflinePopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
