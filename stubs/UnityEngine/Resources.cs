@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static readonly string[] textExtensions = { ".json", ".txt", ".bytes" };
+        static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();
 
         /// <summary>The folder the game's Resources are copied to.</summary>
         public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
@@ -96,17 +97,21 @@ namespace UnityEngine
             return false;
         }
 
-        internal static Type FindScript(string name)
+        /// <summary>The script class of that name, looked up once per name: a game class before an engine one.</summary>
+        static Type FindScript(string name)
         {
+            Type match;
+            if (scripts.TryGetValue(name, out match)) return match;
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a == typeof(Engine).Assembly ? 1 : 0))
             {
                 Type[] types;
                 try { types = assembly.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                Type match = types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
-                if (match != null) return match;
+                match = types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+                if (match != null) break;
             }
-            return null;
+            scripts[name] = match;
+            return match;
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
