@@ -547,18 +547,17 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 string given;
-                if (valueTable.TryGetValue(target.GetType().Name + "." + f.Name, out given) || valueTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out given))
+                if (TryGetEntry(valueTable, target, f, out given))
                 {
                     f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, given)
                         : Convert.ChangeType(given, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
                 object value = f.GetValue(target);
-                string key = TableKey(target.GetType().Name + "." + f.Name) ?? TableKey(f.DeclaringType.Name + "." + f.Name) ?? "";
                 Type[] parts;
-                Type type = referenceTable.TryGetValue(key, out parts) ? parts[0] : f.FieldType;
+                Type type = TryGetEntry(referenceTable, target, f, out parts) ? parts[0] : f.FieldType;
                 int count;
-                if (arrayTable.TryGetValue(key, out count) && (value == null || ((ICollection)value).Count == 0))
+                if (TryGetEntry(arrayTable, target, f, out count) && (value == null || ((ICollection)value).Count == 0))
                 {
                     f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth, parts));
                     continue;
@@ -574,7 +573,7 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 KeyValuePair<Type, string> call;
-                if (!(f.GetValue(target) is Events.UnityEventBase e) || !listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)) continue;
+                if (!(f.GetValue(target) is Events.UnityEventBase e) || !TryGetEntry(listenerTable, target, f, out call)) continue;
                 for (Transform t = go.transform; t != null && !e.HasPersistentCall; t = t.parent)
                 {
                     if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
@@ -585,12 +584,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A reference or array entry of the start's tables: one for the active scene ("Scene:Class.field") first.</summary>
-        static string TableKey(string key)
+        /// <summary>A field's entry in one of the start's tables: "Class.field" by the object's class, then by the class that
+        /// declares the field; for each, one for the active scene ("Scene:Class.field") first.</summary>
+        static bool TryGetEntry<T>(Dictionary<string, T> table, object target, FieldInfo f, out T entry)
         {
-            string scoped = ActiveSceneName + ":" + key;
-            if (referenceTable.ContainsKey(scoped) || arrayTable.ContainsKey(scoped)) return scoped;
-            return referenceTable.ContainsKey(key) || arrayTable.ContainsKey(key) ? key : null;
+            foreach (Type t in new[] { target.GetType(), f.DeclaringType })
+            {
+                string key = t.Name + "." + f.Name;
+                if (table.TryGetValue(ActiveSceneName + ":" + key, out entry) || table.TryGetValue(key, out entry)) return true;
+            }
+            entry = default(T);
+            return false;
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
