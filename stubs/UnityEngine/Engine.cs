@@ -559,7 +559,7 @@ namespace UnityEngine
                 int count;
                 if (TryGetEntry(arrayTable, target, f, out count) && (value == null || ((ICollection)value).Count == 0))
                 {
-                    f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth, parts));
+                    f.SetValue(target, BlankCollection(f, count, go, depth, parts));
                     continue;
                 }
                 if (value != null && !(value is Object o && !o)) continue;
@@ -579,8 +579,7 @@ namespace UnityEngine
                     if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
                 }
                 // Else a scene object of the scene's own that has it.
-                if (!e.HasPersistentCall && !go.isAsset && objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
-                        .Select(x => x.GetComponent(call.Key)).FirstOrDefault(x => x != null) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
+                if (!e.HasPersistentCall && !go.isAsset && SceneComponent(call.Key) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
             }
         }
 
@@ -598,17 +597,17 @@ namespace UnityEngine
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
-        static object BlankCollection(Type fieldType, Type elementOverride, int count, FieldInfo f, GameObject go, int depth, Type[] parts)
+        static object BlankCollection(FieldInfo f, int count, GameObject go, int depth, Type[] parts)
         {
-            Type element = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
-            Type made = elementOverride != fieldType ? elementOverride : element;
+            Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+            Type made = parts != null ? parts[0] : element;
             var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
             for (int i = 0; i < count; i++)
             {
                 object blank = Blank(made, f.Name + " (" + i + ")", f, go, depth, parts);
                 list.Add(blank is Component c && element == typeof(GameObject) ? c.gameObject : blank);
             }
-            if (!fieldType.IsArray) return list;
+            if (!f.FieldType.IsArray) return list;
             Array array = Array.CreateInstance(element, count);
             list.CopyTo(array, 0);
             return array;
@@ -622,19 +621,13 @@ namespace UnityEngine
             {
                 if (type.IsAbstract) return null;
                 bool prefab = IsPrefabField(f);
-                bool single = !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType);
-                // A reference to a component the object itself carries is that component.
-                if (!prefab && single && parts == null && !typeof(Transform).IsAssignableFrom(type))
+                // A single reference that the reference table doesn't describe: a component the object itself carries is
+                // that component; else a game class the scene already holds is that object.
+                if (!prefab && parts == null && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
-                    Component own = go.GetComponent(type);
-                    if (own != null) return own;
-                }
-                // A game class the scene already holds is that object, unless the reference table describes the object.
-                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
-                {
-                    Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
-                                                .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
-                    if (existing != null) return existing;
+                    Component found = typeof(Transform).IsAssignableFrom(type) ? null : go.GetComponent(type);
+                    if (found == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset) found = SceneComponent(type);
+                    if (found != null) return found;
                 }
                 GameObject child = BlankChild(go, name, type, prefab, depth, parts);
                 return typeof(Transform).IsAssignableFrom(type) ? (object)child.transform : child.GetComponent(type);
@@ -653,6 +646,12 @@ namespace UnityEngine
                 return filled;
             }
             return null;
+        }
+
+        /// <summary>The first object of the scene being built that carries that component.</summary>
+        static Component SceneComponent(Type type)
+        {
+            return objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed).Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
         }
 
         static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth, Type[] parts = null)
