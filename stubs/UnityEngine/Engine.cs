@@ -131,7 +131,7 @@ namespace UnityEngine
         /// <summary>A child the scene or prefab holds: made as the loader makes one, carrying the given components.</summary>
         public static GameObject AddChild(GameObject parent, string name, params Type[] components)
         {
-            return BlankChild(parent, name, null, false, 0, components);
+            return BlankChild(parent, name, false, 0, components);
         }
 
         internal static IEnumerable<Type> PrefabParts(string path)
@@ -281,12 +281,7 @@ namespace UnityEngine
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             roots.Add(camera);
-            foreach (Type[] parts in scripts)
-            {
-                var go = new GameObject(parts[0].Name);
-                foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
-                roots.Add(go);
-            }
+            foreach (Type[] parts in scripts) roots.Add(MakeObject(parts[0].Name, parts, false, null));
             if (SceneBuilding != null) SceneBuilding(name);
             roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
             // Every object the scene holds, children placed under others too, is filled as the loader reads it.
@@ -616,7 +611,7 @@ namespace UnityEngine
         static object Blank(Type type, string name, FieldInfo f, GameObject go, int depth, Type[] parts = null)
         {
             if (type == typeof(string)) return "";
-            if (type == typeof(GameObject)) return BlankChild(go, name, null, IsPrefabField(f), depth);
+            if (type == typeof(GameObject)) return BlankChild(go, name, IsPrefabField(f), depth);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
@@ -629,7 +624,7 @@ namespace UnityEngine
                     if (found == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset) found = SceneComponent(type);
                     if (found != null) return found;
                 }
-                GameObject child = BlankChild(go, name, type, prefab, depth, parts);
+                GameObject child = BlankChild(go, name, prefab, depth, parts ?? new[] { type });
                 return typeof(Transform).IsAssignableFrom(type) ? (object)child.transform : child.GetComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type))
@@ -654,16 +649,21 @@ namespace UnityEngine
             return objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed).Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
         }
 
-        static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth, Type[] parts = null)
+        static GameObject BlankChild(GameObject parent, string name, bool prefab, int depth, params Type[] parts)
         {
-            // A UI object (a RectTransform among the parts the reference table names) is laid out by a RectTransform.
-            bool rect = (component != null && typeof(RectTransform).IsAssignableFrom(component)) || (parts != null && parts.Contains(typeof(RectTransform)));
-            var child = new GameObject(name, rect ? typeof(RectTransform) : null, prefab || parent.isAsset);
-            if (!prefab) child.transform.SetParent(parent.transform, false);
-            if (component != null && !typeof(Transform).IsAssignableFrom(component)) child.AddComponent(component);
-            foreach (Type part in parts ?? new Type[0]) if (child.GetComponent(part) == null) child.AddComponent(part);
+            GameObject child = MakeObject(name, parts, prefab || parent.isAsset, prefab ? null : parent.transform);
             if (depth < FillDepth) FillReferences(child, depth + 1);
             return child;
+        }
+
+        /// <summary>An object as the loader makes it: under its parent, carrying each of the parts it lacks, in their order
+        /// (the order Awake and OnEnable run); a RectTransform among them (a UI object) makes its transform one.</summary>
+        internal static GameObject MakeObject(string name, IList<Type> parts, bool asset, Transform parent)
+        {
+            var go = new GameObject(name, parts.Any(t => typeof(RectTransform).IsAssignableFrom(t)) ? typeof(RectTransform) : null, asset);
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
+            return go;
         }
 
         // ---- Instantiate ----

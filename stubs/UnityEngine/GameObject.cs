@@ -19,11 +19,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, null, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, null, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, Type transformType, bool asset)
         {
             this.name = name;

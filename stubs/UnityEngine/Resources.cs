@@ -67,34 +67,12 @@ namespace UnityEngine
             // The table may name the script among its parts (their order is the order Awake and OnEnable run) and a RectTransform.
             var parts = Engine.PrefabParts(path).ToList();
             if (script != null && !parts.Contains(script)) parts.Insert(0, script);
-            bool ui = parts.Any(t => typeof(RectTransform).IsAssignableFrom(t) || IsUiScript(t));
-            var go = new GameObject(name, ui ? typeof(RectTransform) : null, true);
-            bool wasBuilding = Engine.Building;
-            Engine.Building = true;
-            try
-            {
-                foreach (Type part in parts.Concat(asked == null ? new Type[0] : new[] { asked }))
-                {
-                    if (!typeof(Transform).IsAssignableFrom(part) && go.GetComponent(part) == null) go.AddComponent(part);
-                }
-                Engine.FillReferences(go, 0);
-                Engine.BuildingPrefab(path, go);
-            }
-            finally
-            {
-                Engine.Building = wasBuilding;
-            }
+            if (asked != null) parts.Add(asked);
+            GameObject go = Engine.MakeObject(name, parts, true, null);
+            Engine.FillReferences(go, 0);
+            Engine.BuildingPrefab(path, go);
             cache["prefab|" + path] = go;
             return go;
-        }
-
-        static bool IsUiScript(Type script)
-        {
-            foreach (object attr in script.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                if (typeof(RectTransform).IsAssignableFrom(((RequireComponent)attr).m_Type0)) return true;
-            }
-            return false;
         }
 
         /// <summary>The script class of that name, looked up once per name: a game class before an engine one.</summary>
