@@ -202,12 +202,12 @@ namespace UnityEngine
                     Invoke(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && Has(mb, "Update") && IsRunning(mb)) Invoke(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
             RunAnimationEvents();
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && Has(mb, "LateUpdate") && IsRunning(mb)) Invoke(mb, "LateUpdate");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (Has(mb, "OnPostRender") && mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
@@ -235,6 +235,9 @@ namespace UnityEngine
         {
             return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
         }
+
+        /// <summary>Whether the script's class has that message (a cached lookup): the frame's loops ask it first.</summary>
+        static bool Has(MonoBehaviour mb, string message) { return FindMethod(mb.GetType(), message, 0) != null; }
 
         internal static IEnumerable<GameObject> LiveObjects()
         {
