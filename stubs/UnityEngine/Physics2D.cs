@@ -88,10 +88,9 @@ namespace UnityEngine
         /// <summary>One physics step of the frame: gravity, motion, landing.</summary>
         internal static void Simulate(float dt)
         {
-            List<Collider2D> all = Colliders().ToList();
-            List<Collider2D> ground = all.Where(c => c.GetComponent<Rigidbody2D>() == null).ToList();
             Engine.Bodies.RemoveAll(b => !b);
             if (Engine.Bodies.Count == 0) return;
+            List<Collider2D> ground = Colliders().Where(c => c.GetComponent<Rigidbody2D>() == null).ToList();
             foreach (Rigidbody2D body in Engine.Bodies.Where(b => b.gameObject.activeInHierarchy).ToList())
             {
                 body.velocity += gravity * body.gravityScale * dt;
