@@ -15,8 +15,6 @@ namespace UnityEngine.Events
         MonoBehaviour persistentTarget;
         string persistentMethod;
 
-        internal abstract int Count { get; }
-
         internal bool HasPersistentCall { get { return persistentTarget != null; } }
 
         internal void SetPersistentCall(MonoBehaviour target, string method)
@@ -36,8 +34,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        internal override int Count { get { return listeners.Count; } }
-
         public void AddListener(UnityAction call) { listeners.Add(call); }
 
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
@@ -55,8 +51,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        internal override int Count { get { return listeners.Count; } }
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 
