@@ -1,17 +1,10 @@
 // Stand-in for the engine's UnityEngine.SceneManagement: scenes load at the next frame from the start's scene table.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName); }
-
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveSceneName }; }
     }
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
     /// <summary>A C# object that Java would call back by name; no Java calls it here.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
     }
 }

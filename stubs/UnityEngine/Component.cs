@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
@@ -73,7 +71,8 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<Engine.PendingInvoke> invokes = new List<Engine.PendingInvoke>();
+        // Invoke's pending calls: the method and the time it is due.
+        internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -117,18 +116,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray()) co.Stop();
         }
 
-        public void Invoke(string methodName, float time) { invokes.Add(new Engine.PendingInvoke(methodName, Time.time + time, -1f)); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new Engine.PendingInvoke(methodName, Time.time + time, repeatRate));
-        }
-
-        public void CancelInvoke() { invokes.Clear(); }
-
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
+        public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
 
         public static void print(object message) { Debug.Log(message); }
     }

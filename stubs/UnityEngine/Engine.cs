@@ -399,31 +399,16 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal sealed class PendingInvoke
-        {
-            public readonly string method;
-            public float time;
-            public readonly float repeat;
-
-            public PendingInvoke(string method, float time, float repeat)
-            {
-                this.method = method;
-                this.time = time;
-                this.repeat = repeat;
-            }
-        }
-
         static void RunInvokes()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (mb.invokes.Count == 0 || mb.destroyed) continue;
-                foreach (PendingInvoke pending in mb.invokes.ToArray())
+                foreach (var pending in mb.invokes.ToArray())
                 {
-                    if (pending.time > Time.time + 1e-4f) continue;
-                    if (pending.repeat > 0) pending.time += pending.repeat;
-                    else mb.invokes.Remove(pending);
-                    if (mb.gameObject.activeInHierarchy) Invoke(mb, pending.method);
+                    if (pending.Value > Time.time + 1e-4f) continue;
+                    mb.invokes.Remove(pending);
+                    if (mb.gameObject.activeInHierarchy) Invoke(mb, pending.Key);
                 }
             }
         }

@@ -111,16 +111,6 @@ namespace UnityEngine
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, found);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
         public bool CompareTag(string value) { return tag == value; }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }

@@ -18,8 +18,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return (name ?? "") + " (" + GetType().Name + ")"; }
 
         public override int GetHashCode() { return instanceId; }
@@ -44,12 +42,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

@@ -67,8 +67,6 @@ namespace UnityEngine
 
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 
-        public static string version { get { return "1.0.0"; } }
-
         public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
 
         public static void Quit() { Engine.RequestQuit(); }
@@ -80,8 +78,6 @@ namespace UnityEngine
         public static TextWriter Output = Console.Out;
 
         public static void Log(object message) { Output.WriteLine(message); }
-
-        public static void LogWarning(object message) { Output.WriteLine("Warning: " + message); }
 
         public static void LogError(object message) { Output.WriteLine("Error: " + message); }
 
@@ -166,8 +162,6 @@ namespace UnityEngine
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteKey(string key) { Values.Remove(key); }
 

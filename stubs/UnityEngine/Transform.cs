@@ -73,14 +73,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
-            return false;
-        }
-
         /// <summary>A child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string path)
         {
@@ -141,10 +133,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-
-        public void Translate(Vector3 translation) { localPos += translation; }
-
-        public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
     }
 
     public class RectTransform : Transform
