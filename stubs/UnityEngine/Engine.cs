@@ -433,31 +433,23 @@ namespace UnityEngine
         internal static object Invoke(MonoBehaviour mb, string name, params object[] args)
         {
             MethodInfo method = FindMethod(mb.GetType(), name, args.Length);
-            if (method == null) return null;
-            try
-            {
-                object result = method.Invoke(mb, args);
-                if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
-                return result;
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
-            }
+            object result = method == null ? null : Call(mb, method, args);
+            if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
+            return result;
         }
 
         /// <summary>SendMessage and StartCoroutine(string): the method by name, with or without its one argument.</summary>
         internal static object CallByName(MonoBehaviour mb, string name, object value)
         {
             MethodInfo method = FindMethod(mb.GetType(), name, 1);
-            object[] args = new[] { value };
-            if (method == null)
-            {
-                method = FindMethod(mb.GetType(), name, 0);
-                args = new object[0];
-            }
-            if (method == null) return null;
+            if (method != null) return Call(mb, method, new[] { value });
+            method = FindMethod(mb.GetType(), name, 0);
+            return method == null ? null : Call(mb, method, new object[0]);
+        }
+
+        /// <summary>Runs a script's method; an exception it throws is logged and the caller goes on, as in the engine.</summary>
+        static object Call(MonoBehaviour mb, MethodInfo method, object[] args)
+        {
             try
             {
                 return method.Invoke(mb, args);
