@@ -76,7 +76,7 @@ namespace UnityEngine
         }
 
         static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
-        static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
+        static readonly List<(Animator animator, float due, string method)> animationEvents = new List<(Animator, float, string)>();
         public const float AnimationClipLength = 1f;
 
         /// <summary>The events at the end of the scene's animation clips: "object.state" (the Animator's object and the
@@ -88,23 +88,23 @@ namespace UnityEngine
 
         internal static void AnimatorEntered(Animator animator)
         {
-            animationEvents.RemoveAll(e => e.Key == animator);
-            if (animationEventTable.ContainsKey(animator.name + "." + animator.CurrentState))
-                animationEvents.Add(new KeyValuePair<Animator, float>(animator, Time.time + AnimationClipLength));
+            animationEvents.RemoveAll(e => e.animator == animator);
+            string method;
+            if (animationEventTable.TryGetValue(animator.name + "." + animator.CurrentState, out method))
+                animationEvents.Add((animator, Time.time + AnimationClipLength, method));
         }
 
         static void RunAnimationEvents()
         {
             foreach (var e in animationEvents.ToArray())
             {
-                if (!e.Key) animationEvents.Remove(e);
-                if (!e.Key || e.Value > Time.time + 1e-4f || !e.Key.gameObject.activeInHierarchy) continue;
+                if (!e.animator) animationEvents.Remove(e);
+                if (!e.animator || e.due > Time.time + 1e-4f || !e.animator.gameObject.activeInHierarchy) continue;
                 animationEvents.Remove(e);
-                string method = animationEventTable[e.Key.name + "." + e.Key.CurrentState];
-                for (Transform t = e.Key.transform; t != null; t = t.parent)
+                for (Transform t = e.animator.transform; t != null; t = t.parent)
                 {
-                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => FindMethod(mb.GetType(), method, 0) != null).ToList();
-                    foreach (MonoBehaviour mb in receivers) Invoke(mb, method);
+                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => Has(mb, e.method)).ToList();
+                    foreach (MonoBehaviour mb in receivers) Invoke(mb, e.method);
                     if (receivers.Count > 0) break;
                 }
             }
