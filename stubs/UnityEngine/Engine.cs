@@ -159,6 +159,7 @@ namespace UnityEngine
             QuitRequested = false;
             quitPending = false;
             Time.Restart();
+            Random.Restart();
             Resources.ClearCache();
             PlayerPrefs.Reload();
         }

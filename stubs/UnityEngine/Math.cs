@@ -229,9 +229,13 @@ namespace UnityEngine
     /// <summary>The engine's random numbers: repeatable from a seed (InitState), otherwise seeded from one fixed value per run.</summary>
     public static class Random
     {
-        static System.Random generator = new System.Random(12345);
+        const int RunSeed = 12345;
+        static System.Random generator = new System.Random(RunSeed);
 
         public static void InitState(int seed) { generator = new System.Random(seed); }
+
+        /// <summary>A new run starts from the run's fixed seed again.</summary>
+        internal static void Restart() { InitState(RunSeed); }
 
         public static float value { get { return (float)generator.NextDouble(); } }
 
