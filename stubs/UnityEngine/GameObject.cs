@@ -99,13 +99,13 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
+            // Under an object active in the hierarchy (or a prefab asset's root), a child is active if it is active itself.
+            if (includeInactive || activeInHierarchy || isAsset) Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
             if (!includeInactive && !go.active) return;
             found.AddRange(go.components.Where(c => c is T && !c.destroyed).Cast<T>());
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, found);
