@@ -299,11 +299,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            var mb = c as MonoBehaviour;
-            if (mb == null || !c.gameObject.activeInHierarchy) return;
-            mb.awoken = true;
-            Invoke(mb, "Awake");
-            if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Invoke(mb, "OnEnable");
+            if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy) EnableBehaviour(mb);
         }
 
         internal static void Activate(GameObject go)
@@ -311,12 +307,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.destroyed || !go.activeInHierarchy) return;
-                if (!mb.awoken)
-                {
-                    mb.awoken = true;
-                    Invoke(mb, "Awake");
-                }
-                if (!mb.destroyed && mb.enabled && go.activeInHierarchy) Invoke(mb, "OnEnable");
+                EnableBehaviour(mb);
             }
             foreach (Transform child in go.transform.Children())
             {
@@ -334,6 +325,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.Children()) if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
 
+        /// <summary>Awake the first time, then OnEnable if the script is still enabled and active.</summary>
         internal static void EnableBehaviour(MonoBehaviour mb)
         {
             if (!mb.awoken)
@@ -341,7 +333,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Invoke(mb, "Awake");
             }
-            if (!mb.destroyed && mb.enabled) Invoke(mb, "OnEnable");
+            if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Invoke(mb, "OnEnable");
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)
