@@ -356,14 +356,7 @@ namespace UnityEngine
                 foreach (Transform child in go.transform.Children()) DestroyNow(child.gameObject);
                 foreach (Component c in go.components.ToArray())
                 {
-                    var mb = c as MonoBehaviour;
-                    if (mb != null)
-                    {
-                        if (wasActive && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
-                        if (mb.awoken) Invoke(mb, "OnDestroy");
-                        mb.StopAllCoroutines();
-                        behaviours.Remove(mb);
-                    }
+                    if (c is MonoBehaviour mb) EndBehaviour(mb, wasActive);
                     c.destroyed = true;
                 }
                 if (go.transform.parent != null) go.transform.SetParent(null, false);
@@ -373,14 +366,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is Transform) return;
-                var mb = c as MonoBehaviour;
-                if (mb != null)
-                {
-                    if (mb.gameObject.activeInHierarchy && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
-                    if (mb.awoken) Invoke(mb, "OnDestroy");
-                    mb.StopAllCoroutines();
-                    behaviours.Remove(mb);
-                }
+                if (c is MonoBehaviour mb) EndBehaviour(mb, mb.gameObject.activeInHierarchy);
                 c.gameObject.RemoveComponent(c);
                 c.destroyed = true;
             }
@@ -388,6 +374,17 @@ namespace UnityEngine
             {
                 obj.destroyed = true;
             }
+        }
+
+        /// <summary>A destroyed script: OnDisable if it was running, OnDestroy if it had awoken; its coroutines stop and frames
+        /// leave it. Once only: a child destroyed with its parent is a root when Reset comes to it.</summary>
+        static void EndBehaviour(MonoBehaviour mb, bool wasActive)
+        {
+            if (mb.destroyed) return;
+            if (wasActive && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
+            if (mb.awoken) Invoke(mb, "OnDestroy");
+            mb.StopAllCoroutines();
+            behaviours.Remove(mb);
         }
 
         // ---- Invoke ----
