@@ -76,7 +76,7 @@ namespace UnityEngine
         }
 
         static Dictionary<string, string> animationEventTable = new Dictionary<string, string>();
-        static readonly List<KeyValuePair<Animator, float>> animationEvents = new List<KeyValuePair<Animator, float>>();
+        static readonly List<(Animator animator, float due, string method)> animationEvents = new List<(Animator, float, string)>();
         public const float AnimationClipLength = 1f;
 
         /// <summary>The events at the end of the scene's animation clips: "object.state" (the Animator's object and the
@@ -88,23 +88,23 @@ namespace UnityEngine
 
         internal static void AnimatorEntered(Animator animator)
         {
-            animationEvents.RemoveAll(e => e.Key == animator);
-            if (animationEventTable.ContainsKey(animator.name + "." + animator.CurrentState))
-                animationEvents.Add(new KeyValuePair<Animator, float>(animator, Time.time + AnimationClipLength));
+            animationEvents.RemoveAll(e => e.animator == animator);
+            string method;
+            if (animationEventTable.TryGetValue(animator.name + "." + animator.CurrentState, out method))
+                animationEvents.Add((animator, Time.time + AnimationClipLength, method));
         }
 
         static void RunAnimationEvents()
         {
             foreach (var e in animationEvents.ToArray())
             {
-                if (!e.Key) animationEvents.Remove(e);
-                if (!e.Key || e.Value > Time.time + 1e-4f || !e.Key.gameObject.activeInHierarchy) continue;
+                if (!e.animator) animationEvents.Remove(e);
+                if (!e.animator || e.due > Time.time + 1e-4f || !e.animator.gameObject.activeInHierarchy) continue;
                 animationEvents.Remove(e);
-                string method = animationEventTable[e.Key.name + "." + e.Key.CurrentState];
-                for (Transform t = e.Key.transform; t != null; t = t.parent)
+                for (Transform t = e.animator.transform; t != null; t = t.parent)
                 {
-                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => FindMethod(mb.GetType(), method, 0) != null).ToList();
-                    foreach (MonoBehaviour mb in receivers) Invoke(mb, method);
+                    var receivers = t.GetComponents<MonoBehaviour>().Where(mb => Has(mb, e.method)).ToList();
+                    foreach (MonoBehaviour mb in receivers) Invoke(mb, e.method);
                     if (receivers.Count > 0) break;
                 }
             }
@@ -131,7 +131,7 @@ namespace UnityEngine
         /// <summary>A child the scene or prefab holds: made as the loader makes one, carrying the given components.</summary>
         public static GameObject AddChild(GameObject parent, string name, params Type[] components)
         {
-            return BlankChild(parent, name, null, false, 0, components);
+            return BlankChild(parent, name, false, 0, components);
         }
 
         internal static IEnumerable<Type> PrefabParts(string path)
@@ -159,6 +159,7 @@ namespace UnityEngine
             QuitRequested = false;
             quitPending = false;
             Time.Restart();
+            Random.Restart();
             Resources.ClearCache();
             PlayerPrefs.Reload();
         }
@@ -202,12 +203,12 @@ namespace UnityEngine
                     Invoke(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "Update");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && Has(mb, "Update") && IsRunning(mb)) Invoke(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready && co.owner.gameObject.activeInHierarchy) co.Step();
             RunInvokes();
             RunAnimationEvents();
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && IsRunning(mb)) Invoke(mb, "LateUpdate");
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.started && Has(mb, "LateUpdate") && IsRunning(mb)) Invoke(mb, "LateUpdate");
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (Has(mb, "OnPostRender") && mb.awoken && IsRunning(mb) && mb.GetComponent<Camera>() != null) Invoke(mb, "OnPostRender");
             foreach (Coroutine co in coroutines.ToArray()) if (co.atEndOfFrame && !co.done) co.Step();
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
@@ -235,6 +236,9 @@ namespace UnityEngine
         {
             return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
         }
+
+        /// <summary>Whether the script's class has that message (a cached lookup): the frame's loops ask it first.</summary>
+        static bool Has(MonoBehaviour mb, string message) { return FindMethod(mb.GetType(), message, 0) != null; }
 
         internal static IEnumerable<GameObject> LiveObjects()
         {
@@ -281,12 +285,7 @@ namespace UnityEngine
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             roots.Add(camera);
-            foreach (Type[] parts in scripts)
-            {
-                var go = new GameObject(parts[0].Name);
-                foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
-                roots.Add(go);
-            }
+            foreach (Type[] parts in scripts) roots.Add(MakeObject(parts[0].Name, parts, false, null));
             if (SceneBuilding != null) SceneBuilding(name);
             roots.AddRange(objects.Where(o => o.sceneId == CurrentSceneId && o.transform.parent == null && !roots.Contains(o)));
             // Every object the scene holds, children placed under others too, is filled as the loader reads it.
@@ -300,11 +299,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            var mb = c as MonoBehaviour;
-            if (mb == null || !c.gameObject.activeInHierarchy) return;
-            mb.awoken = true;
-            Invoke(mb, "Awake");
-            if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Invoke(mb, "OnEnable");
+            if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy) EnableBehaviour(mb);
         }
 
         internal static void Activate(GameObject go)
@@ -312,12 +307,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 if (mb.destroyed || !go.activeInHierarchy) return;
-                if (!mb.awoken)
-                {
-                    mb.awoken = true;
-                    Invoke(mb, "Awake");
-                }
-                if (!mb.destroyed && mb.enabled && go.activeInHierarchy) Invoke(mb, "OnEnable");
+                EnableBehaviour(mb);
             }
             foreach (Transform child in go.transform.Children())
             {
@@ -335,6 +325,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.Children()) if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
 
+        /// <summary>Awake the first time, then OnEnable if the script is still enabled and active.</summary>
         internal static void EnableBehaviour(MonoBehaviour mb)
         {
             if (!mb.awoken)
@@ -342,7 +333,7 @@ namespace UnityEngine
                 mb.awoken = true;
                 Invoke(mb, "Awake");
             }
-            if (!mb.destroyed && mb.enabled) Invoke(mb, "OnEnable");
+            if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Invoke(mb, "OnEnable");
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)
@@ -365,14 +356,7 @@ namespace UnityEngine
                 foreach (Transform child in go.transform.Children()) DestroyNow(child.gameObject);
                 foreach (Component c in go.components.ToArray())
                 {
-                    var mb = c as MonoBehaviour;
-                    if (mb != null)
-                    {
-                        if (wasActive && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
-                        if (mb.awoken) Invoke(mb, "OnDestroy");
-                        mb.StopAllCoroutines();
-                        behaviours.Remove(mb);
-                    }
+                    if (c is MonoBehaviour mb) EndBehaviour(mb, wasActive);
                     c.destroyed = true;
                 }
                 if (go.transform.parent != null) go.transform.SetParent(null, false);
@@ -382,14 +366,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is Transform) return;
-                var mb = c as MonoBehaviour;
-                if (mb != null)
-                {
-                    if (mb.gameObject.activeInHierarchy && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
-                    if (mb.awoken) Invoke(mb, "OnDestroy");
-                    mb.StopAllCoroutines();
-                    behaviours.Remove(mb);
-                }
+                if (c is MonoBehaviour mb) EndBehaviour(mb, mb.gameObject.activeInHierarchy);
                 c.gameObject.RemoveComponent(c);
                 c.destroyed = true;
             }
@@ -399,33 +376,29 @@ namespace UnityEngine
             }
         }
 
-        // ---- Invoke ----
-
-        internal sealed class PendingInvoke
+        /// <summary>A destroyed script: OnDisable if it was running, OnDestroy if it had awoken; its coroutines stop and frames
+        /// leave it. Once only: a child destroyed with its parent is a root when Reset comes to it.</summary>
+        static void EndBehaviour(MonoBehaviour mb, bool wasActive)
         {
-            public readonly string method;
-            public float time;
-            public readonly float repeat;
-
-            public PendingInvoke(string method, float time, float repeat)
-            {
-                this.method = method;
-                this.time = time;
-                this.repeat = repeat;
-            }
+            if (mb.destroyed) return;
+            if (wasActive && mb.awoken && mb.enabled) Invoke(mb, "OnDisable");
+            if (mb.awoken) Invoke(mb, "OnDestroy");
+            mb.StopAllCoroutines();
+            behaviours.Remove(mb);
         }
+
+        // ---- Invoke ----
 
         static void RunInvokes()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (mb.invokes.Count == 0 || mb.destroyed) continue;
-                foreach (PendingInvoke pending in mb.invokes.ToArray())
+                foreach (var pending in mb.invokes.ToArray())
                 {
-                    if (pending.time > Time.time + 1e-4f) continue;
-                    if (pending.repeat > 0) pending.time += pending.repeat;
-                    else mb.invokes.Remove(pending);
-                    if (mb.gameObject.activeInHierarchy) Invoke(mb, pending.method);
+                    if (pending.Value > Time.time + 1e-4f) continue;
+                    mb.invokes.Remove(pending);
+                    if (mb.gameObject.activeInHierarchy) Invoke(mb, pending.Key);
                 }
             }
         }
@@ -450,31 +423,23 @@ namespace UnityEngine
         internal static object Invoke(MonoBehaviour mb, string name, params object[] args)
         {
             MethodInfo method = FindMethod(mb.GetType(), name, args.Length);
-            if (method == null) return null;
-            try
-            {
-                object result = method.Invoke(mb, args);
-                if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
-                return result;
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
-            }
+            object result = method == null ? null : Call(mb, method, args);
+            if (result is IEnumerator routine && !mb.destroyed) mb.StartCoroutine(routine);
+            return result;
         }
 
         /// <summary>SendMessage and StartCoroutine(string): the method by name, with or without its one argument.</summary>
         internal static object CallByName(MonoBehaviour mb, string name, object value)
         {
             MethodInfo method = FindMethod(mb.GetType(), name, 1);
-            object[] args = new[] { value };
-            if (method == null)
-            {
-                method = FindMethod(mb.GetType(), name, 0);
-                args = new object[0];
-            }
-            if (method == null) return null;
+            if (method != null) return Call(mb, method, new[] { value });
+            method = FindMethod(mb.GetType(), name, 0);
+            return method == null ? null : Call(mb, method, new object[0]);
+        }
+
+        /// <summary>Runs a script's method; an exception it throws is logged and the caller goes on, as in the engine.</summary>
+        static object Call(MonoBehaviour mb, MethodInfo method, object[] args)
+        {
             try
             {
                 return method.Invoke(mb, args);
@@ -547,20 +512,19 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 string given;
-                if (valueTable.TryGetValue(target.GetType().Name + "." + f.Name, out given) || valueTable.TryGetValue(f.DeclaringType.Name + "." + f.Name, out given))
+                if (TryGetEntry(valueTable, target, f, out given))
                 {
                     f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, given)
                         : Convert.ChangeType(given, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
                 object value = f.GetValue(target);
-                string key = TableKey(target.GetType().Name + "." + f.Name) ?? TableKey(f.DeclaringType.Name + "." + f.Name) ?? "";
                 Type[] parts;
-                Type type = referenceTable.TryGetValue(key, out parts) ? parts[0] : f.FieldType;
+                Type type = TryGetEntry(referenceTable, target, f, out parts) ? parts[0] : f.FieldType;
                 int count;
-                if (arrayTable.TryGetValue(key, out count) && (value == null || ((ICollection)value).Count == 0))
+                if (TryGetEntry(arrayTable, target, f, out count) && (value == null || ((ICollection)value).Count == 0))
                 {
-                    f.SetValue(target, BlankCollection(f.FieldType, type, count, f, go, depth, parts));
+                    f.SetValue(target, BlankCollection(f, count, go, depth, parts));
                     continue;
                 }
                 if (value != null && !(value is Object o && !o)) continue;
@@ -574,37 +538,41 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 KeyValuePair<Type, string> call;
-                if (!(f.GetValue(target) is Events.UnityEventBase e) || !listenerTable.TryGetValue(target.GetType().Name + "." + f.Name, out call)) continue;
+                if (!(f.GetValue(target) is Events.UnityEventBase e) || !TryGetEntry(listenerTable, target, f, out call)) continue;
                 for (Transform t = go.transform; t != null && !e.HasPersistentCall; t = t.parent)
                 {
                     if (t.gameObject.GetComponent(call.Key) is MonoBehaviour mb) e.SetPersistentCall(mb, call.Value);
                 }
                 // Else a scene object of the scene's own that has it.
-                if (!e.HasPersistentCall && !go.isAsset && objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
-                        .Select(x => x.GetComponent(call.Key)).FirstOrDefault(x => x != null) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
+                if (!e.HasPersistentCall && !go.isAsset && SceneComponent(call.Key) is MonoBehaviour other) e.SetPersistentCall(other, call.Value);
             }
         }
 
-        /// <summary>A reference or array entry of the start's tables: one for the active scene ("Scene:Class.field") first.</summary>
-        static string TableKey(string key)
+        /// <summary>A field's entry in one of the start's tables: "Class.field" by the object's class, then by the class that
+        /// declares the field; for each, one for the active scene ("Scene:Class.field") first.</summary>
+        static bool TryGetEntry<T>(Dictionary<string, T> table, object target, FieldInfo f, out T entry)
         {
-            string scoped = ActiveSceneName + ":" + key;
-            if (referenceTable.ContainsKey(scoped) || arrayTable.ContainsKey(scoped)) return scoped;
-            return referenceTable.ContainsKey(key) || arrayTable.ContainsKey(key) ? key : null;
+            foreach (Type t in new[] { target.GetType(), f.DeclaringType })
+            {
+                string key = t.Name + "." + f.Name;
+                if (table.TryGetValue(ActiveSceneName + ":" + key, out entry) || table.TryGetValue(key, out entry)) return true;
+            }
+            entry = default(T);
+            return false;
         }
 
         /// <summary>The array or list a scene gives a field: count blank elements, of the element type or the one the reference table names.</summary>
-        static object BlankCollection(Type fieldType, Type elementOverride, int count, FieldInfo f, GameObject go, int depth, Type[] parts)
+        static object BlankCollection(FieldInfo f, int count, GameObject go, int depth, Type[] parts)
         {
-            Type element = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
-            Type made = elementOverride != fieldType ? elementOverride : element;
+            Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+            Type made = parts != null ? parts[0] : element;
             var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
             for (int i = 0; i < count; i++)
             {
                 object blank = Blank(made, f.Name + " (" + i + ")", f, go, depth, parts);
                 list.Add(blank is Component c && element == typeof(GameObject) ? c.gameObject : blank);
             }
-            if (!fieldType.IsArray) return list;
+            if (!f.FieldType.IsArray) return list;
             Array array = Array.CreateInstance(element, count);
             list.CopyTo(array, 0);
             return array;
@@ -613,26 +581,20 @@ namespace UnityEngine
         static object Blank(Type type, string name, FieldInfo f, GameObject go, int depth, Type[] parts = null)
         {
             if (type == typeof(string)) return "";
-            if (type == typeof(GameObject)) return BlankChild(go, name, null, IsPrefabField(f), depth);
+            if (type == typeof(GameObject)) return BlankChild(go, name, IsPrefabField(f), depth);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
                 bool prefab = IsPrefabField(f);
-                bool single = !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType);
-                // A reference to a component the object itself carries is that component.
-                if (!prefab && single && parts == null && !typeof(Transform).IsAssignableFrom(type))
+                // A single reference that the reference table doesn't describe: a component the object itself carries is
+                // that component; else a game class the scene already holds is that object.
+                if (!prefab && parts == null && !typeof(IList).IsAssignableFrom(f.FieldType))
                 {
-                    Component own = go.GetComponent(type);
-                    if (own != null) return own;
+                    Component found = typeof(Transform).IsAssignableFrom(type) ? null : go.GetComponent(type);
+                    if (found == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset) found = SceneComponent(type);
+                    if (found != null) return found;
                 }
-                // A game class the scene already holds is that object, unless the reference table describes the object.
-                if (!prefab && parts == null && type.Assembly != typeof(Engine).Assembly && !go.isAsset && !f.FieldType.IsArray && !typeof(IList).IsAssignableFrom(f.FieldType))
-                {
-                    Component existing = objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed)
-                                                .Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
-                    if (existing != null) return existing;
-                }
-                GameObject child = BlankChild(go, name, type, prefab, depth, parts);
+                GameObject child = BlankChild(go, name, prefab, depth, parts ?? new[] { type });
                 return typeof(Transform).IsAssignableFrom(type) ? (object)child.transform : child.GetComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type))
@@ -651,16 +613,27 @@ namespace UnityEngine
             return null;
         }
 
-        static GameObject BlankChild(GameObject parent, string name, Type component, bool prefab, int depth, Type[] parts = null)
+        /// <summary>The first object of the scene being built that carries that component.</summary>
+        static Component SceneComponent(Type type)
         {
-            // A UI object (a RectTransform among the parts the reference table names) is laid out by a RectTransform.
-            bool rect = (component != null && typeof(RectTransform).IsAssignableFrom(component)) || (parts != null && parts.Contains(typeof(RectTransform)));
-            var child = new GameObject(name, rect ? typeof(RectTransform) : null, prefab || parent.isAsset);
-            if (!prefab) child.transform.SetParent(parent.transform, false);
-            if (component != null && !typeof(Transform).IsAssignableFrom(component)) child.AddComponent(component);
-            foreach (Type part in parts ?? new Type[0]) if (child.GetComponent(part) == null) child.AddComponent(part);
+            return objects.Where(x => x.sceneId == CurrentSceneId && !x.destroyed).Select(x => x.GetComponent(type)).FirstOrDefault(x => x != null);
+        }
+
+        static GameObject BlankChild(GameObject parent, string name, bool prefab, int depth, params Type[] parts)
+        {
+            GameObject child = MakeObject(name, parts, prefab || parent.isAsset, prefab ? null : parent.transform);
             if (depth < FillDepth) FillReferences(child, depth + 1);
             return child;
+        }
+
+        /// <summary>An object as the loader makes it: under its parent, carrying each of the parts it lacks, in their order
+        /// (the order Awake and OnEnable run); a RectTransform among them (a UI object) makes its transform one.</summary>
+        internal static GameObject MakeObject(string name, IList<Type> parts, bool asset, Transform parent)
+        {
+            var go = new GameObject(name, parts.Any(t => typeof(RectTransform).IsAssignableFrom(t)) ? typeof(RectTransform) : null, asset);
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (Type part in parts) if (go.GetComponent(part) == null) go.AddComponent(part);
+            return go;
         }
 
         // ---- Instantiate ----

@@ -19,11 +19,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, null, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, null, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, Type transformType, bool asset)
         {
             this.name = name;
@@ -104,26 +99,16 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
+            // Under an object active in the hierarchy (or a prefab asset's root), a child is active if it is active itself.
+            if (includeInactive || activeInHierarchy || isAsset) Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
             if (!includeInactive && !go.active) return;
             found.AddRange(go.components.Where(c => c is T && !c.destroyed).Cast<T>());
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, found);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         public bool CompareTag(string value) { return tag == value; }

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static readonly string[] textExtensions = { ".json", ".txt", ".bytes" };
+        static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();
 
         /// <summary>The folder the game's Resources are copied to.</summary>
         public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
@@ -66,47 +67,29 @@ namespace UnityEngine
             // The table may name the script among its parts (their order is the order Awake and OnEnable run) and a RectTransform.
             var parts = Engine.PrefabParts(path).ToList();
             if (script != null && !parts.Contains(script)) parts.Insert(0, script);
-            bool ui = parts.Any(t => typeof(RectTransform).IsAssignableFrom(t) || IsUiScript(t));
-            var go = new GameObject(name, ui ? typeof(RectTransform) : null, true);
-            bool wasBuilding = Engine.Building;
-            Engine.Building = true;
-            try
-            {
-                foreach (Type part in parts.Concat(asked == null ? new Type[0] : new[] { asked }))
-                {
-                    if (!typeof(Transform).IsAssignableFrom(part) && go.GetComponent(part) == null) go.AddComponent(part);
-                }
-                Engine.FillReferences(go, 0);
-                Engine.BuildingPrefab(path, go);
-            }
-            finally
-            {
-                Engine.Building = wasBuilding;
-            }
+            if (asked != null) parts.Add(asked);
+            GameObject go = Engine.MakeObject(name, parts, true, null);
+            Engine.FillReferences(go, 0);
+            Engine.BuildingPrefab(path, go);
             cache["prefab|" + path] = go;
             return go;
         }
 
-        static bool IsUiScript(Type script)
+        /// <summary>The script class of that name, looked up once per name: a game class before an engine one.</summary>
+        static Type FindScript(string name)
         {
-            foreach (object attr in script.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                if (typeof(RectTransform).IsAssignableFrom(((RequireComponent)attr).m_Type0)) return true;
-            }
-            return false;
-        }
-
-        internal static Type FindScript(string name)
-        {
+            Type match;
+            if (scripts.TryGetValue(name, out match)) return match;
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a == typeof(Engine).Assembly ? 1 : 0))
             {
                 Type[] types;
                 try { types = assembly.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                Type match = types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
-                if (match != null) return match;
+                match = types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+                if (match != null) break;
             }
-            return null;
+            scripts[name] = match;
+            return match;
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
