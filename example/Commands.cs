@@ -1,4 +1,4 @@
-// The typed input of the start: tap, press, wait, show and quit, as a player's touches and the scene's button wiring would deliver them.
+// The typed input of the start: tap, drag, press, wait, pause, scan, show and quit, as a player's touches and the scene's button wiring would deliver them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -43,6 +43,17 @@ namespace Start
                     if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) break;
                     Engine.RunSeconds(seconds);
                     return true;
+                case "scan":
+                    if (words.Length < 2) break;
+                    if (!PelreRa.Sdk.PCOSdkManager.Instance.Scan(words[1])) output.WriteLine("the toy scanner is not open");
+                    Engine.Frame();
+                    return true;
+                case "pause":
+                    Engine.ApplicationPause(true);
+                    Engine.Frame();
+                    Engine.ApplicationPause(false);
+                    Engine.Frame();
+                    return true;
                 case "show":
                     Show();
                     return true;
@@ -51,7 +62,7 @@ namespace Start
                     Engine.Frame();
                     return true;
             }
-            output.WriteLine("? tap PATH | drag PATH X,Y X,Y ... | press PATH METHOD [ARG] | wait SECONDS | show | quit");
+            output.WriteLine("? tap PATH | drag PATH X,Y X,Y ... | press PATH METHOD [ARG] | wait SECONDS | pause | scan CODE | show | quit");
             return false;
         }
 

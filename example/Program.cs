@@ -23,9 +23,14 @@ namespace Start
             return 0;
         }
 
-        /// <summary>Hands the scene table to the engine, loads the boot scene and runs its first frame.</summary>
+        /// <summary>Starts the time server stand-in (unless GAME_TIME_SERVER names another), hands the scene table to the
+        /// engine, loads the boot scene and runs its first frame.</summary>
         public static void Boot()
         {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_TIME_SERVER")))
+            {
+                Environment.SetEnvironmentVariable("GAME_TIME_SERVER", TimeServer.DaytimeServer.Start());
+            }
             SceneTable.Install();
             Engine.LoadScene(SceneTable.BootScene);
             Engine.RunFrames(1);

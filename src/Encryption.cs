@@ -21,6 +21,10 @@ public class Encryption : SceneInstance<Encryption>
     /// </summary>
     const float timeout = 1;
     readonly string[] timeServers = { "time-c.nist.gov", "nist1-macon.macon.ga.us", "wolfnisttime.com", "time-a.nist.gov", "time-b.nist.gov" };
+    /// <summary>
+    /// GAME_TIME_SERVER=host:port, when set, is the one server asked, in place of the list and port 13.
+    /// </summary>
+    const string timeServerVariable = "GAME_TIME_SERVER";
 
     bool isLock = false;
 
@@ -66,13 +70,16 @@ public class Encryption : SceneInstance<Encryption>
         //Target Time Servers
         try 
         {
-            for (int i = 0; i < timeServers.Length; i++)
+            string[] setting = (Environment.GetEnvironmentVariable(timeServerVariable) ?? "").Split(':');
+            string[] servers = setting.Length == 2 ? new[] { setting[0] } : timeServers;
+            int port = setting.Length == 2 ? Convert.ToInt32(setting[1]) : 13;
+            for (int i = 0; i < servers.Length; i++)
             {
                 //Create Client
                 TcpClient client = new TcpClient();
                 // Port 13 is the Daytime protocol, which sends the time as text and then closes
                 // the connection.
-                IAsyncResult result = client.BeginConnect(timeServers[i], 13, null, null);
+                IAsyncResult result = client.BeginConnect(servers[i], port, null, null);
 
                 //Waiting Connection
                 bool success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(timeout));

@@ -4,6 +4,7 @@ using System.Linq;
 using Ads;
 using Billing;
 using CalviNor;
+using GeoIp;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -11,7 +12,7 @@ using UnityEngine;
 /// The game's side of its native plugins and services: the age policy by country (COPPA), the
 /// analytics log (Flurry), the store, video ads and offers, the remote settings ("cargo") and the
 /// support pages. No settings server answers on this machine, so the cargo is the one bundled as
-/// GameSetting.Cargo; the player's country is GameSave.GeoIpLocationCountryCode.
+/// GameSetting.Cargo; the player's country, GameSave.GeoIpLocationCountryCode, comes from the geo-IP lookup at its start.
 /// </summary>
 public class PluginWrapper : Singleton<PluginWrapper>
 {
@@ -89,6 +90,11 @@ public class PluginWrapper : Singleton<PluginWrapper>
 
     void Awake()
     {
+        GeoIpLookup.Lookup(country =>
+        {
+            GameSave.GeoIpLocationCountryCode = country;
+            GameSetting.didReceiveGeoIp = true;
+        });
         ReceiveCargo(GameSetting.Cargo);
         AdNetwork.Fetch(AdFormat.RewardedVideo, OnAdReady);
         AdNetwork.Fetch(AdFormat.AppOnboard, OnAdReady);

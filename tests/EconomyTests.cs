@@ -21,25 +21,24 @@ namespace Game.Tests
         public void TheDailyRewardIsClaimedOnceADayAndAMissedDayRestartsTheStreak()
         {
             using var run = GameRun.InJourney();
-            int now = InGameTimer.CurrentSystemTime;
-            run.TimeServerAnswers(now);
             run.Run("tap DailyRewardButton(Clone)", "wait 1", "press DailyRewardPopup(Clone) ClaimDailyReward", "wait 12");
             Assert.Equal("5", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
-            run.TimeServerAnswers(now + 3600);
+            run.Pause();
             run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(5, GameSave.PremiumCurrency);
             Assert.Equal(1, GameSave.DailyRewardIndex);
 
+            // The save's last claim, as a day later.
             GameSave.LastDailyRewardCollectTime -= Day;
-            run.TimeServerAnswers(now + 3600);
+            run.Pause();
             run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
             Assert.Equal(2, GameSave.DailyRewardIndex);
             Assert.Equal("Today's reward: 10 gems", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
 
             GameSave.LastDailyRewardCollectTime -= 2 * Day + 1;
-            run.TimeServerAnswers(now + 3600);
+            run.Pause();
             Assert.Equal(0, GameSave.DailyRewardIndex);
             Assert.Empty(run.Exceptions());
         }
@@ -196,6 +195,7 @@ namespace Game.Tests
             using var run = GameRun.InJourney(r =>
             {
                 GameSave.WinterfestCalendarStartDate = DateTime.Now.AddDays(3).ToString("g");
+                GameSave.LastEffectiveServerGameTime = InGameTimer.CurrentSystemTime;
                 GameSave.StagesPassedToday = 199;
                 GameSave.TotalRound = 3;
                 GameSave.EnemyIndex = 9;
@@ -211,7 +211,7 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.CalendarPageCUnlockStatus);
 
             GameSave.LastEffectiveServerGameTime = InGameTimer.CurrentSystemTime - Day;
-            run.TimeServerAnswers(InGameTimer.CurrentSystemTime);
+            run.Pause();
             Assert.Equal(0, GameSave.StagesPassedToday);
             Assert.Equal(0, GameSave.CalendarPageBUnlockStatus);
             Assert.Empty(run.Exceptions());

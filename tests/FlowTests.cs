@@ -57,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void InACoppaCountryTheBirthdayIsAskedBeforeTheGame()
         {
-            using (var run = new GameRun(r => GameSave.GeoIpLocationCountryCode = "US"))
+            using (var run = new GameRun(r => Environment.SetEnvironmentVariable(GeoIp.GeoIpLookup.CountryVariable, "US")))
             {
                 run.Wait(3);
                 Assert.Equal("boot", Engine.ActiveSceneName);
@@ -214,7 +214,6 @@ namespace Game.Tests
                 Assert.False(GameSave.NotificationOn);
 
                 run.Run("press SettingPopup(Clone) ToggleNotification", "wait 1");
-                int[] terms = run.Text("MathGatePopup(Clone)/formulaString").Split(' ').Where(w => char.IsDigit(w[0])).Select(int.Parse).ToArray();
                 run.Run("tap \"MathGatePopup(Clone)/numberButtons (1)\"", "tap \"MathGatePopup(Clone)/numberButtons (0)\"", "tap \"MathGatePopup(Clone)/numberButtons (0)\"",
                     "press MathGatePopup(Clone) Enter", "wait 1");
                 Assert.False(GameSave.NotificationOn);
@@ -222,8 +221,7 @@ namespace Game.Tests
 
                 run.Run("tap SimplePopup(Clone)/confirmButton", "press MathGatePopup(Clone) Backspace", "press MathGatePopup(Clone) Backspace",
                     "press MathGatePopup(Clone) Backspace");
-                foreach (char digit in (terms[0] + terms[1]).ToString()) run.Run("tap \"MathGatePopup(Clone)/numberButtons (" + digit + ")\"");
-                run.Run("press MathGatePopup(Clone) Enter", "wait 1");
+                run.PassMathGate();
                 Assert.True(GameSave.NotificationOn);
                 Assert.Null(Commands.Find("MathGatePopup(Clone)"));
             }
@@ -234,7 +232,6 @@ namespace Game.Tests
         {
             using (var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.GeneralTutorial = -1; }))
             {
-                run.Run("press WhatsNewHandler CheckAndDisplayWhatsNewPopup", "wait 1");
                 var page = Find<WebViewObject>("WhatsNewPopup(Clone)");
                 Assert.Equal("https://www.example.com/news/event", page.Url);
                 Assert.True(page.Visible);

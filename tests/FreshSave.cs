@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-    /// <summary>A new start of the engine on a save of its own in a temporary folder, deleted at the end.</summary>
+    /// <summary>A new start of the engine on a save of its own in a temporary folder, deleted at the end; the network on, no country set.</summary>
     public class FreshSave : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
@@ -12,6 +12,8 @@ namespace Game.Tests
         public FreshSave()
         {
             Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
+            Environment.SetEnvironmentVariable(Application.NetworkVariable, null);
+            Environment.SetEnvironmentVariable(GeoIp.GeoIpLookup.CountryVariable, null);
             Engine.Reset();
         }
 

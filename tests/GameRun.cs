@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Threading;
 using Start;
+using TimeServer;
 using UnityEngine;
 
 namespace Game.Tests
@@ -17,11 +18,15 @@ namespace Game.Tests
         public readonly StringWriter Log = new StringWriter();
         public readonly Commands Commands;
 
+        /// <summary>The time server's answers given before the game last started.</summary>
+        int answered;
+
         public GameRun(Action<GameRun> beforeStart = null)
         {
             Debug.Output = Log;
             Commands = new Commands(Log);
             if (beforeStart != null) beforeStart(this);
+            answered = DaytimeServer.Answered;
             Program.Boot();
         }
 
@@ -43,6 +48,7 @@ namespace Game.Tests
                 Engine.Frame();
             }
             Engine.Reset();
+            answered = DaytimeServer.Answered;
             Program.Boot();
         }
 
@@ -56,6 +62,7 @@ namespace Game.Tests
         void WaitInJourney()
         {
             WaitForScene(GameSave.CurrentJourneySceneName);
+            WaitForServerTime(answered);
             Wait(1f);
         }
 
@@ -81,12 +88,35 @@ namespace Game.Tests
             return go != null && go.activeInHierarchy;
         }
 
-        /// <summary>The time server's answer, which a machine without network never gets; then waits that long for the game to take it.</summary>
-        public void TimeServerAnswers(int time, float wait = 1.2f)
+        /// <summary>Waits, in real time and without running frames, until the time server has given more than `answered` answers
+        /// and its answer has reached the game on the request's own thread (5 s at most; at once when the network is off):
+        /// the game takes it on its next second, so a test's frames stay the same from one run to the next.</summary>
+        public void WaitForServerTime(int answered)
         {
-            var answer = (CalviNor.MethodInt)typeof(Encryption).GetField("OnServerTimeRequested", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Encryption.Instance);
-            answer(time);
-            Wait(wait);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (Application.internetReachability != NetworkReachability.NotReachable && DaytimeServer.Answered <= answered
+                && clock.Elapsed.TotalSeconds < 5)
+            {
+                Thread.Sleep(1);
+            }
+            Thread.Sleep(20);
+        }
+
+        /// <summary>The player leaves and comes back (the start's `pause`), then a second for the time server's answer to the return.</summary>
+        public void Pause()
+        {
+            int before = DaytimeServer.Answered;
+            Run("pause");
+            WaitForServerTime(before);
+            Wait(1f);
+        }
+
+        /// <summary>Answers the open math gate right, as a grown-up would.</summary>
+        public void PassMathGate()
+        {
+            int sum = Text("MathGatePopup(Clone)/formulaString").Split(' ').Where(w => char.IsDigit(w[0])).Sum(int.Parse);
+            foreach (char digit in sum.ToString()) Run("tap \"MathGatePopup(Clone)/numberButtons (" + digit + ")\"");
+            Run("press MathGatePopup(Clone) Enter", "wait 1");
         }
 
         public void Run(params string[] commands)

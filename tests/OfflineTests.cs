@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class OfflineTests
     {
-        /// <summary>A new start on a save last seen by the time server that long ago, with hero 1 dead for deadTime more seconds.</summary>
+        /// <summary>A new start on a save last seen by the time server that long ago (the stand-in answers this machine's clock), with hero 1 dead for deadTime more seconds.</summary>
         static GameRun AwayFor(int seconds, float deadTime)
         {
             int now = InGameTimer.CurrentSystemTime;
@@ -17,7 +17,7 @@ namespace Game.Tests
                 GameSave.HighestHero = 1;
                 GameSave.SetHeroDeadTime(1, deadTime);
             });
-            run.TimeServerAnswers(now, 1.5f);
+            run.Wait(1.5f);
             return run;
         }
 

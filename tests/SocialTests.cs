@@ -38,6 +38,7 @@ namespace Game.Tests
             Assert.Contains("publish_actions", AccessToken.CurrentAccessToken.Permissions);
             Assert.Equal("Shared!", run.Text("SimplePopup(Clone)/descriptionText"));
 
+            System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off");
             run.Run("tap SimplePopup(Clone)/confirmButton", "wait 1", "press SocialMenu PublishScreenshot", "wait 1");
             Assert.Equal("No internet connection. Please try again later.", run.Text("SimplePopup(Clone)/descriptionText"));
             run.Run("press SocialMenu InviteFriends");
@@ -129,16 +130,18 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
-        static string Toy(int rewardId)
+        /// <summary>The scanner opened behind the math gate, the toy held to it, and its bonus taken.</summary>
+        static void ScanToy(GameRun run, string code)
         {
-            string result = "{\\\"result\\\": \\\"succeeded\\\", \\\"content\\\": {\\\"results_array\\\": [{\\\"reward_id\\\": \\\"" + rewardId + "\\\"}]}}";
-            return "{\"code\": \"toy\", \"activationResult\": \"" + result + "\"}";
+            run.Run("press PelreRaController OpenPelreRaScanning", "wait 1");
+            run.PassMathGate();
+            run.Run("scan " + code, "wait 1", "press PelreRaController ExecuteEffect", "wait 1");
         }
 
         [Fact]
         public void WithoutANetworkTheToyScannerShowsItsNotice()
         {
-            using var run = GameRun.InJourney();
+            using var run = GameRun.InJourney(r => System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off"));
             run.Run("press PelreRaController OpenPelreRaScanning", "wait 1");
             Assert.True(Start.Commands.Find("PelreRaPopup(Clone)/pages (2)").activeSelf);
             Assert.False(PCOSdkManager.Instance.IsScanning);
@@ -150,15 +153,11 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney();
             string tapDamage = run.Text("MainMenuInfoUpdater/tapDamage");
-            PCOSdkManager.Instance.StartCodeScanner();
-            PCOSdkManager.Instance.PresentCode(Toy(1));
-            run.Run("wait 1", "press PelreRaController ExecuteEffect", "wait 1");
+            ScanToy(run, "1");
             Assert.Equal(0.5f, GameSave.GetPelreRaDamageModifier(0));
             Assert.NotEqual(tapDamage, run.Text("MainMenuInfoUpdater/tapDamage"));
 
-            PCOSdkManager.Instance.StartCodeScanner();
-            PCOSdkManager.Instance.PresentCode(Toy(1));
-            run.Run("wait 1", "press PelreRaController ExecuteEffect", "wait 1");
+            ScanToy(run, "1");
             Assert.True(Start.Commands.Find("PelreRaPopup(Clone)/pages (2)").activeSelf);
             Assert.Equal(1, GameSave.PelreRaToysCount);
             Assert.False(SceneInstance<PelreRaCallbackHandler>.Instance.GetRewardAvalibility(0));

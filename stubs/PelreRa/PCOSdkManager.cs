@@ -1,5 +1,7 @@
-// Stand-in for the PelreRa toy-scanner SDK (PelreRa.Sdk.PCOSdkManager and its event args): a scanner device that reports a code presented to it from outside; it invents no code.
+// Stand-in for the PelreRa toy-scanner SDK (PelreRa.Sdk.PCOSdkManager and its event args): a scanner device that reports the code of a toy the player holds to it (the start's `scan`); it invents no code.
 using System;
+using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace PelreRa.Sdk
@@ -66,14 +68,19 @@ namespace PelreRa.Sdk
         }
 
         /// <summary>
-        /// Outside the SDK: a test or the start holds a toy to the open scanner. The code (same JSON form as
-        /// PCOCodeAdapterEventArgs takes) is reported as detected, activation started and ended, and the scanner closes.
-        /// Returns false, reporting nothing, when the scanner is not open.
+        /// Outside the SDK: the player holds a toy to the open scanner (the start's `scan CODE`). Its code is reported as
+        /// detected, activation started and ended, and the scanner closes. This stand-in's activation knows a toy by its
+        /// reward id: a code of digits activates with that reward, any other fails. Returns false, reporting nothing, when
+        /// the scanner is not open.
         /// </summary>
-        public bool PresentCode(string codeJson)
+        public bool Scan(string code)
         {
             if (!IsScanning) return false;
             IsScanning = false;
+            string result = code.All(char.IsDigit)
+                ? "{\"result\": \"succeeded\", \"content\": {\"results_array\": [{\"reward_id\": \"" + code + "\"}]}}"
+                : "{\"result\": \"failed\"}";
+            string codeJson = JsonSerializer.Serialize(new PCOCode { code = code, activationResult = result }, new JsonSerializerOptions { IncludeFields = true });
             var args = new PCOCodeAdapterEventArgs(codeJson, 0);
             if (OnCodeDetected != null) OnCodeDetected(this, args);
             if (OnCodeActivationStarted != null) OnCodeActivationStarted(this, args);

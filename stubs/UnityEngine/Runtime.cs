@@ -65,7 +65,18 @@ namespace UnityEngine
 
         public static bool isEditor { get { return false; } }
 
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        /// <summary>The variable that turns the network off ("off") for the game's no-network paths.</summary>
+        public const string NetworkVariable = "GAME_NETWORK";
+
+        /// <summary>A local network: every service the game reaches is served on this machine by its stand-in.</summary>
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                return Environment.GetEnvironmentVariable(NetworkVariable) == "off"
+                    ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+        }
 
         public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
 
@@ -77,9 +88,10 @@ namespace UnityEngine
         /// <summary>Where the log goes; the console unless the start or a test points it elsewhere.</summary>
         public static TextWriter Output = Console.Out;
 
-        public static void Log(object message) { Output.WriteLine(message); }
+        /// <summary>As the engine's, callable from any thread (the time request answers on its own).</summary>
+        public static void Log(object message) { lock (Output) Output.WriteLine(message); }
 
-        public static void LogError(object message) { Output.WriteLine("Error: " + message); }
+        public static void LogError(object message) { Log("Error: " + message); }
 
         /// <summary>The exception and where it was thrown, without the frames of the runtime.</summary>
         public static void LogException(Exception exception)
@@ -89,7 +101,7 @@ namespace UnityEngine
             {
                 if (lines.Count < 4 && !frame.TrimStart().StartsWith("at System.")) lines.Add(frame.TrimEnd());
             }
-            Output.WriteLine(string.Join(Environment.NewLine, lines));
+            Log(string.Join(Environment.NewLine, lines));
         }
     }
 
