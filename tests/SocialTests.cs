@@ -118,7 +118,7 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney();
             run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1");
-            FuelSDK.SetListener(null);
+            System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off");
             FuelPoweredDataManager.Instance.UpdatedEvents();
             run.Run("wait 1");
             Assert.Equal("Go online to join the tournament.", run.Text("TournamentNoInternetPopup(Clone)/description"));

@@ -1,4 +1,4 @@
-// Stand-in for the Fuel SDK's entry points (FuelSDK, FuelSDKCommon): requests go to the tournament server on this machine (FuelLocalServer); answers reach the listener on a later frame.
+// Stand-in for the Fuel SDK's entry points (FuelSDK, FuelSDKCommon): requests go to the tournament server on this machine (FuelLocalServer), and fail without the network; answers reach the listener on a later frame.
 using System;
 using System.Collections.Generic;
 using FuelSDKIntegration.Core;
@@ -10,6 +10,9 @@ public static class FuelSDK
 
     public static void SetListener(FuelSDKListener sdkListener) { listener = sdkListener; }
 
+    /// <summary>Whether a request can reach the server: a listener set and the network on.</summary>
+    static bool Online { get { return listener != null && Application.internetReachability != NetworkReachability.NotReachable; } }
+
     /// <summary>The player's social sign-in; its "name" becomes the tournament nickname until one is chosen.</summary>
     public static void SdkSocialLoginCompleted(Dictionary<string, string> loginData)
     {
@@ -20,6 +23,7 @@ public static class FuelSDK
     /// <summary>Sets the "nickname"; answered by OnUserUpdated.</summary>
     public static void RequestUpdateUserInfo(Dictionary<string, object> userInfo)
     {
+        if (!Online) return;
         object nickname;
         userInfo.TryGetValue("nickname", out nickname);
         bool accepted = FuelLocalServer.Rename(nickname as string);
@@ -34,7 +38,7 @@ public static class FuelSDK
 
     public static bool AcknowledgeVirtualGoods(string tag, List<object> acknowledgementTokens)
     {
-        if (listener == null) return false;
+        if (!Online) return false;
         if (FuelLocalServer.Acknowledge(acknowledgementTokens)) return Answer(l => l.OnVirtualGoodsConsumed(tag));
         return Answer(l => l.OnVirtualGoodsError(tag, "invalid acknowledgement token"));
     }
@@ -47,6 +51,7 @@ public static class FuelSDK
 
     public static bool JoinEvent(string eventId)
     {
+        if (!Online) return false;
         bool joined = FuelLocalServer.Join(eventId);
         return Answer(l => l.OnEventJoined(eventId, joined));
     }
@@ -58,11 +63,11 @@ public static class FuelSDK
     }
 
     /// <summary>The player's score in a running event the player joined; the best score counts.</summary>
-    public static bool PostScore(string eventId, long score) { return FuelLocalServer.PostScore(eventId, score); }
+    public static bool PostScore(string eventId, long score) { return Online && FuelLocalServer.PostScore(eventId, score); }
 
     static bool Answer(Action<FuelSDKListener> reply)
     {
-        if (listener == null) return false;
+        if (!Online) return false;
         FuelLocalServer.Later(() => { if (listener != null) reply(listener); });
         return true;
     }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's WWW and WWWForm: these machines have no network, so a request finishes at once with an error and no data.
+// Stand-in for the engine's WWW and WWWForm: no server on this machine answers the addresses the game asks (pictures, quotes), so a request finishes at once with an error and no data.
 using System.Collections.Generic;
 
 namespace UnityEngine
