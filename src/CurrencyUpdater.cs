@@ -18,6 +18,15 @@ public abstract class CurrencyUpdater : MonoBehaviour
         OnCurrencyChange(targetCurrency);
     }
 
+    /// <summary>
+    /// Follows that currency from now on.
+    /// </summary>
+    public void SetTarget(Currency currency)
+    {
+        targetCurrency = currency;
+        OnCurrencyChange(currency);
+    }
+
     protected virtual void OnDisable()
     {
         ActionController.OnMainCurrencyIncreased -= OnMainCurrencyChanged;

@@ -11,7 +11,7 @@ public abstract class PriceChecker : CurrencyUpdater
     public void SetTarget(Currency currency, long price)
     {
         this.price = price;
-        targetCurrency = currency; OnCurrencyChange(currency);
+        SetTarget(currency);
     }
 
     protected override void OnCurrencyChange(Currency currency)

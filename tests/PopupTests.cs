@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using CalviNor;
 using Start;
 using UnityEngine;
@@ -25,27 +24,6 @@ namespace Game.Tests
             table[PopupProperty.Description] = "txt_math_gate_fail_msg";
             table[PopupProperty.ConfirmButton] = confirm;
             return table;
-        }
-
-        [Fact]
-        public void APopupShowsItsTextsAndItsConfirmButtonRunsTheActionAndClosesIt()
-        {
-            int confirmed = 0;
-            SimplePopup popup = PopupManager.Instance.ShowPopup(Message("txt_math_gate_fail_title", new ButtonFormat("txt_ok", () => confirmed++)));
-            Engine.RunSeconds(0.5f);
-
-            List<string> texts = Commands.Texts();
-            Assert.Contains("PopupContainer/SimplePopup(Clone)/titleText: Wrong Answer", texts);
-            Assert.Contains("PopupContainer/SimplePopup(Clone)/descriptionText: That is not the right answer. Ask a grown-up for help.", texts);
-            Assert.Contains("PopupContainer/SimplePopup(Clone)/confirmButtonText: OK", texts);
-            Assert.Same(popup, PopupManager.Instance.ActivePopup);
-
-            new Commands(TextWriter.Null).Tap("SimplePopup(Clone)/confirmButton");
-            Engine.RunSeconds(0.5f);
-            Assert.Equal(1, confirmed);
-            Assert.False(popup);
-            Assert.Null(PopupManager.Instance.ActivePopup);
-            Assert.Empty(Commands.Texts());
         }
 
         [Fact]

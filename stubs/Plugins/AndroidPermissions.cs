@@ -5,12 +5,11 @@ using UnityEngine;
 public class AndroidPermissionCallback
 {
     readonly Action<string> onGranted;
-    readonly Action<string> onDenied;
 
+    /// <summary>onDenied is never called: every permission is granted here.</summary>
     public AndroidPermissionCallback(Action<string> onGranted, Action<string> onDenied)
     {
         this.onGranted = onGranted;
-        this.onDenied = onDenied;
     }
 
     internal void Granted(string permission)

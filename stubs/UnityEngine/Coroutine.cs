@@ -1,4 +1,4 @@
-// Stand-in for the engine's coroutines and yield instructions: null, WaitForSeconds(Realtime), WaitForEndOfFrame, nested routines, AsyncOperation.
+// Stand-in for the engine's coroutines and yield instructions: null, WaitForSeconds, WaitForEndOfFrame, nested routines, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,13 +11,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
