@@ -12,7 +12,8 @@ using UnityEngine;
 /// The game's side of its native plugins and services: the age policy by country (COPPA), the
 /// analytics log (Flurry), the store, video ads and offers, the remote settings ("cargo") and the
 /// support pages. No settings server answers on this machine, so the cargo is the one bundled as
-/// GameSetting.Cargo; the player's country, GameSave.GeoIpLocationCountryCode, comes from the geo-IP lookup at its start.
+/// GameSetting.Cargo; the player's country, GameSave.GeoIpLocationCountryCode, comes from the geo-IP lookup at its start,
+/// and the store's prices of the game's products (DataCenter.ProductLocalPrice*) from the store's answer to its query there.
 /// </summary>
 public class PluginWrapper : Singleton<PluginWrapper>
 {
@@ -96,6 +97,7 @@ public class PluginWrapper : Singleton<PluginWrapper>
             GameSetting.didReceiveGeoIp = true;
         });
         ReceiveCargo(GameSetting.Cargo);
+        Store.QueryProducts(DataCenter.CurrentDataConfiguration.VirtualItemDic.Keys, OnProductsReceived);
         AdNetwork.Fetch(AdFormat.RewardedVideo, OnAdReady);
         AdNetwork.Fetch(AdFormat.AppOnboard, OnAdReady);
     }
@@ -158,6 +160,16 @@ public class PluginWrapper : Singleton<PluginWrapper>
     #endregion
 
     #region Store
+    private void OnProductsReceived(Dictionary<string, Store.Product> products)
+    {
+        foreach (KeyValuePair<string, Store.Product> product in products)
+        {
+            DataCenter.ProductLocalPriceList[product.Key] = product.Value.Price;
+            DataCenter.ProductLocalPriceValueList[product.Key] = product.Value.Value;
+            DataCenter.ProductLocalPriceCurrencyList[product.Key] = product.Value.Currency;
+        }
+    }
+
     public void PurchaseProduct(string productId)
     {
         Store.Purchase(productId, OnProductPurchased, OnProductPurchaseFailed);

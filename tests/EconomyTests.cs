@@ -267,5 +267,15 @@ namespace Game.Tests
             Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             Assert.Empty(run.Exceptions());
         }
+        [Fact]
+        public void ABundleShowsTheStoresPriceAndAPaidOneIsCountedAtThatPrice()
+        {
+            using var run = GameRun.InJourney(r => GameSave.HighestRound = 11);
+            Assert.Equal("$0.99", run.Text("Bundle22(Clone)/price"));
+            Store.ApprovePayment("exclusive_pack");
+            run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
+            Assert.Contains("[Analytics] Transaction exclusive_pack 0.99 USD", run.Log.ToString());
+            Assert.Empty(run.Exceptions());
+        }
     }
 }

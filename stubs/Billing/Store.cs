@@ -1,6 +1,9 @@
-// Stand-in for the app store's billing plugin: no payment can be made on this machine, so every purchase comes back unpaid and there is nothing to restore; answers come on a later frame.
+// Stand-in for the app store's billing plugin: the products' prices come from its catalogue (Billing/catalogue.json beside it); no payment can be made on this machine, so every purchase comes back unpaid and there is nothing to restore; answers come on a later frame.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Billing
@@ -18,6 +21,15 @@ namespace Billing
             }
         }
 
+        /// <summary>A product as the store sells it: its price as shown to the player, that price's value and its currency code.</summary>
+        public sealed class Product
+        {
+            public string Price;
+            public double Value;
+            public string Currency;
+        }
+
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip };
         static Replies replies;
 
         static Replies Current
@@ -45,6 +57,17 @@ namespace Billing
             {
                 if (paid) onPurchased(productId);
                 else onFailed(productId, "payment declined: no payment can be made on this machine");
+            });
+        }
+
+        /// <summary>Answers the details of the asked products, by id; a product the catalogue does not sell is left out.</summary>
+        public static void QueryProducts(IEnumerable<string> productIds, Action<Dictionary<string, Product>> onProducts)
+        {
+            Current.pending.Enqueue(() =>
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, "Billing", "catalogue.json");
+                var catalogue = JsonSerializer.Deserialize<Dictionary<string, Product>>(File.ReadAllText(path), options);
+                onProducts(productIds.Where(catalogue.ContainsKey).ToDictionary(id => id, id => catalogue[id]));
             });
         }
 
