@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using PelreRa.Sdk;
@@ -96,6 +98,26 @@ namespace Game.Tests
             run.Run("press TournamentCollectRewardPopup(Clone) CollectRewardsButton", "wait 6");
             Assert.Equal(100, GameSave.PremiumCurrency);
             Assert.Equal(GameModeType.Normal, ActionController.GameMode);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void ATournamentsBoardNameAndPrizesAreThoseOfItsEntryInFuelJson()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                Directory.CreateDirectory(r.Folder);
+                File.WriteAllText(Path.Combine(r.Folder, "fuel.json"), "{\"Events\": [{\"Id\": \"local-1\", \"Number\": 1, \"Start\": \"" +
+                    DateTime.UtcNow.ToString("o") + "\", \"End\": \"" + DateTime.UtcNow.AddDays(1).ToString("o") + "\", \"Board\": \"Most stages\"," +
+                    " \"Prizes\": [{\"First\": 1, \"Last\": 5, \"Goods\": [\"key:3\"]}]}]}");
+            });
+            run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
+            Assert.Equal("Most stages", run.Text("TournamentInfoPopup(Clone)/tournamentDescription"));
+            Assert.Equal("Rank 1-5", run.Text("TournamentInfoPopup(Clone)/currentReward/rankText"));
+
+            FuelLocalServer.EndEvent("local-1");
+            run.Run("wait 2", "press TournamentCollectRewardPopup(Clone) CollectRewardsButton", "wait 6");
+            Assert.Equal("3", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.Empty(run.Exceptions());
         }
 

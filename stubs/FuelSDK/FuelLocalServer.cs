@@ -10,7 +10,7 @@ using UnityEngine;
 /// <summary>
 /// Tournament "local-1" starts when the service is first asked and runs a day; each next one ("local-2" ...)
 /// starts an hour after the last ends. Players are the local player (once joined) and those listed under an
-/// event's "Players" in fuel.json.
+/// event's "Players" in fuel.json; its leaderboard's name and its prizes are its "Board", "Prizes" and "Participation" there.
 /// </summary>
 public static class FuelLocalServer
 {
@@ -18,14 +18,6 @@ public static class FuelLocalServer
     public static readonly TimeSpan EventLength = TimeSpan.FromDays(1);
     public const int CascadeInterval = 3600;
 
-    // Prize ranges by rank, each a bundle of "good:value".
-    static readonly (int First, int Last, string[] Goods)[] prizes =
-    {
-        (1, 1, new[] { "gem:100", "key:20" }),
-        (2, 3, new[] { "gem:50", "key:10" }),
-        (4, 10, new[] { "gem:20", "weaponpoint:10" }),
-    };
-    static readonly string[] participation = { "tournamentpoint:10" };
     static readonly Dictionary<string, string> goodNames = new Dictionary<string, string>
     {
         { "gem", "Gems" }, { "key", "Keys" }, { "weaponpoint", "Weapon Points" }, { "tournamentpoint", "Tournament Points" },
@@ -38,6 +30,15 @@ public static class FuelLocalServer
         public string CountryCode;
     }
 
+    /// <summary>The prize of the ranks First to Last, a bundle of "good:value".</summary>
+    class Prize
+    {
+        public int First;
+        public int Last;
+        public string[] Goods;
+    }
+
+    /// <summary>An event's entry; its board name and prizes are those a new entry gets until fuel.json is edited.</summary>
     class EventRecord
     {
         public string Id;
@@ -47,6 +48,14 @@ public static class FuelLocalServer
         public bool Joined;
         public long Score;
         public List<Player> Players = new List<Player>();
+        public string Board = "Highest stage reached";
+        public List<Prize> Prizes = new List<Prize>
+        {
+            new Prize { First = 1, Last = 1, Goods = new[] { "gem:100", "key:20" } },
+            new Prize { First = 2, Last = 3, Goods = new[] { "gem:50", "key:10" } },
+            new Prize { First = 4, Last = 10, Goods = new[] { "gem:20", "weaponpoint:10" } },
+        };
+        public string[] Participation = { "tournamentpoint:10" };
         public IgniteVisualData Visual = new IgniteVisualData();
     }
 
@@ -172,19 +181,19 @@ public static class FuelLocalServer
         if (r == null) return null;
         List<IgniteLeaderData> leaders = Leaders(r);
         int rank = leaders.FindIndex(l => l.IsCurrentUser) + 1;
-        int range = Array.FindIndex(prizes, p => rank >= p.First && rank <= p.Last);
-        int next = range < 0 ? prizes.Length - 1 : range - 1;
+        int range = r.Prizes.FindIndex(p => rank >= p.First && rank <= p.Last);
+        int next = range < 0 ? r.Prizes.Count - 1 : range - 1;
         IgniteEvent view = View(r);
         view.activity = new IgniteLeaderBoard
         {
             Leaders = leaders,
             LastUpdate = DateTime.UtcNow,
-            Metadata = new IgniteMetadata { Name = "Highest stage reached" },
+            Metadata = new IgniteMetadata { Name = r.Board },
             rank = rank,
             score = r.Joined ? r.Score : 0,
             prize = range < 0 ? null : new VirtualGoodLeaderBoardData { VirtualGood = RankingGood(r, range, rank) },
             nextPrize = next < 0 ? null : new VirtualGoodLeaderBoardData { VirtualGood = RankingGood(r, next, rank) },
-            participationPrize = r.Joined ? Good(r.Id + ":participation", participation, r.Id, rank, "All") : null,
+            participationPrize = r.Joined ? Good(r.Id + ":participation", r.Participation, r.Id, rank, "All") : null,
         };
         return view;
     }
@@ -264,7 +273,7 @@ public static class FuelLocalServer
 
     static VirtualGoodData RankingGood(EventRecord r, int range, int rank)
     {
-        var p = prizes[range];
+        Prize p = r.Prizes[range];
         return Good(r.Id + ":rank", p.Goods, r.Id, rank, p.First == p.Last ? p.First.ToString() : p.First + "-" + p.Last);
     }
 
