@@ -39,12 +39,12 @@ namespace Game.Tests
             run.Run("wait 0.1", "press SocialWrapper OnClickFacebookShare", "wait 1");
             Assert.Contains("publish_actions", AccessToken.CurrentAccessToken.Permissions);
             Assert.Equal("Shared!", run.Text("SimplePopup(Clone)/descriptionText"));
+            run.Run("press SocialMenu InviteFriends");
+            Assert.Contains("FB Invite: {\"didComplete\":true}", run.Log.ToString());
 
             System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off");
             run.Run("tap SimplePopup(Clone)/confirmButton", "wait 1", "press SocialMenu PublishScreenshot", "wait 1");
             Assert.Equal("No internet connection. Please try again later.", run.Text("SimplePopup(Clone)/descriptionText"));
-            run.Run("press SocialMenu InviteFriends");
-            Assert.Contains("Branch.getShortURL failed: no network connection", run.Log.ToString());
             Assert.Empty(run.Exceptions());
         }
 

@@ -72,10 +72,10 @@ namespace Facebook.Unity
         {
             public static ShareDialogMode ShareDialogMode { get; set; }
 
-            /// <summary>Invites go through the service to other people, which this machine cannot reach: an error.</summary>
+            /// <summary>The invite dialog: the invite to the app link is recorded as sent by the local player.</summary>
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
             {
-                Reply(callback, Ready() ?? Result.Fail("App invites are not available on this machine"));
+                Reply(callback, Ready() ?? LocalGraph.Invite(appLinkUrl));
             }
 
             public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback)

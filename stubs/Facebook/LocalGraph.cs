@@ -1,4 +1,4 @@
-// Stand-in for the Facebook service's server: the local player of this machine, friends, scores and posts, kept in facebook.json under Application.persistentDataPath.
+// Stand-in for the Facebook service's server: the local player of this machine, friends, scores, posts and invites, kept in facebook.json under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,7 @@ namespace Facebook.Unity
             public List<string> Permissions = new List<string>();
             public List<Person> Friends = new List<Person>();
             public List<string> Posts = new List<string>();
+            public List<string> Invites = new List<string>();
         }
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
@@ -150,6 +151,13 @@ namespace Facebook.Unity
         internal static Result Share(Uri link, string description)
         {
             return Result.Ok(new Dictionary<string, object> { { "postId", Data.Me.Id + "_" + Post("link " + link + " " + description) } });
+        }
+
+        internal static Result Invite(Uri link)
+        {
+            Data.Invites.Add(link.ToString());
+            Save();
+            return Result.Ok(new Dictionary<string, object> { { "didComplete", true } });
         }
 
         static string Post(string content)
