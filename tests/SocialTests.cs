@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using PelreRa.Sdk;
@@ -37,12 +39,12 @@ namespace Game.Tests
             run.Run("wait 0.1", "press SocialWrapper OnClickFacebookShare", "wait 1");
             Assert.Contains("publish_actions", AccessToken.CurrentAccessToken.Permissions);
             Assert.Equal("Shared!", run.Text("SimplePopup(Clone)/descriptionText"));
+            run.Run("press SocialMenu InviteFriends");
+            Assert.Contains("FB Invite: {\"didComplete\":true}", run.Log.ToString());
 
             System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off");
             run.Run("tap SimplePopup(Clone)/confirmButton", "wait 1", "press SocialMenu PublishScreenshot", "wait 1");
             Assert.Equal("No internet connection. Please try again later.", run.Text("SimplePopup(Clone)/descriptionText"));
-            run.Run("press SocialMenu InviteFriends");
-            Assert.Contains("Branch.getShortURL failed: no network connection", run.Log.ToString());
             Assert.Empty(run.Exceptions());
         }
 
@@ -96,6 +98,26 @@ namespace Game.Tests
             run.Run("press TournamentCollectRewardPopup(Clone) CollectRewardsButton", "wait 6");
             Assert.Equal(100, GameSave.PremiumCurrency);
             Assert.Equal(GameModeType.Normal, ActionController.GameMode);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void ATournamentsBoardNameAndPrizesAreThoseOfItsEntryInFuelJson()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                Directory.CreateDirectory(r.Folder);
+                File.WriteAllText(Path.Combine(r.Folder, "fuel.json"), "{\"Events\": [{\"Id\": \"local-1\", \"Number\": 1, \"Start\": \"" +
+                    DateTime.UtcNow.ToString("o") + "\", \"End\": \"" + DateTime.UtcNow.AddDays(1).ToString("o") + "\", \"Board\": \"Most stages\"," +
+                    " \"Prizes\": [{\"First\": 1, \"Last\": 5, \"Goods\": [\"key:3\"]}]}]}");
+            });
+            run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
+            Assert.Equal("Most stages", run.Text("TournamentInfoPopup(Clone)/tournamentDescription"));
+            Assert.Equal("Rank 1-5", run.Text("TournamentInfoPopup(Clone)/currentReward/rankText"));
+
+            FuelLocalServer.EndEvent("local-1");
+            run.Run("wait 2", "press TournamentCollectRewardPopup(Clone) CollectRewardsButton", "wait 6");
+            Assert.Equal("3", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.Empty(run.Exceptions());
         }
 
