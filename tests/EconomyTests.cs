@@ -55,7 +55,7 @@ namespace Game.Tests
             run.Run("press " + Shop + "tableViewCell(Clone)#2 OnButtonClick", "wait 1");
             Assert.Equal(10, GameSave.PremiumCurrency);
             Assert.Equal(0, GameSave.GetPurchaseRecord(ShopItemData.AutoTap));
-            Assert.Equal("$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
+            Assert.Equal("US$0.99", run.Text("GemShopPopup(Clone)/StorePopupCell(Clone)/price"));
 
             run.Run("press " + Shop + "tableViewCell(Clone)#10 OnButtonClick", "wait 12");
             Assert.Equal("13", run.Text("MainMenuInfoUpdater/gemCount"));
@@ -98,7 +98,7 @@ namespace Game.Tests
             Assert.StartsWith("1d 23:", run.Text("BundleButton/timerText/text"));
 
             run.Run("tap SubdollarButton(Clone)", "wait 1");
-            Assert.Equal("$0.99", run.Text("TripleDpsPopup(Clone)/price"));
+            Assert.Equal("US$0.99", run.Text("TripleDpsPopup(Clone)/price"));
             Assert.StartsWith("2d 23:", run.Text("TripleDpsPopup(Clone)/timerText/text"));
 
             run.Run("press TripleDpsPopup(Clone) GoToStore", "wait 1", "press Bundle22(Clone) OnButtonClick", "wait 1");
