@@ -267,5 +267,26 @@ namespace Game.Tests
             Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             Assert.Empty(run.Exceptions());
         }
+
+        [Fact]
+        public void ACostumeRowPreviewsItsCostumeUnlocksItForItsPriceOnlyWhenMetAndTheChosenOneIsPutOnWhenThePopupCloses()
+        {
+            using var run = GameRun.InJourney(r => GameSave.PremiumCurrency = 400);
+            const string Row = "CustomizationPopup(Clone)/tableViewScript/tableViewCell(Clone)#";
+            run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
+
+            // The gun (row 7, 300 gems): previewed while locked, chosen once unlocked; the winter weapon (row 13, 500) refused.
+            run.Run("press " + Row + "7 OnClick");
+            Assert.Equal("", GameSave.GetSelectedCustomization("weapon"));
+            run.Run("press " + Row + "7 Unlock", "press " + Row + "7 OnClick", "press " + Row + "13 Unlock", "wait 1");
+            Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
+            Assert.False(DataCenter.Instance.HemanCustomization[13]);
+            Assert.Equal("gun_1_weapon", GameSave.GetSelectedCustomization("weapon"));
+            Assert.False(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+
+            run.Run("press CustomizationPopup(Clone) Close", "wait 1");
+            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+            Assert.Empty(run.Exceptions());
+        }
     }
 }

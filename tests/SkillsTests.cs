@@ -184,7 +184,7 @@ namespace Game.Tests
             run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
             Assert.Equal("120", run.Text("CustomizationPopup(Clone)/lvText"));
 
-            // The popup's costume rows (not in the scripts) unlock, preview and save the choice through these calls.
+            // The calls through which the popup's costume rows unlock, preview and save the choice.
             CustomizationContentData gun = DataCenter.CustomizationContentDic["gun_1_weapon"];
             Assert.True(ActionController.Instance.UnlockCustomization(gun));
             Assert.False(ActionController.Instance.UnlockCustomization(DataCenter.CustomizationContentDic["winter_1_weapon"]));
