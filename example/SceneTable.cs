@@ -31,7 +31,7 @@ namespace Start
             { "opening 2", new[] { "InitGame", "VoiceOverController", "PopupContainer", "PopupManager" } },
             { "GameScene", journey },
             { "GameScene 2", journey },
-            { "PrestigeScene", new[] { "PrestigeHandler", "VoiceOverController" } },
+            { "PrestigeScene", new[] { "PrestigeHandler Animator", "VoiceOverController" } },
             { "SwitchJourneyScene", new[] { "SwitchJourneySceneHandler" } },
             { "SetCloudSaveScene", new[] { "SetCloudSave" } },
         };
@@ -154,11 +154,14 @@ namespace Start
             { "MenuSwitcher.fadeInOnStart", "true" },
         };
 
-        /// <summary>The event at the end of an animation clip: "object.state" to the method it calls.</summary>
+        /// <summary>The event at the end of an animation clip: "object.state" to the method it calls; the state "Default" is
+        /// the one an Animator plays when enabled (the prestige and journey switch scenes' on load).</summary>
         public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
         {
             { "stageTransition.Victory", "OnStageTransitionEnd" },
             { "stageTransition.fadeout", "OnStageTransitionEnd" },
+            { "PrestigeHandler.Default", "Prestige" },
+            { "transition.Default", "Prestige" },
         };
 
         /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",

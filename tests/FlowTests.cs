@@ -46,7 +46,6 @@ namespace Game.Tests
             using (var run = new GameRun(r => { GameSave.IsNewGame = false; GameSave.IsTimeTravelling = true; GameSave.CachedRelics = 5; }))
             {
                 run.WaitForScene("PrestigeScene");
-                run.Run("press PrestigeHandler Prestige");
                 run.WaitForScene("GameScene");
                 run.Wait(15);
                 Assert.Equal("5", run.Text("MainMenuInfoUpdater/keyCount"));
@@ -99,7 +98,6 @@ namespace Game.Tests
                 Assert.Equal("<sprite=2> 14", run.Text("PrestigePopup(Clone)/dataTexts (4)"));
                 run.Run("press PrestigePopup(Clone) Comfirm");
                 run.WaitForScene("PrestigeScene");
-                run.Run("press PrestigeHandler Prestige");
                 run.WaitForScene("GameScene");
                 run.Wait(15);
 
@@ -156,7 +154,6 @@ namespace Game.Tests
                 string firstStage = run.Text("stageBar/description");
                 run.Run("press switchJourneyCell SwitchJourneyButtonOnClick");
                 run.WaitForScene("SwitchJourneyScene");
-                run.Run("press SwitchJourneySceneHandler Prestige");
                 run.WaitForScene("GameScene 2");
                 run.Wait(1);
                 Assert.Equal("50", run.Text("mainHeroCell(Clone)/level"));
@@ -164,7 +161,6 @@ namespace Game.Tests
 
                 run.Run("press customizationCell(Clone) SwitchJourney");
                 run.WaitForScene("SwitchJourneyScene");
-                run.Run("press SwitchJourneySceneHandler Prestige");
                 run.WaitForScene("GameScene");
                 run.Wait(1);
                 Assert.True(GameSave.IsFirstJourney);

@@ -60,6 +60,7 @@ namespace UnityEngine
                     if (value) Engine.EnableBehaviour(mb);
                     else Engine.Invoke(mb, "OnDisable");
                 }
+                if (value && this is Animator animator && isActiveAndEnabled && !Engine.Building) animator.PlayDefault();
             }
         }
 

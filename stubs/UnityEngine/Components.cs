@@ -69,10 +69,15 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer { }
 
-    /// <summary>Keeps the state it was last told to play.</summary>
+    /// <summary>Keeps the state it was last told to play; enabled in an active object, it plays its controller's default
+    /// state (named <see cref="DefaultState"/> here, as there is no controller) from the start, as the engine does.</summary>
     public class Animator : Behaviour
     {
+        public const string DefaultState = "Default";
+
         public string CurrentState { get; private set; }
+
+        internal void PlayDefault() { Enter(DefaultState); }
 
         public void Play(string stateName) { Enter(stateName); }
 

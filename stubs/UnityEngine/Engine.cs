@@ -99,7 +99,7 @@ namespace UnityEngine
             foreach (var e in animationEvents.ToArray())
             {
                 if (!e.animator) animationEvents.Remove(e);
-                if (!e.animator || e.due > Time.time + 1e-4f || !e.animator.gameObject.activeInHierarchy) continue;
+                if (!e.animator || e.due > Time.time + 1e-4f || !e.animator.isActiveAndEnabled) continue;
                 animationEvents.Remove(e);
                 for (Transform t = e.animator.transform; t != null; t = t.parent)
                 {
@@ -309,6 +309,7 @@ namespace UnityEngine
                 if (mb.destroyed || !go.activeInHierarchy) return;
                 EnableBehaviour(mb);
             }
+            foreach (Animator animator in go.components.OfType<Animator>().ToArray()) if (animator.enabled && go.activeInHierarchy) animator.PlayDefault();
             foreach (Transform child in go.transform.Children())
             {
                 if (child.gameObject.activeSelf && go.activeInHierarchy) Activate(child.gameObject);
