@@ -155,13 +155,14 @@ namespace Start
         };
 
         /// <summary>The event at the end of an animation clip: "object.state" to the method it calls; the state "Default" is
-        /// the one an Animator plays when enabled (the prestige and journey switch scenes' on load).</summary>
+        /// the one an Animator plays when enabled (the prestige and journey switch scenes' on load, the gesture bar's opening).</summary>
         public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>
         {
             { "stageTransition.Victory", "OnStageTransitionEnd" },
             { "stageTransition.fadeout", "OnStageTransitionEnd" },
             { "PrestigeHandler.Default", "Prestige" },
             { "transition.Default", "Prestige" },
+            { "animator.Default", "OnBarOpened" },
         };
 
         /// <summary>The listener a scene or prefab wires to a UnityEvent field: "Class.field" to "Component.Method",

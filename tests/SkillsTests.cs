@@ -229,6 +229,7 @@ namespace Game.Tests
             run.Run("drag InputHandler 300,1000 800,1100");
             run.Wait(1f);
             Assert.Equal(GestureShape.Square, ActiveEffectController.Instance.CurrentStageSymbol);
+            Assert.Equal("+50% DPS", run.Text("GestureInfo(Clone)/valueText"));
             Assert.Empty(run.Exceptions());
         }
 
