@@ -33,7 +33,6 @@ public abstract class CountDownBase : MonoBehaviour
     public void Play()
     {
         isPlaying = true;
-        Refresh();
     }
 
     void Update()
