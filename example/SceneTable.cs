@@ -62,7 +62,6 @@ namespace Start
             { "Prefab/Popup/TutorialHints", new[] { "SimplePopup" } },
             { "Prefab/Popup/SkillPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/MainHeroDetailPopup", new[] { "HeroPopup" } },
-            { "Prefab/Popup/OfflinePopup", new[] { "FairyPopup" } },
             { "Prefab/Popup/GameServicesPopup", new[] { "CloudSaveMenu", "CloudSaveMenuAutoSave" } },
             { "Prefab/RewardButtons/", new[] { "Button" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },

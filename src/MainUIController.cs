@@ -916,9 +916,6 @@ public class MainUIController : SceneInstance<MainUIController>
 			popupTable[PopupProperty.Image] = TutorialController.Sprites.GetSpriteByName("icon_store_10");
 			popupTable[PopupProperty.Title] = "txt_tutorial_text_9_title";
 			popupTable["Name"] = GameSave.OfflineBonus.ToDecimalDisplay();
-			popupTable["isReward"] = false;
-			// The popup logs a decline of this video when closed without it.
-			PluginWrapper.CachedVideoReward = new VideoReward(VideoRewardType.OfflineGold, -1, "DoubleOfflineGold");
 			popupTable[PopupProperty.Description] = Localization.Get("txt_offline_gold_description");
 			// Collect and double buttons sit 200 units to either side, 90 units up.
 			popupTable[PopupProperty.DismissButton] = new ButtonFormat("txt_collect_gold", CollectOfflineBonus, SpriteAlignment.BottomRight, false, new Vector3(-200f, 90f, 0f));

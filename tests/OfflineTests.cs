@@ -32,7 +32,7 @@ namespace Game.Tests
 
             run.Run("tap TutorialHints(Clone)/confirmButton", "tap OfflineBonus(Clone)", "wait 1");
             Assert.Equal("Double It", run.Text("OfflinePopup(Clone)/confirmButtonText"));
-            Assert.Equal(bonus.ToDecimalDisplay(), run.Text("OfflinePopup(Clone)/effectName"));
+            Assert.Equal(bonus.ToDecimalDisplay(), run.Text("OfflinePopup(Clone)/goldText"));
             double gold = DataCenter.Instance.MainCurrency;
             run.Run("tap OfflinePopup(Clone)/confirmButton", "wait 5");
             // The hero's kills meanwhile add a little.
