@@ -61,6 +61,11 @@ public class StatisticsHandler : GameSaveObject
         ActionController.OnStageCompleted += OnStageCompleted;
         ActionController.OnGamePrestiged += OnGamePrestiged;
         ActionController.OnMonsterBeKilledMethodEnemy += OnMonsterBeKilledMethodEnemy;
+        ActionController.OnTap += OnTap;
+        ActionController.OnAttacked += OnAttacked;
+        ActionController.OnMainCurrencyIncreased += OnMainCurrencyIncreased;
+        ActionController.OnRelicsIncreased += OnRelicsIncreased;
+        ActionController.OnFairyPresentCollected += OnFairyPresentCollected;
         InGameTimer.OnNewDay += OnNewDay;
     }
 
@@ -71,6 +76,11 @@ public class StatisticsHandler : GameSaveObject
         ActionController.OnStageCompleted -= OnStageCompleted;
         ActionController.OnGamePrestiged -= OnGamePrestiged;
         ActionController.OnMonsterBeKilledMethodEnemy -= OnMonsterBeKilledMethodEnemy;
+        ActionController.OnTap -= OnTap;
+        ActionController.OnAttacked -= OnAttacked;
+        ActionController.OnMainCurrencyIncreased -= OnMainCurrencyIncreased;
+        ActionController.OnRelicsIncreased -= OnRelicsIncreased;
+        ActionController.OnFairyPresentCollected -= OnFairyPresentCollected;
         InGameTimer.OnNewDay -= OnNewDay;
     }
 
@@ -172,12 +182,30 @@ public class StatisticsHandler : GameSaveObject
 
         GameSave.HighestRound = highestLevelData;
         GameSave.TimePlayedInSeconds += CalculatePlayedTime(false);
+        GameSave.CollectedGold = totalGoldData;
+        GameSave.TapAllTimes = (int)totalHitData;
+        GameSave.KilledMonster = (int)totalMonsterDefeatedData;
+        GameSave.KilledBoss = (int)totalBossDefeatedData;
+        GameSave.CriticalHit = (int)totalCriticalsData;
+        GameSave.WeakPointHit = (int)totalWeakpointsData;
+        GameSave.KilledChestMonster = (int)chestsboxesData;
+        GameSave.CollectedRelics = (long)keysObtainedData;
+        GameSave.GetFairy = (int)OrkoHelpData;
     }
 
     public override void Load()
     {
         totalHeroLevelData = GameSave.TotalHeroLevel;
         highestLevelData = GameSave.HighestRound;
+        totalGoldData = GameSave.CollectedGold;
+        totalHitData = GameSave.TapAllTimes;
+        totalMonsterDefeatedData = GameSave.KilledMonster;
+        totalBossDefeatedData = GameSave.KilledBoss;
+        totalCriticalsData = GameSave.CriticalHit;
+        totalWeakpointsData = GameSave.WeakPointHit;
+        chestsboxesData = GameSave.KilledChestMonster;
+        keysObtainedData = GameSave.CollectedRelics;
+        OrkoHelpData = GameSave.GetFairy;
     }
 
     private void ResetCurrentStats()
@@ -213,8 +241,51 @@ public class StatisticsHandler : GameSaveObject
         }
     }
 
+    private void OnTap()
+    {
+        totalHitData++;
+    }
+
+    private void OnAttacked(AttackType type)
+    {
+        // A weak point hit can also be critical, so each counts on its own.
+        if ((type & AttackType.Critical) != 0) {
+            totalCriticalsData++;
+        }
+        if ((type & AttackType.WeakPoint) != 0) {
+            totalWeakpointsData++;
+        }
+    }
+
+    private void OnMainCurrencyIncreased(double amount)
+    {
+        // Spending comes through the same event with a negative amount; the gold gained is
+        // rounded up as DataCenter.GainMainCurrency adds it.
+        if (amount > 0) {
+            totalGoldData += Math.Ceiling(amount);
+        }
+    }
+
+    private void OnRelicsIncreased(long amount)
+    {
+        if (amount > 0) {
+            keysObtainedData += amount;
+        }
+    }
+
+    private void OnFairyPresentCollected()
+    {
+        OrkoHelpData++;
+    }
+
     private void OnMonsterBeKilledMethodEnemy(Enemy e)
     {
+        totalMonsterDefeatedData++;
+        if (e.Type == EnemyType.Boss) {
+            totalBossDefeatedData++;
+        } else if (e.Type == EnemyType.ChestMonster) {
+            chestsboxesData++;
+        }
         var currentMonsterKillCount = GameSave.GetDefeatedMonsterCountId(e.Id);
         GameSave.SetDefeatedMonsterCountId(e.Id, currentMonsterKillCount + 1);
     }

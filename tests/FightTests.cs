@@ -234,5 +234,27 @@ namespace Game.Tests
             Assert.Equal("2", run.Text(Gold));
             Assert.Equal(1, GameSave.GetHeroLevel(0));
         }
+
+        [Fact]
+        public void TapsKillsAndABossAreCountedInTheStatisticsAndKeptForTheNextStart()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.EnemyIndex = 9;
+                GameSave.SetHeroLevel(0, 30);
+            });
+            run.Kill();
+            run.Kill();
+            // The coins land and are collected; the figures are saved every 5 s and the settings show what was saved.
+            run.Run("wait 12", "press MainUIController ShowSetting", "wait 1");
+            Assert.Equal(new[] { "2", "2", "1", "3" }, new[] { "totalHit", "totalMonsterDefeated", "totalBossDefeated", "totalGold" }
+                .Select(t => run.Text("SettingPopup(Clone)/" + t)));
+
+            run.RestartInJourney();
+            run.Run("tap InputHandler", "wait 5", "press MainUIController ShowSetting", "wait 1");
+            Assert.Equal("3", run.Text("SettingPopup(Clone)/totalHit"));
+            Assert.Equal("1", run.Text("SettingPopup(Clone)/totalBossDefeated"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
