@@ -1,4 +1,4 @@
-// The typed input of the start: tap, drag, press, wait, pause, scan, show and quit, as a player's touches and the scene's button wiring would deliver them.
+// The typed input of the start: tap, drag, press, wait, pause, scan, say, show and quit, as a player's touches and the scene's button wiring would deliver them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,6 +48,12 @@ namespace Start
                     if (!PelreRa.Sdk.PCOSdkManager.Instance.Scan(words[1])) output.WriteLine("the toy scanner is not open");
                     Engine.Frame();
                     return true;
+                case "say":
+                    if (words.Length < 2) break;
+                    // The device's recognizer hands what it heard to the SpeechRecognizer object by name, as its native side does.
+                    Target("SpeechRecognizer")?.SendMessage("SpeechRecognizerSuccess", string.Join(" ", words.Skip(1)));
+                    Engine.Frame();
+                    return true;
                 case "pause":
                     Engine.ApplicationPause(true);
                     Engine.Frame();
@@ -62,7 +68,7 @@ namespace Start
                     Engine.Frame();
                     return true;
             }
-            output.WriteLine("? tap PATH | drag PATH X,Y X,Y ... | press PATH METHOD [ARG] | wait SECONDS | pause | scan CODE | show | quit");
+            output.WriteLine("? tap PATH | drag PATH X,Y X,Y ... | press PATH METHOD [ARG] | wait SECONDS | pause | scan CODE | say PHRASE | show | quit");
             return false;
         }
 

@@ -44,12 +44,14 @@ public class ActiveEffectController : GameSaveObject
     protected virtual void OnEnable()
     {
         GestureDetector.OnGestureRecognizeEnd += this.OnGestureRecognizeEnd;
+        SpeechRecognizer.OnSpeechRecognizerDidSuccess += this.OnSpeechRecognizerDidSuccess;
         ActionController.OnRegionCompleted += this.OnRegionCompleted;
     }
 
     protected virtual void OnDisable()
     {
         GestureDetector.OnGestureRecognizeEnd -= this.OnGestureRecognizeEnd;
+        SpeechRecognizer.OnSpeechRecognizerDidSuccess -= this.OnSpeechRecognizerDidSuccess;
         ActionController.OnRegionCompleted -= this.OnRegionCompleted;
     }
 
@@ -127,6 +129,18 @@ public class ActiveEffectController : GameSaveObject
     public void ExecuteActiveSkill(int id)
     {
         ExecuteActiveSkillWithExtraModifier(id, 1);
+    }
+
+    /// <summary>
+    /// The phrase heard runs the entry whose match strings hold it; they are kept lowercased.
+    /// </summary>
+    private void OnSpeechRecognizerDidSuccess(string result)
+    {
+        SpeechMatchData data = DataCenter.CurrentDataConfiguration.SpeechRecognizerMatchDic.Values.FirstOrDefault(d => d.MatchString.Contains(result.ToLower()));
+        if (data != null && VerifySpeechActiveSkill(data.EffectId))
+        {
+            ExecuteActiveSkillBySpeech(data);
+        }
     }
 
     public void ExecuteActiveSkillBySpeech(SpeechMatchData data)

@@ -249,5 +249,16 @@ namespace Game.Tests
             Assert.Equal("308.16K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.Empty(run.Exceptions());
         }
+
+        [Fact]
+        public void ASpokenPhraseRunsTheEffectItMatches()
+        {
+            using var run = WithAHero();
+            run.Run("say Power Up", "wait 1");
+            Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
+            run.Run("say tap for all", "wait 1");
+            Assert.Equal("308.16K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.Empty(run.Exceptions());
+        }
     }
 }
