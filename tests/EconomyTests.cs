@@ -267,6 +267,7 @@ namespace Game.Tests
             Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
             Assert.Empty(run.Exceptions());
         }
+
         [Fact]
         public void ABundleShowsTheStoresPriceAndAPaidOneIsCountedAtThatPrice()
         {
@@ -281,7 +282,11 @@ namespace Game.Tests
         [Fact]
         public void ACostumeRowPreviewsItsCostumeUnlocksItForItsPriceOnlyWhenMetAndTheChosenOneIsPutOnWhenThePopupCloses()
         {
-            using var run = GameRun.InJourney(r => GameSave.PremiumCurrency = 400);
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.SetHeroLevel(0, 120);
+                GameSave.PremiumCurrency = 400;
+            });
             const string Row = "CustomizationPopup(Clone)/tableViewScript/tableViewCell(Clone)#";
             run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
 
@@ -295,6 +300,11 @@ namespace Game.Tests
             Assert.False(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
 
             run.Run("press CustomizationPopup(Clone) Close", "wait 1");
+            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
+
+            run.RestartInJourney();
+            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
             Assert.Empty(run.Exceptions());
         }

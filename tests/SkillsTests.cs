@@ -173,34 +173,6 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
-        [Fact]
-        public void ACostumeUnlockedWithGemsAddsItsBonusAndTheChosenOneIsPutOnWhenThePopupCloses()
-        {
-            using var run = GameRun.InJourney(r =>
-            {
-                GameSave.SetHeroLevel(0, 120);
-                GameSave.PremiumCurrency = 500;
-            });
-            run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
-            Assert.Equal("120", run.Text("CustomizationPopup(Clone)/lvText"));
-
-            // The calls through which the popup's costume rows unlock, preview and save the choice.
-            CustomizationContentData gun = DataCenter.CustomizationContentDic["gun_1_weapon"];
-            Assert.True(ActionController.Instance.UnlockCustomization(gun));
-            Assert.False(ActionController.Instance.UnlockCustomization(DataCenter.CustomizationContentDic["winter_1_weapon"]));
-            CustomizationHeroPopup.Instance.SetCustomization(gun, false);
-            GameSave.SetSelectedCustomization(gun.Catergory, gun.Mark);
-            run.Run("press CustomizationPopup(Clone) Close", "wait 1");
-            Assert.Equal("200", run.Text("MainMenuInfoUpdater/gemCount"));
-            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
-            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
-
-            run.RestartInJourney();
-            Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
-            Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
-            Assert.Empty(run.Exceptions());
-        }
-
         static GameRun WithAHero()
         {
             return GameRun.InJourney(r =>
@@ -234,27 +206,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMatchedPhraseRaisesDpsOnceOrRunsItsSkillStronger()
-        {
-            using var run = WithAHero();
-            // The phrases by the effect they run: -1 the main hero's DPS bonus, else an active skill.
-            var phrases = DataCenter.CurrentDataConfiguration.SpeechRecognizerMatchDic;
-            ActiveEffectController.Instance.ExecuteActiveSkillBySpeech(phrases[-1]);
-            run.Wait(1f);
-            Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
-            Assert.False(ActiveEffectController.Instance.VerifySpeechActiveSkill(-1));
-
-            // "tap for all" runs that skill at 1.2 times its power: 1 + 0.7 * 1.2 times 167.48K.
-            ActiveEffectController.Instance.ExecuteActiveSkillBySpeech(phrases[ActiveSkillData.TapForAll]);
-            run.Wait(1f);
-            Assert.Equal("308.16K", run.Text("MainMenuInfoUpdater/tapDamage"));
-            Assert.Empty(run.Exceptions());
-        }
-
-        [Fact]
         public void ASpokenPhraseRunsTheEffectItMatches()
         {
             using var run = WithAHero();
+            // The phrases by the effect they run: "power up" the main hero's DPS bonus, "tap for all" that skill 1.2 times stronger.
             run.Run("say Power Up", "wait 1");
             Assert.Equal("239", run.Text("MainMenuInfoUpdater/heroDamage"));
             run.Run("say tap for all", "wait 1");
