@@ -9,33 +9,13 @@ namespace Ads
 
     public static class AdNetwork
     {
-        sealed class Player : MonoBehaviour
+        sealed class Player : ServiceReplies
         {
-            internal readonly Queue<Action> pending = new Queue<Action>();
             internal readonly HashSet<AdFormat> ready = new HashSet<AdFormat>();
             internal bool showing;
-
-            void Update()
-            {
-                for (int n = pending.Count; n > 0; n--) pending.Dequeue()();
-            }
         }
 
-        static Player player;
-
-        static Player Current
-        {
-            get
-            {
-                if (!player)
-                {
-                    var go = new GameObject("AdNetwork");
-                    UnityEngine.Object.DontDestroyOnLoad(go);
-                    player = go.AddComponent<Player>();
-                }
-                return player;
-            }
-        }
+        static Player Current { get { return ServiceReplies.Get<Player>("AdNetwork"); } }
 
         public static bool IsReady(AdFormat format) { return Current.ready.Contains(format); }
 
@@ -46,7 +26,7 @@ namespace Ads
         public static void Fetch(AdFormat format, Action onReady)
         {
             Player p = Current;
-            p.pending.Enqueue(() =>
+            p.Later(() =>
             {
                 p.ready.Add(format);
                 onReady();
@@ -59,7 +39,7 @@ namespace Ads
             Player p = Current;
             bool shown = p.ready.Remove(format);
             p.showing |= shown;
-            p.pending.Enqueue(() =>
+            p.Later(() =>
             {
                 p.showing = false;
                 onFinished(shown);

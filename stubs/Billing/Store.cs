@@ -10,15 +10,9 @@ namespace Billing
 {
     public static class Store
     {
-        sealed class Replies : MonoBehaviour
+        sealed class Replies : ServiceReplies
         {
-            internal readonly Queue<Action> pending = new Queue<Action>();
             internal readonly HashSet<string> paid = new HashSet<string>();
-
-            void Update()
-            {
-                for (int n = pending.Count; n > 0; n--) pending.Dequeue()();
-            }
         }
 
         /// <summary>A product as the store sells it: its price as shown to the player, that price's value and its currency code.</summary>
@@ -30,21 +24,7 @@ namespace Billing
         }
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip };
-        static Replies replies;
-
-        static Replies Current
-        {
-            get
-            {
-                if (!replies)
-                {
-                    var go = new GameObject("Billing");
-                    UnityEngine.Object.DontDestroyOnLoad(go);
-                    replies = go.AddComponent<Replies>();
-                }
-                return replies;
-            }
-        }
+        static Replies Current { get { return ServiceReplies.Get<Replies>("Billing"); } }
 
         /// <summary>Outside the store (tests only): the next purchase of the product is paid.</summary>
         public static void ApprovePayment(string productId) { Current.paid.Add(productId); }
@@ -53,7 +33,7 @@ namespace Billing
         public static void Purchase(string productId, Action<string> onPurchased, Action<string, string> onFailed)
         {
             bool paid = Current.paid.Remove(productId);
-            Current.pending.Enqueue(() =>
+            Current.Later(() =>
             {
                 if (paid) onPurchased(productId);
                 else onFailed(productId, "payment declined: no payment can be made on this machine");
@@ -63,7 +43,7 @@ namespace Billing
         /// <summary>Answers the details of the asked products, by id; a product the catalogue does not sell is left out.</summary>
         public static void QueryProducts(IEnumerable<string> productIds, Action<Dictionary<string, Product>> onProducts)
         {
-            Current.pending.Enqueue(() =>
+            Current.Later(() =>
             {
                 string path = Path.Combine(AppContext.BaseDirectory, "Billing", "catalogue.json");
                 var catalogue = JsonSerializer.Deserialize<Dictionary<string, Product>>(File.ReadAllText(path), options);
@@ -74,7 +54,7 @@ namespace Billing
         /// <summary>Answers the product ids bought before that the store gives back: none here.</summary>
         public static void Restore(Action<List<string>> onRestored)
         {
-            Current.pending.Enqueue(() => onRestored(new List<string>()));
+            Current.Later(() => onRestored(new List<string>()));
         }
     }
 }

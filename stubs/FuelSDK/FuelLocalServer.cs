@@ -67,15 +67,8 @@ public static class FuelLocalServer
         public List<string> Acknowledged = new List<string>();
     }
 
-    sealed class Dispatcher : MonoBehaviour
+    sealed class Dispatcher : ServiceReplies
     {
-        internal readonly Queue<Action> replies = new Queue<Action>();
-
-        void Update()
-        {
-            while (replies.Count > 0) replies.Dequeue()();
-        }
-
         void OnApplicationPause(bool paused) { Save(); }
 
         void OnApplicationQuit() { Save(); }
@@ -85,7 +78,6 @@ public static class FuelLocalServer
     static Store store;
     static string loadedFrom;
     static readonly Dictionary<string, IgniteEvent> views = new Dictionary<string, IgniteEvent>();
-    static Dispatcher dispatcher;
 
     static string FilePath { get { return Path.Combine(Application.persistentDataPath, "fuel.json"); } }
 
@@ -123,13 +115,7 @@ public static class FuelLocalServer
     /// <summary>Runs an answer on a later frame, as the service's replies arrive.</summary>
     internal static void Later(Action reply)
     {
-        if (!dispatcher)
-        {
-            var go = new GameObject("FuelSDK");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            dispatcher = go.AddComponent<Dispatcher>();
-        }
-        dispatcher.replies.Enqueue(reply);
+        ServiceReplies.Get<Dispatcher>("FuelSDK").Later(reply);
     }
 
     internal static void SocialName(string name)
