@@ -1,3 +1,4 @@
+// Written for this project from its callers; stands in for the Google Play saved-games cloud: the snapshot is kept on this machine, in cloudsave.json beside the save.
 using System;
 using System.Collections;
 using System.Collections.Generic;

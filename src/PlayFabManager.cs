@@ -1,3 +1,4 @@
+// Written for this project from its callers; stands in for the PlayFab service: the account is kept on this machine, in playfab.json beside the save.
 using System;
 using System.Collections.Generic;
 using System.IO;

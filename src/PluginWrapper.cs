@@ -1,3 +1,4 @@
+// Written for this project from its callers: the game's side of its native plugins, over the stand-ins of stubs/ (store, ads, geo-IP); the remote settings are the bundled ones.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Written for this project from its callers; stands in for the analytics service: each event is a log line.
 using System.Collections.Generic;
 using System.Linq;
 using CalviNor;
