@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using CalviNor;
 using Start;
 using TimeServer;
 using UnityEngine;
@@ -18,8 +19,8 @@ namespace Game.Tests
         public readonly StringWriter Log = new StringWriter();
         public readonly Commands Commands;
 
-        /// <summary>The time server's answers given before the game last started.</summary>
-        int answered;
+        /// <summary>The time server's answers given before the game last started, and when it started.</summary>
+        int answered, started;
 
         public GameRun(Action<GameRun> beforeStart = null)
         {
@@ -27,6 +28,7 @@ namespace Game.Tests
             Commands = new Commands(Log);
             if (beforeStart != null) beforeStart(this);
             answered = DaytimeServer.Answered;
+            started = InGameTimer.CurrentSystemTime;
             Program.Boot();
         }
 
@@ -49,6 +51,7 @@ namespace Game.Tests
             }
             Engine.Reset();
             answered = DaytimeServer.Answered;
+            started = InGameTimer.CurrentSystemTime;
             Program.Boot();
         }
 
@@ -62,7 +65,7 @@ namespace Game.Tests
         void WaitInJourney()
         {
             WaitForScene(GameSave.CurrentJourneySceneName);
-            WaitForServerTime(answered);
+            WaitForServerTime(answered, started);
             Wait(1f);
         }
 
@@ -89,13 +92,13 @@ namespace Game.Tests
         }
 
         /// <summary>Waits, in real time and without running frames, until the time server has given more than `answered` answers
-        /// and its answer has reached the game on the request's own thread (5 s at most; at once when the network is off):
-        /// the game takes it on its next second, so a test's frames stay the same from one run to the next.</summary>
-        public void WaitForServerTime(int answered)
+        /// and its answer, no older than `asked`, has reached the game on the request's own thread (5 s at most; at once when the
+        /// network is off): the game takes it on its next second, so a test's frames stay the same from one run to the next.</summary>
+        public void WaitForServerTime(int answered, int asked)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (Application.internetReachability != NetworkReachability.NotReachable && DaytimeServer.Answered <= answered
-                && clock.Elapsed.TotalSeconds < 5)
+            while (Application.internetReachability != NetworkReachability.NotReachable
+                && (DaytimeServer.Answered <= answered || InGameTimer.ServerTime < asked) && clock.Elapsed.TotalSeconds < 5)
             {
                 Thread.Sleep(1);
             }
@@ -105,9 +108,9 @@ namespace Game.Tests
         /// <summary>The player leaves and comes back (the start's `pause`), then a second for the time server's answer to the return.</summary>
         public void Pause()
         {
-            int before = DaytimeServer.Answered;
+            int before = DaytimeServer.Answered, asked = InGameTimer.CurrentSystemTime;
             Run("pause");
-            WaitForServerTime(before);
+            WaitForServerTime(before, asked);
             Wait(1f);
         }
 
