@@ -86,6 +86,7 @@ namespace Game.Tests
             run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) RestorePurchase", "wait 1");
             Assert.Equal("There is nothing to restore.", run.Text("SimplePopup(Clone)/descriptionText"));
         }
+
         [Fact]
         public void TheSubDollarOfferIsShownAtStageElevenForSeventyTwoHoursAndItsPurchaseGoesToTheStore()
         {
@@ -101,7 +102,9 @@ namespace Game.Tests
             Assert.Equal("US$0.99", run.Text("TripleDpsPopup(Clone)/price"));
             Assert.StartsWith("2d 23:", run.Text("TripleDpsPopup(Clone)/timerText/text"));
 
-            run.Run("press TripleDpsPopup(Clone) GoToStore", "wait 1", "press Bundle22(Clone) OnButtonClick", "wait 1");
+            run.Run("press TripleDpsPopup(Clone) GoToStore", "wait 1");
+            Assert.Equal("US$0.99", run.Text("Bundle22(Clone)/price"));
+            run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
             Assert.Null(run.Text("TripleDpsPopup(Clone)/price"));
             Assert.Equal("Buy", run.Text("Bundle22(Clone)/buttonText"));
             Assert.Equal(1f, GameSave.StoreDPSPermanentMultiplierSubdollar);
@@ -110,6 +113,8 @@ namespace Game.Tests
             run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
             Assert.Equal("Purchased", run.Text("Bundle22(Clone)/buttonText"));
             Assert.Equal(2f, GameSave.StoreDPSPermanentMultiplierSubdollar);
+            Assert.Contains("[Analytics] Transaction exclusive_pack 0.99 USD", run.Log.ToString());
+            Assert.Empty(run.Exceptions());
         }
 
         [Fact]
@@ -265,17 +270,6 @@ namespace Game.Tests
             Assert.Equal("Tap Damage 2", run.Text("MenuInfoUpdater/battleInfoText"));
             Assert.Equal("2", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.NotEqual("500", run.Text("MenuInfoUpdater/currencyInfoText"));
-            Assert.Empty(run.Exceptions());
-        }
-
-        [Fact]
-        public void ABundleShowsTheStoresPriceAndAPaidOneIsCountedAtThatPrice()
-        {
-            using var run = GameRun.InJourney(r => GameSave.HighestRound = 11);
-            Assert.Equal("US$0.99", run.Text("Bundle22(Clone)/price"));
-            Store.ApprovePayment("exclusive_pack");
-            run.Run("press Bundle22(Clone) OnButtonClick", "wait 1");
-            Assert.Contains("[Analytics] Transaction exclusive_pack 0.99 USD", run.Log.ToString());
             Assert.Empty(run.Exceptions());
         }
 
