@@ -247,7 +247,7 @@ public static class GameSave
     public static bool FirstTimeSwitchJourney { get { return GetBool("FirstTimeSwitchJourney", true); } set { SetBool("FirstTimeSwitchJourney", value); } }
     public static bool FirstTimePurchaseArtifact { get { return GetBool("FirstTimePurchaseArtifact", true); } set { SetBool("FirstTimePurchaseArtifact", value); } }
     public static bool IsTutorial { get { return GetBool("IsTutorial", false); } set { SetBool("IsTutorial", value); } }
-    public static int GeneralTutorial { get { return PlayerPrefs.GetInt("GeneralTutorial"); } set { PlayerPrefs.SetInt("GeneralTutorial", value); } }
+    public static int GeneralTutorial { get { return PlayerPrefs.GetInt("GeneralTutorial", -1); } set { PlayerPrefs.SetInt("GeneralTutorial", value); } }
     public static int TaskTutorial { get { return PlayerPrefs.GetInt("TaskTutorial"); } set { PlayerPrefs.SetInt("TaskTutorial", value); } }
     public static bool IsShownHintsFail { get { return GetBool("IsShownHintsFail", false); } set { SetBool("IsShownHintsFail", value); } }
     public static bool IsShownHintsOffline { get { return GetBool("IsShownHintsOffline", false); } set { SetBool("IsShownHintsOffline", value); } }
