@@ -181,6 +181,31 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
+        [Fact]
+        public void AHerosDetailListsItsPassiveSkillsTheOwnedOneUnlockedAndTheMainHerosItsActiveSkills()
+        {
+            using var run = GameRun.InJourney(r =>
+            {
+                HireFirstHero(r);
+                GameSave.UnlockPassiveSkill(1, 0);
+            });
+            run.Run("press " + HeroCell + " ShowHeroDetail", "wait 1");
+            var rows = Commands.Find("HeroDetailPopup(Clone)/tableViewScript").GetComponentsInChildren<PassiveSkillDetailCell>();
+            Assert.Equal(8, rows.Length);
+            Assert.Equal("Hero Damage", run.Text("HeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/skillName"));
+            Assert.Equal("This hero's damage +50%", run.Text("HeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/skillDescription"));
+            Assert.False(rows[0].transform.Find("lockImage").gameObject.activeSelf);
+            Assert.True(rows[1].transform.Find("lockImage").gameObject.activeSelf);
+            Assert.Equal("Lv25", rows[1].transform.Find("unlockLevel").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+            run.Run("press HeroDetailPopup(Clone) Close", "wait 1", "press " + MainHeroCell + " ShowHeroDetail", "wait 1");
+            rows = Commands.Find("MainHeroDetailPopup(Clone)/tableViewScript").GetComponentsInChildren<PassiveSkillDetailCell>();
+            Assert.Equal(11, rows.Length);
+            Assert.Equal("Bounce Slash", run.Text("MainHeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/skillName"));
+            Assert.Equal("50", run.Text("MainHeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/unlockLevel"));
+            Assert.Empty(run.Exceptions());
+        }
+
         static void HireFirstHero(GameRun run)
         {
             GameSave.SetHeroLevel(1, 10);

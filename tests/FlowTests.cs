@@ -224,9 +224,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheNewsShowInTheirWebViewUntilTheyAreNotToBeShownAgain()
+        public void ANewGameShowsTheNewsInTheirWebViewUntilTheyAreNotToBeShownAgain()
         {
-            using (var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.GeneralTutorial = -1; }))
+            using (var run = GameRun.InJourney(r => GameSave.NewsVersion = 0))
             {
                 var page = Find<WebViewObject>("WhatsNewPopup(Clone)");
                 Assert.Equal("https://www.example.com/news/event", page.Url);
@@ -234,12 +234,25 @@ namespace Game.Tests
 
                 run.Run("press WhatsNewPopup(Clone) DontShowAgain", "press WhatsNewPopup(Clone) Close", "wait 1");
                 Assert.Equal(1, GameSave.NewsVersion);
-                run.Run("press WhatsNewHandler CheckAndDisplayWhatsNewPopup", "wait 1");
+                run.RestartInJourney();
                 Assert.Null(Commands.Find("WhatsNewPopup(Clone)"));
 
                 run.Run("press MainUIController ShowSetting", "wait 1", "press SettingPopup(Clone) ShowTutorial", "wait 1");
                 Assert.Equal("https://www.example.com/tutorial?lang=English&platform=android", Find<WebViewObject>("TutorialPopup(Clone)").Url);
                 Assert.Empty(run.Exceptions());
+            }
+        }
+
+        [Fact]
+        public void NoNewsWhileTheGeneralTutorialRunsNorWithoutTheNetwork()
+        {
+            using (var run = GameRun.InJourney(r => { GameSave.NewsVersion = 0; GameSave.GeneralTutorial = 0; }))
+            {
+                Assert.Null(Commands.Find("WhatsNewPopup(Clone)"));
+                GameSave.GeneralTutorial = -1;
+                Environment.SetEnvironmentVariable(Application.NetworkVariable, "off");
+                run.RestartInJourney();
+                Assert.Null(Commands.Find("WhatsNewPopup(Clone)"));
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -121,6 +122,29 @@ namespace Game.Tests
             Assert.Equal("100", run.Text("MainMenuInfoUpdater/keyCount"));
             Assert.Equal("98", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal("167.48K", run.Text("MainMenuInfoUpdater/tapDamage"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void TheArtifactListShowsAnIconPerArtifactTheOwnedUnlockedAndATapOpensItsPage()
+        {
+            const string Icon = "ArtifactListPopup(Clone)/iconGroup/iconPrefab(Clone)#";
+            using var run = GameRun.InJourney(r => GameSave.SetArtifactLevel(11, 25));
+            run.Run("press ArtifactHandler ShwoArtifactList", "wait 1");
+            var icons = Start.Commands.Find("ArtifactListPopup(Clone)/iconGroup").GetComponentsInChildren<ArtifactIcon>();
+            Assert.Equal(27, icons.Length);
+            Assert.Equal(new[] { 11 }, Enumerable.Range(0, 27).Where(i => !icons[i].transform.Find("lockImage").gameObject.activeSelf));
+
+            run.Run("press " + Icon + "11 OnClick", "wait 1");
+            Assert.Equal(11, ArtifactListPopup.SelectedArtifactId);
+            Assert.Equal("Lv. <#1A89FF>25</color>", run.Text("ArtifactListPopup(Clone)/page/lv"));
+            Assert.Equal("Critical chance +25%", run.Text("ArtifactListPopup(Clone)/page/mainEffect"));
+
+            run.Run("press " + Icon + "3 OnClick", "wait 1");
+            Assert.Equal(3, ArtifactListPopup.SelectedArtifactId);
+            Assert.Equal("Golden Dice", run.Text("ArtifactListPopup(Clone)/page/artifactName"));
+            Assert.Equal("Lv. <#1A89FF>1</color>", run.Text("ArtifactListPopup(Clone)/page/lv"));
+            Assert.Equal("Chance of bonus gold +0.5%", run.Text("ArtifactListPopup(Clone)/page/mainEffect"));
             Assert.Empty(run.Exceptions());
         }
 
