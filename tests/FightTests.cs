@@ -203,6 +203,8 @@ namespace Game.Tests
             Assert.Equal(11, rows.Length);
             Assert.Equal("Bounce Slash", run.Text("MainHeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/skillName"));
             Assert.Equal("50", run.Text("MainHeroDetailPopup(Clone)/tableViewScript/tableViewCell(Clone)/unlockLevel"));
+            // A float figure prints as the engine printed it, 7 significant digits (0.4 * 100 is not 39.999996).
+            Assert.Equal("Tap damage +40% for 30 seconds.", rows[1].transform.Find("skillDescription").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Empty(run.Exceptions());
         }
 
