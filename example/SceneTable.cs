@@ -66,7 +66,7 @@ namespace Start
             { "Prefab/RewardButtons/", new[] { "Button" } },
             { "Prefab/Popup/GemShopPopup", new[] { "SimplePopup" } },
             { "Prefab/Popup/TripleDpsPopup", new[] { "SubdollarPopup" } },
-            { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup" } },
+            { "Prefab/Popup/AchievementPopup", new[] { "SimplePopup", "AchievementTableView" } },
             { "Prefab/Popup/CalendarPopupPreEvent", new[] { "WinterfestPrePopup" } },
             { "Prefab/Popup/CalendarPopup", new[] { "WinterfestCalendarPopup" } },
             { "Prefab/ShareSelfie", new[] { "ShareSelfieController", "RectTransform" } },
@@ -109,6 +109,7 @@ namespace Start
             { "ArtifactTableView.tableViewCell", "ArtifactCell" },
             { "CustomizationContentTableView.tableViewCell", "CustomizationContentCell" },
             { "HeroPassiveSkillTableView.tableViewCell", "PassiveSkillDetailCell" },
+            { "AchievementTableView.tableViewCell", "AchievementCell" },
             { "SpinPopup.description", "TextMeshProUGUI" },
             { "WeaponListPopup.iconPrefab", "WeaponListIcon" },
             { "FairyEffectTimerHandler.fairyEffectTimers", "FairyTimer UITweenFadeCrossAnimation" },
@@ -146,6 +147,7 @@ namespace Start
             { "WeaponListPopup.pageAnimation", 2 },
             { "MenuInfoUpdater.currencyIcons", 7 },
             { "MenuSwitcher.transitions", 2 },
+            { "AchievementProgressBar.starProgress", 5 },
         };
 
         /// <summary>The values the scene and prefabs give plain fields.</summary>

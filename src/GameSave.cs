@@ -237,6 +237,7 @@ public static class GameSave
     public static int InjectionCount { get { return PlayerPrefs.GetInt("InjectionCount"); } set { PlayerPrefs.SetInt("InjectionCount", value); } }
     public static int SpeedHackCount { get { return PlayerPrefs.GetInt("SpeedHackCount"); } set { PlayerPrefs.SetInt("SpeedHackCount", value); } }
     public static int GetAchievementLevel(int id) { return GetById("AchievementLevel", id.ToString(), 0); }
+    public static void SetAchievementLevel(int id, int level) { SetById("AchievementLevel", id.ToString(), level); }
     public static int GetAchievementRewardLevel(int id) { return GetById("AchievementRewardLevel", id.ToString(), 0); }
     public static void SetAchievementRewardLevel(int id, int level) { SetById("AchievementRewardLevel", id.ToString(), level); }
     #endregion

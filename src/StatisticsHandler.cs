@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CalviNor;
 using UnityEngine;
 
@@ -212,6 +213,21 @@ public class StatisticsHandler : GameSaveObject
     {
         totalHeroLevelData = 0;
         GameSave.PrestigeTime = 0;
+    }
+
+    /// <summary>
+    /// Saves each achievement's level: how many of its Condition values the all-time count it
+    /// follows has reached. The counts stand in the order of the achievement ids.
+    /// </summary>
+    public void UpdateAchievementLevels()
+    {
+        double[] counts = {
+            totalBossDefeatedData, totalHitData, highestLevelData, totalGoldData, totalMonsterDefeatedData,
+            GameSave.PrestigeTimes, keysObtainedData, chestsboxesData, totalCriticalsData, OrkoHelpData, totalWeakpointsData
+        };
+        foreach (AchievementData data in DataCenter.AchievementsList.Values) {
+            GameSave.SetAchievementLevel(data.Id, data.Condition.Count(condition => counts[data.Id] >= condition));
+        }
     }
 
     public string CalculatePlayedTimeString(int timeInSeconds)

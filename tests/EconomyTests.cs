@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using Billing;
 using CalviNor;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -300,6 +303,36 @@ namespace Game.Tests
             run.RestartInJourney();
             Assert.Equal("200.97K", run.Text("MainMenuInfoUpdater/tapDamage"));
             Assert.True(DataCenter.Instance.Heman.MainHeroAnimation.IsLongDistanceMode);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AnAchievementReachesALevelWhenItsCountMeetsATargetAndPaysItsGemsOncePerLevel()
+        {
+            const string Row = "AchievementPopup(Clone)/tableViewScript/tableViewCell(Clone)#";
+            using var run = GameRun.InJourney(r => GameSave.KilledMonster = 99);
+            Func<int, Transform> bar = row => Start.Commands.Find(Row + row).transform.Find("progressBar");
+            Func<int, string[]> stars = row => Enumerable.Range(0, 5)
+                .Select(i => bar(row).Find("starProgress (" + i + ")").GetComponent<Image>().sprite.name).ToArray();
+            run.Run("press MainUIController ShowAchievement", "wait 1");
+            Assert.Equal(11, run.Texts().Count(t => t.Contains("/progressBar/progress: ")));
+            Assert.All(Enumerable.Range(0, 11), row => Assert.DoesNotContain("icon_star_2", stars(row)));
+            Assert.Equal("Monsters defeated: 100", bar(4).Find("progress").GetComponent<Text>().text);
+            run.Run("press " + Row + "4 OnCollectButtonClick", "press AchievementPopup(Clone) Close", "wait 1");
+            Assert.Equal(0, DataCenter.Instance.PremiumCurrency);
+
+            run.Kill();
+            run.Run("press MainUIController ShowAchievement", "wait 1");
+            Assert.Equal(new[] { "icon_star_2", "icon_star_1", "icon_star_1", "icon_star_1", "icon_star_1" }, stars(4));
+            Assert.Equal("Monsters defeated: 1K", bar(4).Find("progress").GetComponent<Text>().text);
+            run.Run("press " + Row + "4 OnCollectButtonClick", "press " + Row + "4 OnCollectButtonClick", "wait 1");
+            Assert.Equal(GameSetting.AchievementRewardList[0], DataCenter.Instance.PremiumCurrency);
+
+            run.RestartInJourney();
+            Assert.Equal(1, GameSave.GetAchievementLevel(4));
+            Assert.Equal(1, GameSave.GetAchievementRewardLevel(4));
+            run.Run("press MainUIController ShowAchievement", "wait 1", "press " + Row + "4 OnCollectButtonClick", "wait 1");
+            Assert.Equal(GameSetting.AchievementRewardList[0], DataCenter.Instance.PremiumCurrency);
             Assert.Empty(run.Exceptions());
         }
     }
