@@ -10,13 +10,10 @@ public class AchievementCell : GameTableViewCell
 	[SerializeField]
 	AchievementProgressBar progressBar = null;
 
-	int id;
-
 	public override void UpdateInformations()
 	{
-		id = RowNumber;
-		AchievementData data = DataCenter.AchievementsList[id];
-		int level = GameSave.GetAchievementLevel(id);
+		AchievementData data = DataCenter.AchievementsList[RowNumber];
+		int level = GameSave.GetAchievementLevel(RowNumber);
 		double target = data.Condition[Mathf.Min(level, data.Condition.Count - 1)];
 		progressBar.SetProgress(level, string.Format(Localization.Get(data.Description), target.ToDecimalDisplay()));
 	}
@@ -27,6 +24,6 @@ public class AchievementCell : GameTableViewCell
 
 	public void OnCollectButtonClick()
 	{
-		ActionController.Instance.CollectAchievementReward(id);
+		ActionController.Instance.CollectAchievementReward(RowNumber);
 	}
 }
