@@ -66,6 +66,7 @@ public class Encryption : SceneInstance<Encryption>
     void GetNetworkUTCTime()
     {
         int output = -1;
+        TcpClient client = null;
 
         //Target Time Servers
         try 
@@ -76,13 +77,14 @@ public class Encryption : SceneInstance<Encryption>
             for (int i = 0; i < servers.Length; i++)
             {
                 //Create Client
-                TcpClient client = new TcpClient();
+                client = new TcpClient();
                 // Port 13 is the Daytime protocol, which sends the time as text and then closes
                 // the connection.
                 IAsyncResult result = client.BeginConnect(servers[i], port, null, null);
 
                 //Waiting Connection
-                bool success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(timeout));
+                // The wait also ends when the connection is refused, so only a connected client counts.
+                bool success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(timeout)) && client.Connected;
 
                 if (success)
                 {
@@ -112,6 +114,7 @@ public class Encryption : SceneInstance<Encryption>
         }
         finally 
         {
+            if (client != null) client.Close();
             if (OnServerTimeRequested != null) 
             {
                 OnServerTimeRequested(output);
