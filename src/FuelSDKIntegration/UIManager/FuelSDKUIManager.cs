@@ -280,9 +280,13 @@ namespace FuelSDKIntegration.UIManager
             }
             else
             {
-                // An event whose cascade is already rewarded returns early. The loading popup is
-                // left open until its timeout.
-                if (GameSave.GetCascadeRewarded(eventToprocess.Metadata.CascadeId)) return;
+                // An event whose cascade is already rewarded returns early, and its loading popup
+                // closes.
+                if (GameSave.GetCascadeRewarded(eventToprocess.Metadata.CascadeId))
+                {
+                    vgProcessing = true;
+                    return;
+                }
 
                 string tag = string.Empty;
                 if (eventToprocess == null)
