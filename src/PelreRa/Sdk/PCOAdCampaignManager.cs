@@ -119,7 +119,7 @@ namespace PelreRa.Sdk {
             PCOAdCampaignEventArgs args = new PCOAdCampaignEventArgs();
             args.Error = error;
             args.Content = content;
-            OnCampaignsFetched(this, args);
+            if (OnCampaignsFetched != null) OnCampaignsFetched(this, args);
         }
 
         public void onCampaignLeavingApplication(string campaignId, int error)
@@ -127,7 +127,7 @@ namespace PelreRa.Sdk {
             PCOAdCampaignEventArgs args = new PCOAdCampaignEventArgs();
             args.Error = error;
             args.CampaignId = campaignId;
-            OnCampaignLeavingApplication(this, args);
+            if (OnCampaignLeavingApplication != null) OnCampaignLeavingApplication(this, args);
         }
     }
 
