@@ -27,6 +27,11 @@ public class iOSOperatingSystemVersion : IComparable<iOSOperatingSystemVersion>
         return this == (iOSOperatingSystemVersion)obj;
     }
 
+    public override int GetHashCode()
+    {
+        return HashCode.Combine(majorVersion, minorVersion, patchVersion);
+    }
+
     public int CompareTo(iOSOperatingSystemVersion b)
     {
         return Comparison(this, b);
@@ -34,11 +39,10 @@ public class iOSOperatingSystemVersion : IComparable<iOSOperatingSystemVersion>
     
     public static int Comparison(iOSOperatingSystemVersion a, iOSOperatingSystemVersion b)
     {
-        // Null counts as less than any version. Two nulls give 1 because b is checked first, so
-        // null == null is false.
+        // Null counts as less than any version, and two nulls are equal.
         if( object.ReferenceEquals(b,null) )
         {
-            return 1;
+            return object.ReferenceEquals(a,null) ? 0 : 1;
         }
         if( object.ReferenceEquals(a,null) )
         {
