@@ -363,6 +363,7 @@ public class SocialMenu : MonoBehaviour
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         ShareSelfieContainer.Instance.Controller.TakeScreenShotEffect();
 
@@ -371,18 +372,15 @@ public class SocialMenu : MonoBehaviour
         wwwForm.AddField("message", string.Empty);
 
         FB.API("me/photos", HttpMethod.POST, ScreenShotCallback, wwwForm);
-        // The success popup opens as soon as the upload is sent, before Facebook answers, so it
-        // shows even when the post fails.
-        ShareSuccessPopup();
 
-        // param is filled but not passed to the event call below.
         Dictionary<String, String> param = new Dictionary<String, String>();
         param.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(GameSave.HighestRound));
-        PluginWrapper.Instance.LogFlurryEvent("Share_Statistics");
+        PluginWrapper.Instance.LogFlurryEvent("Share_Statistics", param);
     }
 
     /// <summary>
-    /// The frame is hidden first so it goes away on every outcome, including errors.
+    /// The frame is hidden first so it goes away on every outcome, including errors; the success
+    /// popup opens only on a successful answer.
     /// </summary>
     private void ScreenShotCallback(IGraphResult result)
     {
@@ -394,10 +392,12 @@ public class SocialMenu : MonoBehaviour
         else if (!string.IsNullOrEmpty(result.RawResult))
         {
             Debug.Log("[ScreenShotCallback]Success Response:\n" + result.RawResult);
+            ShareSuccessPopup();
         }
         else if (result.Texture != null)
         {
             Debug.Log("[ScreenShotCallback]Success Response: texture\n");
+            ShareSuccessPopup();
         }
         else
         {

@@ -45,7 +45,12 @@ public class SocialWrapper : MonoBehaviour
     {
         message = m;
         PopupDescription = popupDescription;
-        // Clears any earlier screenshot so the next share posts a link rather than a stale image.
+        // Stops a pending capture and clears any earlier screenshot, so the next share posts a link
+        // rather than a stale image.
+        if (screenShotCoroutine != null)
+        {
+            StopCoroutine(screenShotCoroutine);
+        }
         screenshotForSharing = null;
         ReadyToShare = true;
         sharingInProgress = false;
@@ -138,6 +143,7 @@ public class SocialWrapper : MonoBehaviour
         tex.Apply();
 
         screenshotForSharing = tex.EncodeToPNG();
+        Destroy(tex);
 
         if (OnComplete != null)
         {
