@@ -18,9 +18,7 @@ public class EventChaseSample : MonoBehaviour {
         ActionController.OnHeroRevived += OnHeroRevived;
         ActionController.OnActiveSkillUpgraded += OnActiveSkillUpgraded;
         ActionController.OnPassiveSkillUpgraded += OnPassiveSkillUpgraded;
-        // The upgrade event also goes to OnArtifactPurchased, so OnArtifactUpgraded is never
-        // subscribed.
-        ActionController.OnArtifactUpgraded += OnArtifactPurchased;
+        ActionController.OnArtifactUpgraded += OnArtifactUpgraded;
         ActionController.OnArtifactPurchased += OnArtifactPurchased;
         ActionController.OnStorePurchased += OnStorePurchased;
         ActionController.OnStageCompleted += OnStageCompleted;
@@ -44,7 +42,7 @@ public class EventChaseSample : MonoBehaviour {
         ActionController.OnHeroRevived -= OnHeroRevived;
         ActionController.OnActiveSkillUpgraded -= OnActiveSkillUpgraded;
         ActionController.OnPassiveSkillUpgraded -= OnPassiveSkillUpgraded;
-        ActionController.OnArtifactUpgraded -= OnArtifactPurchased;
+        ActionController.OnArtifactUpgraded -= OnArtifactUpgraded;
         ActionController.OnArtifactPurchased -= OnArtifactPurchased;
         ActionController.OnStorePurchased -= OnStorePurchased;
         ActionController.OnStageCompleted -= OnStageCompleted;
