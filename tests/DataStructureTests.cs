@@ -30,5 +30,13 @@ namespace Game.Tests
             Assert.False(bits[70]);
             Assert.Throws<System.IndexOutOfRangeException>(() => bits[100]);
         }
+
+        [Fact]
+        public void TwoNullOperatingSystemVersionsAreEqual()
+        {
+            iOSOperatingSystemVersion none = null;
+            Assert.True(none == null);
+            Assert.True(new iOSOperatingSystemVersion(11, 4, 0) < new iOSOperatingSystemVersion(12, 0, 0));
+        }
     }
 }

@@ -102,6 +102,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CollectingATournamentWhoseCascadeIsAlreadyRewardedClosesTheLoadingPopup()
+        {
+            using var run = GameRun.InJourney(r => UnityEngine.PlayerPrefs.SetString("CascadeRewarded", "{\"" + FuelLocalServer.CascadeId + "\": true}"));
+            run.Run(Tab, "wait 1", "press TournamentStartPopup(Clone) Join", "wait 1", Tab, "wait 1");
+            FuelLocalServer.EndEvent("local-1");
+            run.Run("wait 2");
+            Assert.Equal("You finished in place 1", run.Text("TournamentCollectRewardPopup(Clone)/positionText"));
+            run.Run("press TournamentCollectRewardPopup(Clone) CollectRewardsButton", "wait 12");
+            Assert.NotEqual("Loading...", run.Text("SimplePopup(Clone)/descriptionText"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
         public void ATournamentsBoardNameAndPrizesAreThoseOfItsEntryInFuelJson()
         {
             using var run = GameRun.InJourney(r =>
@@ -189,6 +202,14 @@ namespace Game.Tests
             run.WaitForScene(GameSave.CurrentJourneySceneName);
             Assert.True(SceneInstance<PelreRaCallbackHandler>.Instance.GetRewardAvalibility(0));
             Assert.Empty(run.Exceptions());
+        }
+
+        /// <summary>The ad campaign listener's callbacks, as Java would call them by name; nothing in the game subscribes to them.</summary>
+        [Fact]
+        public void AdCampaignCallbacksWithNoHandlerDoNotThrow()
+        {
+            PCOAdCampaignManager.Instance.onCampaignFetched("{\"campaigns\": []}", 0);
+            PCOAdCampaignManager.Instance.onCampaignLeavingApplication("1", 0);
         }
 
         [Fact]
