@@ -6,12 +6,14 @@ namespace Game.Tests
 {
     public class OfflineTests
     {
-        /// <summary>A new start on a save last seen by the time server that long ago (the stand-in answers this machine's clock), with hero 1 dead for deadTime more seconds.</summary>
-        static GameRun AwayFor(int seconds, float deadTime)
+        /// <summary>A new start on a save last seen by the time server that long ago (the stand-in answers this machine's clock), with hero 1 dead for deadTime more seconds;
+        /// network false: the start has no network.</summary>
+        static GameRun AwayFor(int seconds, float deadTime, bool network = true)
         {
             int now = InGameTimer.CurrentSystemTime;
             var run = GameRun.InJourney(r =>
             {
+                if (!network) System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, "off");
                 GameSave.LastEffectiveServerGameTime = now - seconds;
                 GameSave.SetHeroLevel(1, 10);
                 GameSave.HighestHero = 1;
@@ -49,6 +51,22 @@ namespace Game.Tests
             Assert.Equal(0, GameSave.OfflineBonus);
             Assert.Null(Commands.Find("OfflineBonus(Clone)"));
             Assert.InRange(DataCenter.Instance.HeroDic[1].DeadTime, 295f, 302f);
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void TheSecondsPlayedBeforeTheTimeServerAnswersAreNotCountedAsAway()
+        {
+            // Away 200 s, then a minute played without a network; the network comes back and the player leaves and comes back.
+            int seen = InGameTimer.CurrentSystemTime - 200;
+            using var run = AwayFor(200, 500, false);
+            run.Wait(60);
+            System.Environment.SetEnvironmentVariable(UnityEngine.Application.NetworkVariable, null);
+            run.Pause();
+            // The dead hero's wait is down by the time the server saw pass since it last saw the game (the minute played among
+            // it), and by the second after its answer; not by the minute played twice.
+            float expected = 500 - (InGameTimer.ServerTime - seen) - 1;
+            Assert.InRange(DataCenter.Instance.HeroDic[1].DeadTime, expected - 2, expected + 2);
             Assert.Empty(run.Exceptions());
         }
     }

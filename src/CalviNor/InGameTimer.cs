@@ -187,7 +187,6 @@ namespace CalviNor
 			GameSave.LastSystemGameTime = currentTime != -1 ? currentTime : CurrentSystemTime;
 			if (currentTime != -1)
 			{
-				GameSave.OfflineTime = 0;
 				// Must run before LastEffectiveServerGameTime is overwritten below, since the
 				// new-day check compares against the previous value.
 				VerifyNewDay(currentTime);
@@ -220,6 +219,7 @@ namespace CalviNor
 				{
 					Debug.Log("Invalid time");
 				}
+				GameSave.OfflineTime = 0;
 				GameSave.LastEffectiveServerGameTime = currentTime;
 				if (OnServerTimeUpdated != null) OnServerTimeUpdated(currentTime);
 			}
