@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using System;
+using System.Globalization;
 using CalviNor;
 using PelreRa.Sdk;
 using FuelSDKIntegration.Core;
@@ -180,7 +181,7 @@ public class InitGame : SceneInstance<InitGame> {
                 // have invalid date format on the save, so we need to check Tryparse
                 // result first.
                 DateTime birthday;
-                if (DateTime.TryParse(GameSave.PlayerBirthday, out birthday))
+                if (DateTime.TryParse(GameSave.PlayerBirthday, CultureInfo.InvariantCulture, DateTimeStyles.None, out birthday))
                 {
                     // 13 is the age threshold passed to the COPPA check; its result becomes the
                     // age policy.

@@ -56,20 +56,33 @@ namespace Game.Tests
         [Fact]
         public void InACoppaCountryTheBirthdayIsAskedBeforeTheGame()
         {
-            using (var run = new GameRun(r => Environment.SetEnvironmentVariable(GeoIp.GeoIpLookup.CountryVariable, "US")))
+            // On a device that writes the day first; the birthday is on the 20th, a day that is no month.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            DateTime birthday = DateTime.Today.AddDays(20 - DateTime.Today.Day).AddYears(-20);
+            try
             {
-                run.Wait(3);
-                Assert.Equal("boot", Engine.ActiveSceneName);
-                run.Run("press BirthdayPopup(Clone) SelectDate", "press datePicker AddYears -20", "press datePicker Done");
-                Assert.Equal(DateTime.Today.AddYears(-20).ToString("dd-MM-yyyy"), run.Text("BirthdayPopup(Clone)/selectedDateText"));
-                run.Run("press BirthdayPopup(Clone) EnterGame");
-                run.WaitForScene("GameScene");
-                Assert.Equal(DateTime.Today.AddYears(-20).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), GameSave.PlayerBirthday);
-                Assert.True(PluginWrapper.Instance.IsValidAge);
+                using (var run = new GameRun(r => Environment.SetEnvironmentVariable(GeoIp.GeoIpLookup.CountryVariable, "US")))
+                {
+                    run.Wait(3);
+                    Assert.Equal("boot", Engine.ActiveSceneName);
+                    run.Run("press BirthdayPopup(Clone) SelectDate", "press datePicker AddDays " + (20 - DateTime.Today.Day),
+                        "press datePicker AddYears -20", "press datePicker Done");
+                    Assert.Equal(birthday.ToString("dd-MM-yyyy"), run.Text("BirthdayPopup(Clone)/selectedDateText"));
+                    run.Run("press BirthdayPopup(Clone) EnterGame");
+                    run.WaitForScene("GameScene");
+                    Assert.Equal(birthday.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), GameSave.PlayerBirthday);
+                    Assert.True(PluginWrapper.Instance.IsValidAge);
 
-                run.Restart();
-                run.WaitForScene("GameScene");
-                Assert.Empty(run.Exceptions());
+                    // The next start reads the saved birthday and enters the game without asking again.
+                    run.Restart();
+                    run.WaitForScene("GameScene");
+                    Assert.Empty(run.Exceptions());
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
