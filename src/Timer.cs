@@ -91,8 +91,7 @@ public class Timer
     }
     
     /// <summary>
-    /// Stops before raising OnTimeIsUp, so a handler may restart the timer; remainTime is then set
-    /// to 0 after the callback runs.
+    /// Sets remainTime to 0 and stops before raising OnTimeIsUp, so a handler may restart the timer.
     /// </summary>
     protected virtual void Update(float deltaTime)
     {
@@ -109,8 +108,8 @@ public class Timer
             
             if(remainTime <= 0)
             {
-                StopTimerAndExecuteCallback();
                 remainTime = 0;
+                StopTimerAndExecuteCallback();
             }
         }
     }

@@ -84,6 +84,22 @@ namespace Game.Tests
             Assert.Empty(run.Exceptions());
         }
 
+        [Fact]
+        public void ATimerRestartedWhenItsTimeIsUpRunsItsDurationAgain()
+        {
+            // As the fairy's timer does while the tutorial holds the fairy back (its time-up handler restarts it for 3 s); no
+            // start ends the tutorial, so a timer of the test's own runs on the game's clock.
+            using var run = GameRun.InJourney();
+            var timer = new Timer(1f);
+            int fired = 0;
+            timer.OnTimeIsUp += id => { fired++; timer.Reset(3f); timer.StartTimer(); };
+            timer.StartTimer();
+            run.Wait(2f);
+            Assert.Equal(1, fired);
+            Assert.InRange(timer.RemainTime, 1.9f, 2.1f);
+            timer.StopTimer();
+        }
+
         const string ArtifactCell = "ArtifactTableView/tableViewScript/tableViewCell(Clone)";
 
         static GameRun WithArtifactSeed(long relics, long gems, int heroLevel = 1)
