@@ -114,20 +114,20 @@ public class StatisticsHandler : GameSaveObject
 
         // Only a new highest round updates the record and can trigger the logs and the offer
         // below.
-        if (DataCenter.Instance.CurrentStage.CurrentRound > GameSave.HighestRound) {
+        if (DataCenter.Instance.CurrentStage.CurrentRound > highestLevelData) {
             highestLevelData = DataCenter.Instance.CurrentStage.CurrentRound;
 
             // MaxStage is logged every 10 stages below stage 200 and every 100 stages from 200 on.
             if (level < 200) {
                 if (level % 10 == 0) {
                     Dictionary<string, string> paramsData = new Dictionary<string, string>();
-                    paramsData.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(GameSave.HighestRound, 10));
+                    paramsData.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(highestLevelData, 10));
                     PluginWrapper.Instance.LogFlurryEvent("MaxStage", paramsData);
                 }
             } else {
                 if (level % 100 == 0) {
                     Dictionary<string, string> paramsData = new Dictionary<string, string>();
-                    paramsData.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(GameSave.HighestRound, 100));
+                    paramsData.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(highestLevelData, 100));
                     PluginWrapper.Instance.LogFlurryEvent("MaxStage", paramsData);
                 }
             }
@@ -213,6 +213,7 @@ public class StatisticsHandler : GameSaveObject
     {
         totalHeroLevelData = 0;
         GameSave.PrestigeTime = 0;
+        alreadyAddedPrestigeTime = Time.timeSinceLevelLoad;
     }
 
     /// <summary>
