@@ -49,7 +49,8 @@ public class TransitionHandler : SceneInstance<TransitionHandler>
 
     /// <summary>
     /// Meant to be called at the end of the stage transition animation. Both the instance callback
-    /// and the static OnTransitionEnd are cleared after one use.
+    /// and the static OnTransitionEnd are cleared after one use; the callback before it runs, so a
+    /// transition it starts keeps its own callback.
     /// </summary>
     public void OnStageTransitionEnd()
     {
@@ -58,8 +59,9 @@ public class TransitionHandler : SceneInstance<TransitionHandler>
 
         if (stageTransitionCallback != null)
         {
-            stageTransitionCallback.Invoke();
+            CalviNor.MethodVoid callback = stageTransitionCallback;
             stageTransitionCallback = null;
+            callback.Invoke();
         }
         if(OnTransitionEnd != null)
         {

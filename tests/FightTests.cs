@@ -109,6 +109,12 @@ namespace Game.Tests
             Assert.Equal("bg_2", Commands.Find("GameController/background").GetComponent<SpriteRenderer>().sprite.name);
             Assert.Equal(new[] { "5", "6", "7" }, Enumerable.Range(0, 3).Select(i => run.Text("StageProgress/roundTexts (" + i + ")")));
             Assert.Equal(5, GameSave.TotalRound);
+
+            // A transition's callback that starts another transition keeps that one's callback (direct: no caller chains two).
+            bool fadedOut = false;
+            TransitionHandler.Instance.StartStageTransitionFadeIn(false, () => TransitionHandler.Instance.StartStageTransitionFadeOut(true, () => fadedOut = true));
+            run.Wait(3f);
+            Assert.True(fadedOut);
             Assert.Empty(run.Exceptions());
         }
 
