@@ -101,6 +101,7 @@ public class WeaponSpinPopup : SpinPopup
 
     public void OnCloseResultPopup()
     {
+        backButton.SetActive(true);
         description.SetActive(true);
         isPlaying = false;
     }

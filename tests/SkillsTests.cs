@@ -186,7 +186,9 @@ namespace Game.Tests
             Assert.Equal(1, GameSave.GetWeaponLevel(18));
             Assert.Equal(0, DataCenter.Instance.WeaponPoint);
             Assert.Equal("1.31M", run.Text("MainMenuInfoUpdater/heroDamage"));
-            run.Run("press WeaponSpinResultHandler Close", "press WeaponSpinPopup(Clone) Close", "wait 1");
+            run.Run("press WeaponSpinResultHandler Close");
+            Assert.True(run.Active("WeaponSpinPopup(Clone)/backButton"));
+            run.Run("press WeaponSpinPopup(Clone) Close", "wait 1");
             Assert.Null(Start.Commands.Find("WeaponUpgrade(Clone)"));
 
             run.Run("press HeroesTableView/tableViewScript/tableViewCell(Clone)#6 ShowHeroDetail", "wait 1");
