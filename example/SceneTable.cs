@@ -163,6 +163,7 @@ namespace Start
         {
             { "stageTransition.Victory", "OnStageTransitionEnd" },
             { "stageTransition.fadeout", "OnStageTransitionEnd" },
+            { "transitionAnimator.ZoomFade", "End" },
             { "PrestigeHandler.Default", "Prestige" },
             { "transition.Default", "Prestige" },
             { "animator.Default", "OnBarOpened" },

@@ -17,6 +17,7 @@ public class ZoomFadeTransition : MonoBehaviour
     public void PlayTransition(Sprite sprite)
     {
         replaceImage = sprite;
+        transitionAnimator.enabled = true;
         transitionAnimator.Play("ZoomFade");
     }
 
@@ -37,7 +38,7 @@ public class ZoomFadeTransition : MonoBehaviour
     /// </summary>
     public void End()
     {
-        // Disabling the animator freezes the final pose; PlayTransition does not turn it back on.
+        // Disabling the animator freezes the final pose; PlayTransition turns it back on.
         transitionAnimator.enabled = false;
     }
 }
