@@ -5,6 +5,7 @@ using CalviNor.UIAnimation;
 /// <summary>
 /// Set the callback for changing menus.
 /// </summary>
+[System.Serializable]
 public class MenuCallback : UnityEvent<int>{};
 
 /// <summary>

@@ -36,7 +36,10 @@ namespace Game.Tests
             // The save's last claim, as a day later.
             GameSave.LastDailyRewardCollectTime -= Day;
             run.Pause();
-            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward", "wait 1");
+            run.Run("press DailyRewardPopup(Clone) ClaimDailyReward");
+            // The icon's transition, which ended after the first claim, plays again.
+            Assert.True(Start.Commands.Find("todayRewardIconTransition/transitionAnimator").GetComponent<Animator>().enabled);
+            run.Run("wait 1");
             Assert.Equal(2, GameSave.DailyRewardIndex);
             Assert.Equal("Today's reward: 10 gems", run.Text("DailyRewardPopup(Clone)/todayRewardDesc"));
 
@@ -251,7 +254,12 @@ namespace Game.Tests
         {
             using var run = GameRun.InJourney(r => GameSave.TaskTutorial = TaskHandler.TotalTask);
             Assert.True(run.Active("MenuController/menuAnimations (0)"));
+            // The switcher's menu-change event, which a scene wires in the inspector (direct: no scene here wires it).
+            int switchedTo = -1;
+            ((MenuCallback)typeof(MenuSwitcher).GetField("callback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Start.Commands.Find("menuSwitcher").GetComponent<MenuSwitcher>())).AddListener(i => switchedTo = i);
             run.Run("press MenuController SwitchMenu 1", "press menuSwitcher Switch 1", "wait 1");
+            Assert.Equal(1, switchedTo);
             Assert.False(run.Active("MenuController/menuAnimations (0)"));
             Assert.True(run.Active("MenuController/menuAnimations (1)"));
             Assert.True(run.Active("menuSwitcher/transitions (1)"));
