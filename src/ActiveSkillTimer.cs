@@ -66,6 +66,16 @@ public class ActiveSkillTimer : MonoBehaviour
         EventManager.StopListening("OnHeyzapAdAvailable", OnVideoBecomeAvaliable);
     }
 
+    protected virtual void OnDestroy()
+    {
+        // The timers outlive a destroyed button, so it leaves their countdowns.
+        Timer timer;
+        if (ActiveEffectController.Instance.CoolDownTimer.TryGetValue(Id, out timer))
+            timer.OnCounting -= OnCoolDownCounting;
+        if (ActiveEffectController.Instance.ActiveEffectTimer.TryGetValue(Id, out timer))
+            timer.OnCounting -= OnTimerCounting;
+    }
+
     protected virtual void Start()
     {
         // A timer made while the cooldown is still running picks it up again, so a recreated
