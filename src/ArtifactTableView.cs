@@ -176,6 +176,7 @@ public class ArtifactHandler : MonoBehaviour
 		ActionController.OnRelicsIncreased += OnRelicsIncreased;
 
 		ActionController.OnArtifactPurchased += OnArtifactPurchased;
+		ActionController.OnArtifactGifted += OnArtifactPurchased;
 		ActionController.OnArtifactSold += OnArtifactSold;
 		ActionController.OnArtifactUpgraded += OnArtifactUpgraded;
 		Localization.LocalizeUpdate += UpdateDamage;
@@ -185,6 +186,7 @@ public class ArtifactHandler : MonoBehaviour
 	{
 		ActionController.OnRelicsIncreased -= OnRelicsIncreased;
 		ActionController.OnArtifactPurchased -= OnArtifactPurchased;
+		ActionController.OnArtifactGifted -= OnArtifactPurchased;
 		ActionController.OnArtifactSold -= OnArtifactSold;
 		ActionController.OnArtifactUpgraded -= OnArtifactUpgraded;
 		Localization.LocalizeUpdate -= UpdateDamage;

@@ -52,9 +52,8 @@ public class MathGatePopup : SimplePopup
 
     public void Input(int i)
     {
-        // No leading zero. The length test comes before the append, so input can reach
-        // maxInputLength + 1 digits.
-        if (string.IsNullOrEmpty(currentInput) && i == 0 || currentInput.Length > maxInputLength)
+        // No leading zero, and no digit past maxInputLength.
+        if (string.IsNullOrEmpty(currentInput) && i == 0 || currentInput.Length >= maxInputLength)
         {
             Debug.Log("Wrong Input");
             return;

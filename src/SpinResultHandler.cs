@@ -55,12 +55,12 @@ public class SpinResultHandler : SceneInstance<SpinResultHandler>
         resultIconEffect.gameObject.SetActive(false);
         weaponResultMenu.SetActive(false);
 
-        // Destroys every tracked effect but leaves the list holding the destroyed references, so
-        // it grows across spins.
+        // Destroys every tracked effect and empties the list for the next spin.
         foreach (var fx in effectList)
         {
             Destroy(fx);
         }
+        effectList.Clear();
     }
 
     public virtual void ShowLighting(ArtifactData data)
