@@ -893,8 +893,9 @@ public class ActionController : SceneInstance<ActionController>
                             flurryParams.Add("DPS_Modifier: ", GameSave.StoreDPSMultiplier.ToString());
                         }
                         PluginWrapper.Instance.LogFlurryEvent("Purchase_PowerUp", flurryParams);
+                        return true;
                     }
-                    return true;
+                    break;
                 case ShopCurrency.Real:
                     PluginWrapper.Instance.PurchaseProduct(data.ProductId);
 					Debug.Log ("IAP_" + data.ProductId);

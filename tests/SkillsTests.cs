@@ -62,6 +62,11 @@ namespace Game.Tests
             run.Run("press " + SkillButton + " OnButtonClick", "wait 31", "press ActionController PurchasePackage 4", "wait 1");
             Assert.True(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
             Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
+            // The shop's Time Machine row, last refreshed with no cool-down, takes the press: refused too, it shows no purchase.
+            const string TimeMachineRow = "ShopEffect/tableViewScript/tableViewCell(Clone)#4";
+            run.Run("press " + TimeMachineRow + " OnButtonClick");
+            Assert.Null(Start.Commands.Find(TimeMachineRow).transform.Find("icon/GlowFrame(Clone)"));
+            Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
         }
 
         [Fact]
