@@ -160,8 +160,9 @@ public class Hero : BaseHero
         double price;
         // for formula to calulate the total price for x amount of upgrades...
         // https://www.wolframalpha.com/input/?i=sum+a+*+1.075%5E(k+%2B+calc+-+1),+k%3D1+to+n
+        // BaseUpgradePrice already carries the artifact upgrade cost modifier.
         price = BaseUpgradePrice * (1 - Math.Pow(1.075, amount)) / (1 - 1.075);
-        return price * (1 + DataCenter.Instance.ArtifactEffect.UpgradeCostModifier);
+        return price;
     }
 
     public override double GetPriceAtLevel(int targetLevel)
@@ -177,7 +178,7 @@ public class Hero : BaseHero
         }
 
         // Inverts the price sum above to get the levels affordable, then caps them so the level
-        // does not pass HeroEvolveRequiredLevel.
-        return Mathf.Min(GameSetting.HeroEvolveRequiredLevel - Level, ((int) (Math.Log(1 - currency * (1 - 1.075) / BaseUpgradePrice) / Math.Log(1.075))));
+        // does not pass MaxLevel.
+        return Mathf.Min(MaxLevel - Level, ((int) (Math.Log(1 - currency * (1 - 1.075) / BaseUpgradePrice) / Math.Log(1.075))));
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Start;
 using UnityEngine;
@@ -160,6 +161,25 @@ namespace Game.Tests
             Assert.Equal(1000, GameSave.GetHeroLevel(1));
             Assert.NotEqual(damage, run.Text(HeroCell + "/description"));
             Assert.StartsWith("Level Up", run.Text(HeroCell + "/buttonDescription"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AnEvolvedHeroPastLevelOneThousandBuysTheLevelsItsGoldPaysForAtTheRelicsLowerCost()
+        {
+            // Hero 1's next level costs 50 * 1.075^1200, halved by the upgrade cost relic at its top level; the gold pays for 6 levels.
+            double next = 50 * Math.Pow(1.075, 1200) * 0.5;
+            using var run = GameRun.InJourney(r =>
+            {
+                GameSave.SetHeroLevel(1, 1200);
+                GameSave.SetHeroEvolveCount(1, 1);
+                for (int i = 0; i < GameSetting.PassiveUnlockLevel.Length; i++) GameSave.UnlockPassiveSkill(1, i);
+                GameSave.SetArtifactLevel(5, 25);
+                GameSave.MainCurrency = 8 * next;
+            });
+            run.Run("press " + HeroCell + " OnSecondClick");
+            Assert.Equal(1206, GameSave.GetHeroLevel(1));
+            Assert.Equal(8 * next - next * (Math.Pow(1.075, 6) - 1) / 0.075, DataCenter.Instance.MainCurrency, next * 1e-6);
             Assert.Empty(run.Exceptions());
         }
 
