@@ -107,8 +107,8 @@ public class WeakPointGenerator : SceneInstance<WeakPointGenerator>
                 return;
             }
         }
-        // New objects start moving when they are instantiated, before scale and position are set.
-        weakPointObj = (Resources.Load("Prefab/Effect/WeakPointFocus") as GameObject).ToInstantiate(transform);
+        // New objects start moving when they are instantiated, so they are made at the focus point.
+        weakPointObj = Instantiate(Resources.Load("Prefab/Effect/WeakPointFocus") as GameObject, focusPoint, Quaternion.identity, transform);
 
         weakPointList.Add(weakPointObj.GetComponent<WeakPointHandler>());
 

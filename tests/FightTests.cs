@@ -55,7 +55,11 @@ namespace Game.Tests
         public void AWeakPointComesOnANormalEnemyAndATapOnItDealsFiftyTimesTheDamage()
         {
             using var run = GameRun.InJourney();
-            for (int i = 0; i < 60 && !run.Active("WeakPointFocus(Clone)"); i++) run.Wait(0.5f);
+            for (int i = 0; i < 900 && !run.Active("WeakPointFocus(Clone)"); i++) run.Wait(1f / 30);
+            // So early in the journey a weak point does not move: it stays where it came.
+            Vector3 spot = Commands.Find("WeakPointFocus(Clone)").transform.position;
+            run.Wait(0.2f);
+            Assert.Equal(spot, Commands.Find("WeakPointFocus(Clone)").transform.position);
             run.Run("tap WeakPointFocus(Clone)");
             Assert.Equal("0 HP", run.Text(Hp));
             Assert.Contains(run.Texts(), l => l.EndsWith("textBox: 52"));
