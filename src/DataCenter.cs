@@ -1494,6 +1494,7 @@ public class DataCenter : GameSaveObject {
                 break;
             case GameProperty.DamageOnBoss:
                 UpdatePurchasedHeroInfo();
+                UpdateTotalHeroDPS();
                 UpdateMainHeroInfo();
                 break;
             case GameProperty.WeakPoint:
@@ -1506,8 +1507,11 @@ public class DataCenter : GameSaveObject {
             case GameProperty.CriticalChance:
                 UpdateCriticalChance();
                 break;
+            // Boss and chest gold build on the general gold multiplier, so they follow it.
             case GameProperty.GoldAmount:
                 UpdateMonsterGoldModifier();
+                UpdateBossGoldModifier();
+                UpdateChestGoldModifier();
                 break;
             case GameProperty.BossGoldAmount:
                 UpdateBossGoldModifier();

@@ -80,6 +80,13 @@ namespace Game.Tests
             run.Run("press StorePopupCell(Clone)#0 OnClick", "wait 1");
             Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.IAPPurchaseSuccess);
+
+            // Paid, Gold Up doubles every gold of the stage, the boss's and the chests' too.
+            Assert.Equal("Gold rains down: 66.5", run.Text(Shop + "tableViewCell(Clone)/description"));
+            Store.ApprovePayment("gold_up");
+            run.Run("press " + Shop + "shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
+            Assert.Equal(2f, GameSave.StoreGoldPermanentMultiplier);
+            Assert.Equal("Gold rains down: 133", run.Text(Shop + "tableViewCell(Clone)/description"));
         }
 
         [Fact]
