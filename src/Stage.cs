@@ -218,9 +218,10 @@ public class Stage
 		float treasureChance = DataCenter.Instance.TreasureChance;
 		float bonusChance = DataCenter.Instance.ArtifactEffect.BonusGoldChanceModifier;
 		double hp = GameSetting.GetMonsterHp(round);
-		double monsterGold = GameSetting.GetMonsterGold(round, hp) * DataCenter.Instance.MonsterGoldMultiplier;
-		double chestGold = GameSetting.GetChestGold(monsterGold) * DataCenter.Instance.TreasureGoldMultiplier;
-		double bossGold = monsterGold  * GameSetting.GetBossGoldModifier(round) *  DataCenter.Instance.BossGoldMultiplier;
+		double baseMonsterGold = GameSetting.GetMonsterGold(round, hp);
+		double monsterGold = baseMonsterGold * DataCenter.Instance.MonsterGoldMultiplier;
+		double chestGold = GameSetting.GetChestGold(baseMonsterGold) * DataCenter.Instance.TreasureGoldMultiplier;
+		double bossGold = baseMonsterGold  * GameSetting.GetBossGoldModifier(round) *  DataCenter.Instance.BossGoldMultiplier;
 		
 		return  GameSetting.GetTotalStageMonsterGold(monsterGold, chestGold, bossGold, treasureChance, bonusChance);
 	}

@@ -92,7 +92,14 @@ namespace Game.Tests
         [Fact]
         public void APrestigeGrantsItsRelicsAndResetsTheProgress()
         {
-            using (var run = GameRun.InJourney(r => { GameSave.SetHeroLevel(0, 400); GameSave.TotalRound = 40; }))
+            // The relic of gold after a prestige at level 1 gives the gold of round 1; Gold Up doubles it.
+            using (var run = GameRun.InJourney(r =>
+            {
+                GameSave.SetHeroLevel(0, 400);
+                GameSave.TotalRound = 40;
+                GameSave.SetArtifactLevel(6, 1);
+                GameSave.StoreGoldPermanentMultiplier = 2;
+            }))
             {
                 run.Run("press ActiveSkillButtonManager TimeTravelSkill", "wait 1");
                 Assert.Equal("<sprite=2> 14", run.Text("PrestigePopup(Clone)/dataTexts (4)"));
@@ -105,6 +112,8 @@ namespace Game.Tests
                 Assert.Equal(1, GameSave.PrestigeTimes);
                 Assert.Equal(1, GameSave.GetHeroLevel(0));
                 Assert.Equal("Stage 1 - 1 / 10", run.Text("stageBar/description"));
+                Assert.Contains(run.Texts(), l => l.EndsWith("tableViewCell(Clone)/description: Watch a video for 26.6 gold"));
+                Assert.Equal("26.6", run.Text("MainUIController/mainCurrency"));
                 Assert.Empty(run.Exceptions());
             }
         }
