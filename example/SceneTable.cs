@@ -85,6 +85,7 @@ namespace Start
         public static readonly Dictionary<string, string> References = new Dictionary<string, string>
         {
             { "CoinController.CoinPrefab", "CoinEffect Rigidbody2D CircleCollider2D PointToPointAnimator" },
+            { "CoinEffect.icon", "SpriteRenderer Rigidbody2D" },
             { "FriendCodeTableView.mainRewardCell", "FriendRewardMainCell" },
             { "FriendCodeTableView.tableViewCell", "FriendRewardCell" },
             { "MainHeroTableView.mainHeroCell", "MainHeroCell" },
