@@ -75,12 +75,15 @@ public class CoinEffect : MonoBehaviour {
             target = SceneInstance<CurrencyAnimation>.Instance.GetTarget(type);
             effect.SetActive(type == Currency.Key);
             blueCoinEffect.SetActive(type == Currency.BlueCoin);
-            PluginWrapper.Instance.LogFlurryEvent("Blue_Coin_Appear");
+            if(type == Currency.BlueCoin) {
+                PluginWrapper.Instance.LogFlurryEvent("Blue_Coin_Appear");
+            }
         }
     }
 
     public void SetType(Currency type, ArtifactData data) {
-        if(currencyType != type) {
+        // A pooled coin that last carried an artifact has the type already, but no artifact id.
+        if(currencyType != type || artifactId != data.Id) {
             currencyType = type;
             var index = (int)type;
             icon.sortingOrder = index * 10;
@@ -116,6 +119,7 @@ public class CoinEffect : MonoBehaviour {
         // Only a landing on the ground starts the delayed auto-collect; artifacts must be picked
         // up by hand.
         if(coll.gameObject.name == "CoinCollider" && currencyType != Currency.Artifact && !isMarking) {
+            isMarking = true;
             thread = DelayAddAutoCollect();
             StartCoroutine(thread);
         }

@@ -154,6 +154,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGiftArtifactDropsAtItsRoundIsPickedUpByHandAndTheNextGiftRidesTheSameCoin()
+        {
+            using var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.TotalRound = 100; GameSave.EnemyIndex = 10; });
+            void PickUp()
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(Object.FindObjectOfType<CoinEffect>().transform.position);
+                run.Run("drag InputHandler " + (int)at.x + "," + (int)at.y + " " + (int)at.x + "," + (int)at.y, "wait 3");
+            }
+            run.Wait(2f);
+            PickUp();
+            Assert.Equal(1, GameSave.GetArtifactLevel(44));
+            Assert.Equal("You found the last special artifact!", run.Text("GetSpecialArtifactPopup(Clone)/desc"));
+
+            // The data holds one gift; a second one, dropped as the gift controller drops it, reuses the pooled coin.
+            run.Run("press GetSpecialArtifactPopup(Clone) Close", "wait 1");
+            ActiveEffectController.Instance.SpecialArtifactRain(DataCenter.ArtifactDataDic[0]);
+            run.Wait(2f);
+            PickUp();
+            Assert.Equal(1, GameSave.GetArtifactLevel(0));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
         public void WithoutRelicsAnArtifactPurchaseAndUpgradeAreRefusedButAFreeUpgradeIsNot()
         {
             using var run = WithArtifactSeed(3, 0);
