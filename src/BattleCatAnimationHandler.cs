@@ -154,11 +154,11 @@ public class BattleCatAnimationHandler : AutoAnimationHandler {
 
     protected virtual void Moving(float remainTime, float totalTime) {
         var executedTime = totalTime - remainTime;
-        // Moves only inside the window between DelayTime and EndTime of the step; outside it the
-        // position holds.
-        if(executedTime > movingFromTime && executedTime < stopAtTime) {
+        // Moves only inside the window between DelayTime and EndTime of the step; before it the
+        // position holds, and a tick past EndTime puts it at the end.
+        if(executedTime > movingFromTime) {
             // Normalised 0 to 1 over that window; e.g. delay 0.2, end 1.2, elapsed 0.7 gives 0.5.
-            progress = (executedTime - movingFromTime) / (stopAtTime - movingFromTime);
+            progress = Mathf.Min(1f, (executedTime - movingFromTime) / (stopAtTime - movingFromTime));
             animationTransform.localPosition = Vector3.Lerp(fadeInFrom, fadeOutTo, progress);
         }
     }
