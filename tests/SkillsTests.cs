@@ -62,6 +62,11 @@ namespace Game.Tests
             run.Run("press " + SkillButton + " OnButtonClick", "wait 31", "press ActionController PurchasePackage 4", "wait 1");
             Assert.True(ActiveEffectController.Instance.CoolDownTimer.ContainsKey(ActiveSkillData.TapForAll));
             Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
+            // The shop's Time Machine row, last refreshed with no cool-down, takes the press: refused too, it shows no purchase.
+            const string TimeMachineRow = "ShopEffect/tableViewScript/tableViewCell(Clone)#4";
+            run.Run("press " + TimeMachineRow + " OnButtonClick");
+            Assert.Null(Start.Commands.Find(TimeMachineRow).transform.Find("icon/GlowFrame(Clone)"));
+            Assert.Equal("26", run.Text("MainMenuInfoUpdater/gemCount"));
         }
 
         [Fact]
@@ -161,6 +166,29 @@ namespace Game.Tests
             Assert.Equal("Golden Dice", run.Text("ArtifactListPopup(Clone)/page/artifactName"));
             Assert.Equal("Lv. <#1A89FF>1</color>", run.Text("ArtifactListPopup(Clone)/page/lv"));
             Assert.Equal("Chance of bonus gold +0.5%", run.Text("ArtifactListPopup(Clone)/page/mainEffect"));
+            Assert.Empty(run.Exceptions());
+        }
+
+        [Fact]
+        public void AGiftArtifactDropsAtItsRoundIsPickedUpByHandAndTheNextGiftRidesTheSameCoin()
+        {
+            using var run = GameRun.InJourney(r => { GameSave.IsNewGame = false; GameSave.TotalRound = 100; GameSave.EnemyIndex = 10; });
+            void PickUp()
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(Object.FindObjectOfType<CoinEffect>().transform.position);
+                run.Run("drag InputHandler " + (int)at.x + "," + (int)at.y + " " + (int)at.x + "," + (int)at.y, "wait 3");
+            }
+            run.Wait(2f);
+            PickUp();
+            Assert.Equal(1, GameSave.GetArtifactLevel(44));
+            Assert.Equal("You found the last special artifact!", run.Text("GetSpecialArtifactPopup(Clone)/desc"));
+
+            // The data holds one gift; a second one, dropped as the gift controller drops it, reuses the pooled coin.
+            run.Run("press GetSpecialArtifactPopup(Clone) Close", "wait 1");
+            ActiveEffectController.Instance.SpecialArtifactRain(DataCenter.ArtifactDataDic[0]);
+            run.Wait(2f);
+            PickUp();
+            Assert.Equal(1, GameSave.GetArtifactLevel(0));
             Assert.Empty(run.Exceptions());
         }
 
