@@ -110,11 +110,14 @@ public class CustomizationHeroPopup : SimplePopup
             previewLongDistanceMode = true;
         }
 
-        // This weapon forces effect fx_07 into the save right away, even while only previewing.
+        // This weapon, once owned, brings effect fx_07 into the save; a locked one is only previewed.
         if (data.Mark == "winter_1_weapon")
         {
             SpineSetter.SetAttachment(data.Mark);
-            GameSave.SetSelectedCustomization("effect", "fx_07");
+            if (!isLockedItem)
+            {
+                GameSave.SetSelectedCustomization("effect", "fx_07");
+            }
             Debug.Log("SELECTED EFFECT: " + GameSave.GetSelectedCustomization("effect"));
         }
         else if (data.Catergory == "weapon" && data.Mark != "winter_1_weapon" && GameSave.GetSelectedCustomization("effect") == "fx_07")

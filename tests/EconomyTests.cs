@@ -287,10 +287,12 @@ namespace Game.Tests
             const string Row = "CustomizationPopup(Clone)/tableViewScript/tableViewCell(Clone)#";
             run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
 
-            // The gun (row 7, 300 gems): previewed while locked, chosen once unlocked; the winter weapon (row 13, 500) refused.
+            // The gun (row 7, 300 gems): previewed while locked, chosen once unlocked; the winter weapon (row 13, 500) refused,
+            // and its preview leaves the saved effect alone.
             run.Run("press " + Row + "7 OnClick");
             Assert.Equal("", GameSave.GetSelectedCustomization("weapon"));
-            run.Run("press " + Row + "7 Unlock", "press " + Row + "7 OnClick", "press " + Row + "13 Unlock", "wait 1");
+            run.Run("press " + Row + "7 Unlock", "press " + Row + "7 OnClick", "press " + Row + "13 Unlock", "press " + Row + "13 OnClick", "wait 1");
+            Assert.Equal("", GameSave.GetSelectedCustomization("effect"));
             Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.False(DataCenter.Instance.HemanCustomization[13]);
             Assert.Equal("gun_1_weapon", GameSave.GetSelectedCustomization("weapon"));
