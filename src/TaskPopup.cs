@@ -182,8 +182,11 @@ public class TaskPopup : SimplePopup
         originFade.ResetPosition();
         originFade.FadeIn();
 
-        // The delegate is invoked without a null check.
-        refresh();
+        // An info shown without a completion callback has nothing to refresh.
+        if (refresh != null)
+        {
+            refresh();
+        }
     }
 
     public void UpdateProgress(int step, int progress)
@@ -203,7 +206,7 @@ public class TaskPopup : SimplePopup
         {
             SceneInstance<CurrencyAnimation>.Instance.FadeIn(Currency.Gem);
 
-            if (isCompletedAllTask && callback != null)
+            if (isCompletedAllTask)
             {
                 Close();
             }

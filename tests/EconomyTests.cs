@@ -143,6 +143,7 @@ namespace Game.Tests
         {
             // An earlier run in this process may have left a task popup open: its static flag stays set.
             using var run = GameRun.InJourney(r => { TaskPopup.IsShowing = false; GameSave.MainCurrency = 1e6; });
+            const string Heroes = "HeroesTableView/tableViewScript/tableViewCell(Clone)";
             Assert.Equal("<sprite=0>\n0/100", run.Text("TaskHandler/previewBar/textProgress"));
 
             ActionController.Instance.GainMainCurrency(1);
@@ -159,6 +160,12 @@ namespace Game.Tests
             run.Run("press TaskPopup(Clone) Next", "wait 1");
             Assert.Equal("Build a Team", run.Text("TaskPopup(Clone)/taskName"));
             Assert.Equal("0/1000", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+
+            // Its two steps done, the task bar pressed again shows it with no callback: its reward button throws nothing.
+            ActionController.Instance.GainMainCurrency(1);
+            run.Run("wait 1", "press TaskPopup(Clone) Close", "wait 1", "press " + Heroes + "#0 OnFirstClick", "press " + Heroes + "#1 OnFirstClick", "wait 1");
+            Assert.Equal("2/2", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskHandler ShowProgress", "press TaskPopup(Clone) Next", "wait 1");
 
             run.RestartInJourney();
             Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
