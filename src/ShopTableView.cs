@@ -206,7 +206,7 @@ public class ShopTableView : TableViewBase
             return cell;
         } else {
             if (shopIAPCell != null) {
-                id = DataCenter.ShopItemDic[DataCenter.EffectItemDic[row].Id].Id;
+                id = DataCenter.ShopItemDic[DataCenter.IAPDic[row].Id].Id;
                 if (SceneInstance<ActionController>.Instance.CheckIsPackageIAP(id)) {
                     currentCell = shopIAPCell;
                 } else {

@@ -80,6 +80,12 @@ namespace Game.Tests
             run.Run("press StorePopupCell(Clone)#0 OnClick", "wait 1");
             Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.Equal(1, GameSave.IAPPurchaseSuccess);
+
+            // A shop of the IAP list (no scene of the start holds one, so its table's call is made here): row 0 is the first
+            // gem pack, a real-money item, in the IAP cell.
+            var shop = Start.Commands.Find("ShopEffect").GetComponent<ShopTableView>();
+            typeof(ShopTableView).GetField("type", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(shop, ShopType.IAP);
+            Assert.IsType<ShopNonConsumableCell>(shop.GetCellForRowInTableView(shop.TableViewScript, 0));
         }
 
         [Fact]
