@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FuelSDKIntegration;
 using FuelSDKIntegration.Structures;
 using FuelSDKIntegration.UIManager;
@@ -36,6 +37,7 @@ public class RewardCell : GameTableViewCell
     //------------------------------------------------------------------------
 
     private VirtualGoodData localVirtualGoodData;
+    private List<GameObject> rewardIcons = new List<GameObject>();
 
     /// <summary>
     /// Null is only logged, and the previous data is kept. A reused cell could then show another
@@ -70,6 +72,12 @@ public class RewardCell : GameTableViewCell
             {
                 currentText.gameObject.SetActive(false);
             }
+            // Remove the icons of the previous update
+            foreach (GameObject oldIcon in rewardIcons)
+            {
+                Destroy(oldIcon);
+            }
+            rewardIcons.Clear();
 
             if (rankText != null)
             {
@@ -92,8 +100,7 @@ public class RewardCell : GameTableViewCell
                     }
 
 					// Slots are filled from the last icon slot backwards. Icons created here are
-					// never tracked or destroyed, so a reused cell can gather icons from earlier
-					// rows under the same slots.
+					// kept so the next update removes them.
 					if (iconIndex >= 0)
                     { 
 					    GameObject rewardIconPrefab = Resources.Load(virtualGood.GetIconPrefabPath()) as GameObject;
@@ -102,6 +109,7 @@ public class RewardCell : GameTableViewCell
 	                        GameObject rewardIcon = Instantiate(rewardIconPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 	                        if (rewardIcon != null)
 	                        {
+                                rewardIcons.Add(rewardIcon);
                                 Image icon = rewardIcon.GetComponent<Image>();
                                 if (icon != null && backgroundImageRef != null)
                                 {
