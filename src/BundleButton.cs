@@ -8,12 +8,13 @@ public class BundleButton : MonoBehaviour
 
 	private DateTime targetDate;
 
-	void OnEnable()
+	// Subscribed for the button's whole life, so a date received while it is hidden still reaches it.
+	void Awake()
 	{
 		PluginWrapper.OnEventDateReceived += OnEventDateReceived;
 	}
 
-	void OnDisable()
+	void OnDestroy()
 	{
 		PluginWrapper.OnEventDateReceived -= OnEventDateReceived;
 	}
@@ -22,7 +23,7 @@ public class BundleButton : MonoBehaviour
 	void Start ()
 	{
 		// The end date may still be empty here; the date then stays at its default and the
-		// countdown may end at once and hide the button.
+		// countdown ends at once and hides the button until a date is received.
 		ParseDateTime(GameSave.EasterEventEndDate);
 		timerText.FormatType = "countdownSimple";
 		timerText.SetCountDown(targetDate, HideButton, "0d 00:00:00");
@@ -30,8 +31,8 @@ public class BundleButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A newly received date restarts the timer with no completion callback, so it no longer hides
-	/// the button.
+	/// A newly received date shows the button again and restarts the timer, which hides it when the
+	/// date is reached.
 	/// </summary>
 	private void OnEventDateReceived()
 	{
@@ -39,8 +40,9 @@ public class BundleButton : MonoBehaviour
 		{
 			Debug.Log("EVENT DATA RECIEVED. PARSING ENDDATE: " + GameSave.EasterEventEndDate);
 			ParseDateTime(GameSave.EasterEventEndDate);
+			gameObject.SetActive(true);
 			timerText.FormatType = "countdown";
-			timerText.SetCountDown(targetDate, null, "0d 00:00:00");
+			timerText.SetCountDown(targetDate, HideButton, "0d 00:00:00");
 			timerText.Play();
 		}
 		else
