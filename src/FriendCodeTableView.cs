@@ -18,7 +18,7 @@ public class FriendCodeTableView : TableViewBase
 		base.OnEnable();
 		// Reload only when the reward count has changed while the list was hidden; -1 means it has
 		// never been counted.
-		if (count != -1 && count != PlayFabHelper.PlayFabRewardList.Count)
+		if (count != -1 && count != PlayFabHelper.PlayFabRewardList.Count + extraCells)
 		{
 			tableViewScript.ReloadData();
 			tableViewScript.scrollY = 0;
@@ -41,8 +41,7 @@ public class FriendCodeTableView : TableViewBase
 
 	public override int GetNumberOfRowsForTableView (Tacticsoft.TableView tableView)
 	{
-		// The cached count includes the extra row, while the comparison above uses the raw list
-		// count.
+		// The cached count includes the extra row, as does the comparison above.
 		count = PlayFabHelper.PlayFabRewardList.Count+extraCells;
 		return count;
 	}
