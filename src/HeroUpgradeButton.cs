@@ -24,7 +24,7 @@ public class HeroUpgradeButton : MultiButton
         for (i = 0; i < buttonSize; i++)
         {
             level[i] = (int)Mathf.Pow(10, i);
-            if (level[i] > MaxUpgradeLevel)
+            if (level[i] >= MaxUpgradeLevel)
             {
                 level[i] = MaxUpgradeLevel;
                 enough = true;
