@@ -90,6 +90,12 @@ namespace Game.Tests
             run.Run("press " + Shop + "shopIAPCell(Clone)#0 OnButtonClick", "wait 1");
             Assert.Equal(2f, GameSave.StoreGoldPermanentMultiplier);
             Assert.Equal("Gold rains down: 133", run.Text(Shop + "tableViewCell(Clone)/description"));
+
+            // A shop of the IAP list (no scene of the start holds one, so its table's call is made here): row 0 is the first
+            // gem pack, a real-money item, in the IAP cell.
+            var shop = Start.Commands.Find("ShopEffect").GetComponent<ShopTableView>();
+            typeof(ShopTableView).GetField("type", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(shop, ShopType.IAP);
+            Assert.IsType<ShopNonConsumableCell>(shop.GetCellForRowInTableView(shop.TableViewScript, 0));
         }
 
         [Fact]
@@ -153,6 +159,7 @@ namespace Game.Tests
         {
             // An earlier run in this process may have left a task popup open: its static flag stays set.
             using var run = GameRun.InJourney(r => { TaskPopup.IsShowing = false; GameSave.MainCurrency = 1e6; });
+            const string Heroes = "HeroesTableView/tableViewScript/tableViewCell(Clone)";
             Assert.Equal("<sprite=0>\n0/100", run.Text("TaskHandler/previewBar/textProgress"));
 
             ActionController.Instance.GainMainCurrency(1);
@@ -169,6 +176,12 @@ namespace Game.Tests
             run.Run("press TaskPopup(Clone) Next", "wait 1");
             Assert.Equal("Build a Team", run.Text("TaskPopup(Clone)/taskName"));
             Assert.Equal("0/1000", run.Text("TaskPopup(Clone)/stepProgressBar (0)/textProgress"));
+
+            // Its two steps done, the task bar pressed again shows it with no callback: its reward button throws nothing.
+            ActionController.Instance.GainMainCurrency(1);
+            run.Run("wait 1", "press TaskPopup(Clone) Close", "wait 1", "press " + Heroes + "#0 OnFirstClick", "press " + Heroes + "#1 OnFirstClick", "wait 1");
+            Assert.Equal("2/2", run.Text("TaskPopup(Clone)/stepProgressBar (1)/textProgress"));
+            run.Run("press TaskHandler ShowProgress", "press TaskPopup(Clone) Next", "wait 1");
 
             run.RestartInJourney();
             Assert.Equal("<sprite=0>\n0/1000", run.Text("TaskHandler/previewBar/textProgress"));
@@ -302,10 +315,12 @@ namespace Game.Tests
             const string Row = "CustomizationPopup(Clone)/tableViewScript/tableViewCell(Clone)#";
             run.Run("press MainHeroTableView/tableViewScript/customizationCell(Clone) OnClick", "wait 1");
 
-            // The gun (row 7, 300 gems): previewed while locked, chosen once unlocked; the winter weapon (row 13, 500) refused.
+            // The gun (row 7, 300 gems): previewed while locked, chosen once unlocked; the winter weapon (row 13, 500) refused,
+            // and its preview leaves the saved effect alone.
             run.Run("press " + Row + "7 OnClick");
             Assert.Equal("", GameSave.GetSelectedCustomization("weapon"));
-            run.Run("press " + Row + "7 Unlock", "press " + Row + "7 OnClick", "press " + Row + "13 Unlock", "wait 1");
+            run.Run("press " + Row + "7 Unlock", "press " + Row + "7 OnClick", "press " + Row + "13 Unlock", "press " + Row + "13 OnClick", "wait 1");
+            Assert.Equal("", GameSave.GetSelectedCustomization("effect"));
             Assert.Equal("100", run.Text("MainMenuInfoUpdater/gemCount"));
             Assert.False(DataCenter.Instance.HemanCustomization[13]);
             Assert.Equal("gun_1_weapon", GameSave.GetSelectedCustomization("weapon"));
