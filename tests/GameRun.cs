@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CalviNor;
 using Start;
-using TimeServer;
 using UnityEngine;
 
 namespace Game.Tests
@@ -19,16 +19,11 @@ namespace Game.Tests
         public readonly StringWriter Log = new StringWriter();
         public readonly Commands Commands;
 
-        /// <summary>The time server's answers given before the game last started, and when it started.</summary>
-        int answered, started;
-
         public GameRun(Action<GameRun> beforeStart = null)
         {
             Debug.Output = Log;
             Commands = new Commands(Log);
             if (beforeStart != null) beforeStart(this);
-            answered = DaytimeServer.Answered;
-            started = InGameTimer.CurrentSystemTime;
             Program.Boot();
         }
 
@@ -50,8 +45,6 @@ namespace Game.Tests
                 Engine.Frame();
             }
             Engine.Reset();
-            answered = DaytimeServer.Answered;
-            started = InGameTimer.CurrentSystemTime;
             Program.Boot();
         }
 
@@ -65,7 +58,7 @@ namespace Game.Tests
         void WaitInJourney()
         {
             WaitForScene(GameSave.CurrentJourneySceneName);
-            WaitForServerTime(answered, started);
+            WaitForServerTime();
             Wait(1f);
         }
 
@@ -91,14 +84,17 @@ namespace Game.Tests
             return go != null && go.activeInHierarchy;
         }
 
-        /// <summary>Waits, in real time and without running frames, until the time server has given more than `answered` answers
-        /// and its answer, no older than `asked`, has reached the game on the request's own thread (5 s at most; at once when the
-        /// network is off): the game takes it on its next second, so a test's frames stay the same from one run to the next.</summary>
-        public void WaitForServerTime(int answered, int asked)
+        /// <summary>Waits, in real time and without running frames, until the request for the server's time that this game's
+        /// InGameTimer has in flight (made as the journey starts or as the player comes back) has its answer on the request's own
+        /// thread (5 s at most; at once when the network is off): the game takes it on its next second, so a test's frames stay the
+        /// same from one run to the next. An answer to a request of an earlier game doesn't count.</summary>
+        public void WaitForServerTime()
         {
+            var timer = UnityEngine.Object.FindObjectOfType<InGameTimer>();
+            var verifying = typeof(InGameTimer).GetField("isVerifingServerTime", BindingFlags.NonPublic | BindingFlags.Instance);
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (Application.internetReachability != NetworkReachability.NotReachable
-                && (DaytimeServer.Answered <= answered || InGameTimer.ServerTime < asked) && clock.Elapsed.TotalSeconds < 5)
+            while (Application.internetReachability != NetworkReachability.NotReachable && (bool)verifying.GetValue(timer)
+                && clock.Elapsed.TotalSeconds < 5)
             {
                 Thread.Sleep(1);
             }
@@ -108,9 +104,8 @@ namespace Game.Tests
         /// <summary>The player leaves and comes back (the start's `pause`), then a second for the time server's answer to the return.</summary>
         public void Pause()
         {
-            int before = DaytimeServer.Answered, asked = InGameTimer.CurrentSystemTime;
             Run("pause");
-            WaitForServerTime(before, asked);
+            WaitForServerTime();
             Wait(1f);
         }
 
