@@ -90,7 +90,7 @@ namespace Game.Tests
         /// same from one run to the next. An answer to a request of an earlier game doesn't count.</summary>
         public void WaitForServerTime()
         {
-            var timer = UnityEngine.Object.FindObjectOfType<InGameTimer>();
+            InGameTimer timer = InGameTimer.Instance;
             var verifying = typeof(InGameTimer).GetField("isVerifingServerTime", BindingFlags.NonPublic | BindingFlags.Instance);
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (Application.internetReachability != NetworkReachability.NotReachable && (bool)verifying.GetValue(timer)
