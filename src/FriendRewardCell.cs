@@ -80,7 +80,7 @@ public class FriendRewardCell : GameTableViewCell
     {
         base.SetRowNumber(rowNumber);
 
-        reward.text = "+" + 10;
+        reward.text = "+" + GameSetting.FriendReward;
 
         // rowNumber indexes the list directly, so the table's row count must not exceed the list
         // length.

@@ -59,17 +59,17 @@ public class FriendRewardMainCell : GameTableViewCell
 		int receivedFriendCount = GameSave.CollectedFriendNumber;
 		// Either tier may be claimable; the second clause lets three friends qualify even if the
 		// first tier was never claimed.
-		bool canCollect = (receivedFriendCount >= 2 && !FriendMainRewardUnlocked)||(receivedFriendCount>=3&&!GameSave.FriendSpecialRewardUnlocked);
+		bool canCollect = (receivedFriendCount >= GameSetting.FriendMainRewardRequirement && !FriendMainRewardUnlocked)||(receivedFriendCount>=GameSetting.FriendSpecialRewardRequirement&&!GameSave.FriendSpecialRewardUnlocked);
 		int goal;
 		// The goal moves from 2 to 3 once the first tier is unlocked, e.g. one friend shows "1/2",
 		// then after unlocking with two friends shows "2/3".
 		if (FriendMainRewardUnlocked)
 		{
-            goal = 3;
+            goal = GameSetting.FriendSpecialRewardRequirement;
         }
 		else
 		{
-			goal = 2;
+			goal = GameSetting.FriendMainRewardRequirement;
         }
 		
 
@@ -96,14 +96,14 @@ public class FriendRewardMainCell : GameTableViewCell
 	{
 		// The tier-two check runs before tier one is unlocked below, so with three friends and
 		// nothing claimed one tap unlocks only set 21 and a second tap unlocks set 20.
-		if(GameSave.CollectedFriendNumber >= 3 && !GameSave.FriendSpecialRewardUnlocked && FriendMainRewardUnlocked)
+		if(GameSave.CollectedFriendNumber >= GameSetting.FriendSpecialRewardRequirement && !GameSave.FriendSpecialRewardUnlocked && FriendMainRewardUnlocked)
         {
-			UnlockCustomizationSet(20);
+			UnlockCustomizationSet(GameSetting.FriendSpecialRewardSetId);
 			GameSave.FriendSpecialRewardUnlocked = true;
         }
-		if (GameSave.CollectedFriendNumber >= 2 && !FriendMainRewardUnlocked)
+		if (GameSave.CollectedFriendNumber >= GameSetting.FriendMainRewardRequirement && !FriendMainRewardUnlocked)
 		{
-			UnlockCustomizationSet(21);
+			UnlockCustomizationSet(GameSetting.FriendMainRewardSetId);
 			FriendMainRewardUnlocked = true;
 		}
 			UpdateCell(null);

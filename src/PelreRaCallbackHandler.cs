@@ -89,7 +89,7 @@ public class PelreRaCallbackHandler : SceneInstance<PelreRaCallbackHandler>
                 if (GameSave.GetPelreRaDamageModifier(heroId) == 0f)
                 {
                     GameSave.PelreRaToysCount++;
-                    GameSave.SetPelreRaDamageModifier(heroId, heroId == 0 ? 0.5f : 1);
+                    GameSave.SetPelreRaDamageModifier(heroId, heroId == 0 ? GameSetting.PelreRaHemanTapDamageModifierReward : GameSetting.PelreRaMasterDamageModifierReward);
                     // Damage is recomputed right after the modifier changes, so the new value
                     // takes effect at once.
                     DataCenter.Instance.UpdateData(GameProperty.AllDamage);
@@ -111,7 +111,7 @@ public class PelreRaCallbackHandler : SceneInstance<PelreRaCallbackHandler>
                 }
                 else
                 {
-                    ActiveEffectController.Instance.GemRain(5);
+                    ActiveEffectController.Instance.GemRain(GameSetting.PelreRaGemReward);
                 }
 
                 // Cleared on both branches, so scanning again does nothing until availabilities
