@@ -112,7 +112,7 @@ public class RewardBundleBehaviour : MonoBehaviour {
 						GameObject rewardIconPrefab = Resources.Load(virtualGood.GetIconPrefabPath()) as GameObject;
 	                    if (rewardIconPrefab != null)
 	                    {
-	                        GameObject rewardIcon = Instantiate(rewardIconPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+	                        GameObject rewardIcon = Instantiate(rewardIconPrefab, Vector3.zero, Quaternion.identity);
 	                        if (rewardIcon != null)
 	                        {
                                 iconsChilds.Add(rewardIcon);

@@ -106,7 +106,7 @@ public class RewardCell : GameTableViewCell
 					    GameObject rewardIconPrefab = Resources.Load(virtualGood.GetIconPrefabPath()) as GameObject;
 	                    if (rewardIconPrefab != null)
 	                    {
-	                        GameObject rewardIcon = Instantiate(rewardIconPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+	                        GameObject rewardIcon = Instantiate(rewardIconPrefab, Vector3.zero, Quaternion.identity);
 	                        if (rewardIcon != null)
 	                        {
                                 rewardIcons.Add(rewardIcon);

@@ -50,7 +50,7 @@ public class RewardsTableView : TableViewBase
         RewardCell cell = tableView.GetReusableCell(rewardCell.reuseIdentifier) as RewardCell;
         if (cell == null)
         {
-            cell = Instantiate(rewardCell) as RewardCell;
+            cell = Instantiate(rewardCell);
         }
 
         Debug.Log("   row : " + row + "   list count: " + listToShow.Count);

@@ -190,7 +190,7 @@ public class SocialWrapper : MonoBehaviour
         AndroidJavaObject pm = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         AndroidJavaObject installedPackages = pm.Call<AndroidJavaObject>("getInstalledPackages", 0);
 
-        int length = (int)installedPackages.Call<int>("size");
+        int length = installedPackages.Call<int>("size");
 
         for (int i = 0; i < length; i++)
         {
