@@ -11,10 +11,8 @@ public class SetCloudSave : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
-        var manager = CalviNor.Singleton<PGCloudSavedGameManager>.Instance;
-        manager.SetGameSave();
-        AsyncOperation async = SceneManager.LoadSceneAsync(GameSave.CurrentJourneySceneName);
-        yield return async;
+        CalviNor.Singleton<PGCloudSavedGameManager>.Instance.SetGameSave();
+        yield return SceneManager.LoadSceneAsync(GameSave.CurrentJourneySceneName);
     }
 
 

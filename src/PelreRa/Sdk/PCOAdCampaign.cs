@@ -48,8 +48,7 @@ namespace PelreRa.Sdk {
                     int count = 0;
                     foreach (JsonCampaign campaign in campaigns)
                     {
-                        PCOAdCampaign adCampaign = campaign.CreateAdCampaign();
-                        adCampaigns[count] = adCampaign;
+                        adCampaigns[count] = campaign.CreateAdCampaign();
                         count++;
                     }
 
@@ -93,8 +92,7 @@ namespace PelreRa.Sdk {
             Debug.Log("PCOAdCampaign start parsing json: " + json);
             JsonCampaigns campaignsObj = JsonUtility.FromJson<JsonCampaigns>(json);
             Debug.Log("PCOAdCampaign parsed campagins length:" + (campaignsObj.campaigns != null ? ("" + campaignsObj.campaigns.Length) : "null"));
-            PCOAdCampaign[] campaigns = campaignsObj.CreateAdCampaignArray();
-            return campaigns;
+            return campaignsObj.CreateAdCampaignArray();
         }
     };
 
