@@ -179,18 +179,18 @@ public class PelreRaCallbackHandler : SceneInstance<PelreRaCallbackHandler>
                 if (result.Equals("succeeded"))
                 {
                     Debug.Log("Scan Succeeded");
-                    JSONArray array = jsonNode["content"]["results_array"].AsArray;
-                    for (int i = 0; i < array.Count; i++)
+                    JSONArray resultsArray = jsonNode["content"]["results_array"].AsArray;
+                    for (int i = 0; i < resultsArray.Count; i++)
                     {
-                        JSONNode results = array[0];
+                        JSONNode results = resultsArray[0];
                         if (results["reward_id"] != null)
                         {
-                            int result_code = -1;
+                            int rewardId = -1;
                             // A reward_id that is not an integer is skipped without an event or a
                             // failure log.
-                            if (int.TryParse((string)results["reward_id"], out result_code))
+                            if (int.TryParse((string)results["reward_id"], out rewardId))
                             {
-                                PelreRaData data = DataCenter.PelreRaDataDic[result_code];
+                                PelreRaData data = DataCenter.PelreRaDataDic[rewardId];
                                 if (OnScanComplete != null)
                                 {
                                     OnScanComplete(data);

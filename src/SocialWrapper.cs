@@ -41,9 +41,9 @@ public class SocialWrapper : MonoBehaviour
     {
     }
 
-    public void PrepareTextForSharing(string m, string popupDescription)
+    public void PrepareTextForSharing(string text, string popupDescription)
     {
-        message = m;
+        message = text;
         PopupDescription = popupDescription;
         // Stops a pending capture and clears any earlier screenshot, so the next share posts a link
         // rather than a stale image.
@@ -195,8 +195,8 @@ public class SocialWrapper : MonoBehaviour
         for (int i = 0; i < length; i++)
         {
             AndroidJavaObject jo = installedPackages.Call<AndroidJavaObject>("get", new object[] { i });
-            string str = jo.Get<string>("packageName");
-            if (str.CompareTo(package) == 0)
+            string packageName = jo.Get<string>("packageName");
+            if (packageName.CompareTo(package) == 0)
                 return true;
         }
         return false;

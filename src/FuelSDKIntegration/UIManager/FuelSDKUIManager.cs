@@ -345,25 +345,25 @@ namespace FuelSDKIntegration.UIManager
 
         public void ShowPrestigePopup(IgniteEvent igniteEventData)
         {
-            long unscaled0;
-            long unscaled1;
-            long unscaled2;
-            long unscaled3;
+            long heroLevelBonus;
+            long stageCompletionBonus;
+            long fullTeamBonus;
+            long potionBonus;
             // The four out values go to data0 through data3, and the return value goes to data4.
-            long conv = DataCenter.Instance.GetPrestigeBonus(
-                out unscaled0,
-                out unscaled1,
-                out unscaled2,
-                out unscaled3,
+            long totalBonus = DataCenter.Instance.GetPrestigeBonus(
+                out heroLevelBonus,
+                out stageCompletionBonus,
+                out fullTeamBonus,
+                out potionBonus,
                 true);
 
             Hashtable szPopupparameters = new Hashtable();
             szPopupparameters[PopupProperty.Prefab] = PopupManager.Instance.GetPopupPrefab(PopupPrefab.TournamentPrestigePopup);
-            szPopupparameters["data0"] = unscaled0.ToDecimalDisplay();
-            szPopupparameters["data1"] = unscaled1.ToDecimalDisplay();
-            szPopupparameters["data2"] = unscaled2.ToDecimalDisplay();
-            szPopupparameters["data3"] = unscaled3.ToDecimalDisplay();
-            szPopupparameters["data4"] = conv.ToDecimalDisplay();
+            szPopupparameters["data0"] = heroLevelBonus.ToDecimalDisplay();
+            szPopupparameters["data1"] = stageCompletionBonus.ToDecimalDisplay();
+            szPopupparameters["data2"] = fullTeamBonus.ToDecimalDisplay();
+            szPopupparameters["data3"] = potionBonus.ToDecimalDisplay();
+            szPopupparameters["data4"] = totalBonus.ToDecimalDisplay();
             szPopupparameters["eventData"] = igniteEventData;
             // Both buttons return to the event popup, so closing this popup always leads back
             // there.
