@@ -25,7 +25,7 @@ public class PelreRaMainHeroIcon : MonoBehaviour
     [SerializeField]
     private CountDownUIText uitext;
 
-    private DateTime tmr;
+    private DateTime countdownEnd;
 
     private void Awake()
     {
@@ -43,16 +43,16 @@ public class PelreRaMainHeroIcon : MonoBehaviour
     public void ShowCountdown()
     {
         // Midnight of the next local day, so at 15:00 the count is 9 hours.
-        tmr = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).AddDays(1);
-        uitext.SetCountDown(tmr, null, Localization.Get("txt_pelrera_scan_now"));
+        countdownEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).AddDays(1);
+        uitext.SetCountDown(countdownEnd, null, Localization.Get("txt_pelrera_scan_now"));
         uitext.Play();
     }
 
     public void ShowScanNow()
     {
         // Today's midnight is already past, so the countdown shows the scan-now text at once.
-        tmr = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).AddDays(0);
-        uitext.SetCountDown(tmr, null, Localization.Get("txt_pelrera_scan_now"));
+        countdownEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day).AddDays(0);
+        uitext.SetCountDown(countdownEnd, null, Localization.Get("txt_pelrera_scan_now"));
         uitext.Play();
     }
 

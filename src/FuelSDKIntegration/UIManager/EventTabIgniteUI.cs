@@ -21,7 +21,7 @@ namespace FuelSDKIntegration.UIManager
         [SerializeField] protected Image noWifiImage;
         [SerializeField] protected GameObject circleEffect;
         
-        private float prevSyncVGTime;
+        private float nextSyncVGTime;
         private float retryVGInterval = 5f;
         private string lastTimerTextValue = string.Empty;
         protected bool lastEnableValue = true;
@@ -247,11 +247,11 @@ namespace FuelSDKIntegration.UIManager
 
         public void SyncVG()
         {
-            // Throttles the sync to one call per retryVGInterval (5 s); prevSyncVGTime starts at
+            // Throttles the sync to one call per retryVGInterval (5 s); nextSyncVGTime starts at
             // 0, so the first call always syncs.
-            if (Time.time >= prevSyncVGTime)
+            if (Time.time >= nextSyncVGTime)
             {
-                prevSyncVGTime = Time.time + retryVGInterval;
+                nextSyncVGTime = Time.time + retryVGInterval;
                 FuelPoweredDataManager.Instance.SyncVirtualGoods();
             }
 
