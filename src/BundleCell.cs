@@ -114,11 +114,11 @@ public class BundleCell : GameTableViewCell
             data = DataCenter.ShopItemDic[bundleId];
             amountPremium.text = string.Format(Localization.Get("txt_num_gems"), data.Value.ToString());
             // Only bundles 20 and 21 name an event bonus; any other id shows a bare "+".
-            if (bundleId == 20)
+            if (bundleId == ShopItemData.HellStarterPackage)
             {
                 amountBonus1.text =  "+" +Localization.Get("txt_event_bundle_heman");
             }
-            else if(bundleId == 21)
+            else if(bundleId == ShopItemData.HellAdvanceStarterPackage)
             {
                 amountBonus1.text = "+"+ Localization.Get("txt_event_bundle_manefaces");
             }

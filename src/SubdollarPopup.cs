@@ -19,7 +19,7 @@ public class SubdollarPopup : BundleNotificationPopup
 
     private void SetPrice()
     {
-        var subdollarPackage = DataCenter.ShopItemDic[22];
+        var subdollarPackage = DataCenter.ShopItemDic[ShopItemData.ExclusivePackage];
 
         // A store-supplied local price wins; the literal "Free" is swapped for localized text;
         // otherwise the configured display price shows as is.
