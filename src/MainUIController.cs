@@ -205,7 +205,7 @@ public class MainUIController : SceneInstance<MainUIController>
 	/// Enemy names in this list play the female cry instead of the hit sound. The duplicate entry
 	/// has no effect on Contains.
 	/// </summary>
-	private List<string> monsterSound0 = new List<string>()
+	private List<string> femaleMonsterNames = new List<string>()
 	{
 		"txt_enemy_6","txt_enemy_6"
 	};
@@ -590,7 +590,7 @@ public class MainUIController : SceneInstance<MainUIController>
 			// again after its 1 s wait.
 			if (canPlayMonsterSound)
 			{
-				if (!monsterSound0.Contains(enemyName))
+				if (!femaleMonsterNames.Contains(enemyName))
 				{
 					StartCoroutine(PlayMonsterSound(false));
 				}
