@@ -48,13 +48,13 @@ public class ShopCell : GameTableViewCell {
     /// price may be a TextMesh Pro or a legacy Text component; any other type gets no text.
     /// </summary>
     protected virtual void SetPriceText(string s) {
-        TextMeshProUGUI t = price as TextMeshProUGUI;
-        if (t) {
-            t.text = s;
+        TextMeshProUGUI tmpText = price as TextMeshProUGUI;
+        if (tmpText) {
+            tmpText.text = s;
         } else {
-            Text s2 = price as Text;
-            if (s2) {
-                s2.text = s;
+            Text legacyText = price as Text;
+            if (legacyText) {
+                legacyText.text = s;
             }
         }
     }
