@@ -41,23 +41,23 @@ public class PassiveSkillDetailCell : GameTableViewCell
                 unlockLevel.text = string.Format("{0}", skill.UnLockLevel);
             }
 
-            string t;
+            string description;
             switch (skill.DescriptionVariable)
             {
                 // Placeholder 0 is power times the display multiplier, placeholder 1 the period.
                 case (int) SkillDescriptionVariableMode.Peroid:
-                    t = string.Format(originDescription,
+                    description = string.Format(originDescription,
                         dynamicSkillData.Power * skill.VariableDisplayMultiplier, dynamicSkillData.Peroid);
                     break;
                 case (int) SkillDescriptionVariableMode.SinglePower:
-                    t = string.Format(originDescription, dynamicSkillData.Power * skill.VariableDisplayMultiplier);
+                    description = string.Format(originDescription, dynamicSkillData.Power * skill.VariableDisplayMultiplier);
                     break;
                 default:
-                    t = originDescription;
+                    description = originDescription;
                     break;
             }
 
-            this.skillDescription.text = t;
+            this.skillDescription.text = description;
         }
         else
         {
