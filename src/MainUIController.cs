@@ -1181,9 +1181,7 @@ public class MainUIController : SceneInstance<MainUIController>
     /// </summary>
     private DateTime ParseDateTime(string dateTime)
     {
-    	string stringDateTime = dateTime;
-
-    	if(DateTime.TryParse(stringDateTime, out targetDate))
+    	if(DateTime.TryParse(dateTime, out targetDate))
     	{
     		return targetDate;
     	}

@@ -39,8 +39,7 @@ public class WinterfestPrePopup : SimplePopup
 
     private DateTime ParseDateTime(string dateTime)
     {
-        string targetDateString = dateTime;
-        if (DateTime.TryParse(targetDateString, out targetDate))
+        if (DateTime.TryParse(dateTime, out targetDate))
         {
             return targetDate;
         }
