@@ -96,8 +96,7 @@ public class SettingMenu : MonoBehaviour {
 	private IEnumerator LoadOpeningScene() {
 		string openingSceneName = GameSave.IsFirstJourney ? "opening" : "opening 2";
 
-		AsyncOperation async = SceneManager.LoadSceneAsync(openingSceneName);
-		yield return async;
+		yield return SceneManager.LoadSceneAsync(openingSceneName);
 	}
 	#endregion
 

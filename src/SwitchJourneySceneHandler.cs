@@ -24,8 +24,6 @@ public class SwitchJourneySceneHandler : MonoBehaviour
 
     private IEnumerator LoadSceneAsync(string sceneName)
     {
-        var async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
-
-        yield return async;
+        yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
     }
 }
