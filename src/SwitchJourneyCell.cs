@@ -41,8 +41,7 @@ public class SwitchJourneyCell : MonoBehaviour {
 	/// journeys before, even if the level is now lower.
 	/// </summary>
 	public void UpdateProgressiveInformations() {
-        DataCenter dataCenter = DataCenter.Instance;
-        if (dataCenter.Heman.Level >= GameSetting.SecondJourneyHemanLevelRequirement ||
+        if (DataCenter.Instance.Heman.Level >= GameSetting.SecondJourneyHemanLevelRequirement ||
             !GameSave.FirstTimeSwitchJourney) {
             switchJourneyButtonImageSetter.SetUIActive(true);
             switchJourneyButton.interactable = true;
