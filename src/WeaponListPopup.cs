@@ -130,7 +130,7 @@ public class WeaponListPopup : HeroPopup
             if (!iconList.Contains(index))
             {
 
-                GameObject iconObj = (GameObject)Instantiate(iconPrefab, this.transform.position, this.transform.rotation);
+                GameObject iconObj = Instantiate(iconPrefab, this.transform.position, this.transform.rotation);
                 WeaponListIcon weaponIcon = iconObj.GetComponent<WeaponListIcon>();
                 // worldPositionStays false lets the grid layout place the icon instead of keeping
                 // the popup's world position.
