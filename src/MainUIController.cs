@@ -464,7 +464,7 @@ public class MainUIController : SceneInstance<MainUIController>
 
 			// Exact float comparison: the power-up effect plays only when the modifier is exactly
 			// 0.5.
-			if(DataCenter.Instance.GestureDPSModifier == 0.5f)
+			if(DataCenter.Instance.GestureDPSModifier == GameSetting.GesturePremiumDPSModifier)
 			{
 				PowerUpEffect(id);
 			}
