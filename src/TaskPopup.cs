@@ -157,7 +157,7 @@ public class TaskPopup : SimplePopup
         closeButton.SetActive(!isCompletedTask);
 
         string skipContent = isCompletedAllTask ? Localization.Get("txt_completed_all_task") : Localization.Get("txt_next_task");
-        buttonText.text = "<sprite=1> " + skipContent;
+        buttonText.text = GameSetting.GemUnit + skipContent;
 
         completedButton.SetActive(isCompletedTask);
     }
