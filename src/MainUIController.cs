@@ -205,7 +205,7 @@ public class MainUIController : SceneInstance<MainUIController>
 	/// Enemy names in this list play the female cry instead of the hit sound. The duplicate entry
 	/// has no effect on Contains.
 	/// </summary>
-	private List<string> monsterSound0 = new List<string>()
+	private List<string> femaleMonsterNames = new List<string>()
 	{
 		"txt_enemy_6","txt_enemy_6"
 	};
@@ -464,7 +464,7 @@ public class MainUIController : SceneInstance<MainUIController>
 
 			// Exact float comparison: the power-up effect plays only when the modifier is exactly
 			// 0.5.
-			if(DataCenter.Instance.GestureDPSModifier == 0.5f)
+			if(DataCenter.Instance.GestureDPSModifier == GameSetting.GesturePremiumDPSModifier)
 			{
 				PowerUpEffect(id);
 			}
@@ -590,7 +590,7 @@ public class MainUIController : SceneInstance<MainUIController>
 			// again after its 1 s wait.
 			if (canPlayMonsterSound)
 			{
-				if (!monsterSound0.Contains(enemyName))
+				if (!femaleMonsterNames.Contains(enemyName))
 				{
 					StartCoroutine(PlayMonsterSound(false));
 				}
@@ -1181,9 +1181,7 @@ public class MainUIController : SceneInstance<MainUIController>
     /// </summary>
     private DateTime ParseDateTime(string dateTime)
     {
-    	string stringDateTime = dateTime;
-
-    	if(DateTime.TryParse(stringDateTime, out targetDate))
+    	if(DateTime.TryParse(dateTime, out targetDate))
     	{
     		return targetDate;
     	}
