@@ -19,7 +19,7 @@ public class WeaponListPopup : HeroPopup
     [SerializeField] TextMeshProUGUI damageDescText;
     [SerializeField] TextMeshProUGUI damageModifierText;
     [SerializeField] Text collectionLevelText;
-    [SerializeField] GameObject weaponbutton;
+    [SerializeField] GameObject weaponbutton; //Added for MD-26
 
     public static int SelectedWeaponId = -1;
     /// <summary>
@@ -103,7 +103,7 @@ public class WeaponListPopup : HeroPopup
         // Lazy update icons.
         RefreshIcons();
 
-        // Hide Weapon button in Journey 2
+        // Hide Weapon button in Journey 2 //Added MD-26
         if (GameSave.IsSecondJourney)
         {
             weaponbutton.SetActive(false);
