@@ -540,7 +540,7 @@ public class DataCenter : GameSaveObject {
         foreach(var fairy in FairyDataDic)
         {
             //For Challenge fairy, required round > highest round - 250
-            if (fairy.Key == 6)
+            if (fairy.Key == FairyEffectData.CoinRainContinue)
             {
                 int currentRound = DataCenter.Instance.CurrentStage.CurrentRound;
                 int highestRound = GameSave.HighestRound;
@@ -551,7 +551,7 @@ public class DataCenter : GameSaveObject {
             }
 
             //Trinity Fairy unavailable above 5x Multiplier
-            if (fairy.Key == 5)
+            if (fairy.Key == FairyEffectData.DPSUp)
             {
                 float hpsMultiplier = GameSave.FairyDPSMultiplier;
                 if (hpsMultiplier > 5f)
@@ -595,16 +595,16 @@ public class DataCenter : GameSaveObject {
         //Price Exception
         switch (id)
         {
-            case 1: //Defeat Monster Price = Initial Value + (Round - 2000) / 10
+            case ShopItemData.SkipStage: //Defeat Monster Price = Initial Value + (Round - 2000) / 10
                 price = Instance.GetInstantlyDefeatEnemyPrice(shopItem.Price);
                 break;
-            case 4://Cool Down Price = 50 * base 10 log (total cooldown /60)
+            case ShopItemData.TimeMachine://Cool Down Price = 50 * base 10 log (total cooldown /60)
                 price = Instance.GetSkillCoolDownPrice();
                 break;
-            case 5://Double Skill Price = 2 * 4^(base 10 log (total skill effect time))
+            case ShopItemData.ExtendedTime://Double Skill Price = 2 * 4^(base 10 log (total skill effect time))
                 price = Instance.GetSkillDoubleTimePrice();
                 break;
-            case 6: //Time Travel Price = CurrentRound * 0.75 + 100
+            case ShopItemData.KeyRain: //Time Travel Price = CurrentRound * 0.75 + 100
                 price = Instance.GetFakeTimeTravelPrice();
                 break;
             default:
@@ -751,7 +751,7 @@ public class DataCenter : GameSaveObject {
         Hero hero;
         if (HeroDic.TryGetValue(heroId, out hero) && hero.IsAlive)
         {
-            return TotalHeroDPS * (1 + AllDamageMultiplier) * (1 + artifactEffect.TapDamageModifier) * (1 + CriticalDamageModifier) * 1000f;
+            return TotalHeroDPS * (1 + AllDamageMultiplier) * (1 + artifactEffect.TapDamageModifier) * (1 + CriticalDamageModifier) * GameSetting.uniqueSkillDamageModifier;
         }
 
         return 0;
@@ -1577,14 +1577,14 @@ public class DataCenter : GameSaveObject {
                                     * additionalDamage
                                     * (1f + GameSave.GetPelreRaDamageModifier(hero.Key))
                                     * (1f + GameSave.GetWeaponModifier(hero.Key))
-                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * 5)
+                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier)
                                     ;
             nextDamageWithPelreRa = hero.Value.NextBaseDamage
                                     * (1f + passiveSkillEffect.HeroDamageModifiers(hero.Key))
                                     * additionalDamage
                                     * (1f + GameSave.GetPelreRaDamageModifier(hero.Key))
                                     * (1f + GameSave.GetWeaponModifier(hero.Key))
-                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * 5)
+                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier)
                                     ;
             damageOnBossWithPelreRa = damageWithPelreRa * globalDamageOnBossModifier;
 
@@ -1603,7 +1603,7 @@ public class DataCenter : GameSaveObject {
                                  * DPSMultipler
                                  * (1f + GameSave.GetPelreRaDamageModifier(hero.Id))
                                  * (1f + GameSave.GetWeaponModifier(hero.Id))
-                                 * Math.Max(1f, GameSave.WeaponCollectionLevel * 5);
+                                 * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier);
         double damageWithPelreRa = hero.BaseDamage * additionalDamage;
         // Unlike the bulk update, the difference of base damages is multiplied here, which gives
         // the same next-level gain.
