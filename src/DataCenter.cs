@@ -867,8 +867,7 @@ public class DataCenter : GameSaveObject {
 
     //Artifact Upgrade
     public bool CheckArtifactPrice(out long price) {
-        var gacheCount = ownedArtifactGachaAbleCount;
-        price = GameSetting.GetNextArtifactPrice(gacheCount);
+        price = GameSetting.GetNextArtifactPrice(ownedArtifactGachaAbleCount);
         return Relics >= price;
     }
 
@@ -1663,13 +1662,13 @@ public class DataCenter : GameSaveObject {
     {
         // Damage per second is hero DPS plus tap damage, with the critical share weighted by
         // criticalChance and the rest taken at base tap damage.
-        double monsterTotalHealth = TotalHeroDPS + GetTapDamage() * GetCriticalModifier() * criticalChance + GetTapDamage() * (1f - criticalChance);
+        double damagePerSecond = TotalHeroDPS + GetTapDamage() * GetCriticalModifier() * criticalChance + GetTapDamage() * (1f - criticalChance);
         // Offline time is capped at 259200 seconds (72 hours). Kills are estimated as time divided
         // by (hp / damage per second + 0.5), where the 0.5 adds half a second per kill. Example:
         // BaseMonsterGold 10, 3600 s, MonsterHp 100, damage 50 per second gives 10 * 3600 / 2.5 =
         // 14400. GetCriticalModifier rolls randomly, so two calls with the same input can return
         // different amounts.
-        return CurrentStage.BaseMonsterGold * Math.Min(offlineDuration, 259200) / (CurrentStage.MonsterHp / monsterTotalHealth + 0.5);
+        return CurrentStage.BaseMonsterGold * Math.Min(offlineDuration, 259200) / (CurrentStage.MonsterHp / damagePerSecond + 0.5);
     }
 
     //Stage
