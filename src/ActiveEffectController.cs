@@ -178,7 +178,7 @@ public class ActiveEffectController : GameSaveObject
             }
 
             // Ids 6 and 9 never become lastEffectId, so ReInforcements never targets them.
-            var recordId = id != 6 && id != 9;
+            var recordId = id != ActiveSkillData.ReInforcements && id != ActiveSkillData.Miracle;
 
             ExecuteActiveSkill(DataCenter.ActiveSkillDataDic[id], skill.Peroid, skill.CoolDown, effectPower * effectModifier, recordId);
         }
@@ -783,7 +783,7 @@ public class ActiveEffectController : GameSaveObject
                     GameSave.PurchasedPremiumCurrency += Mathf.RoundToInt(effectValue);
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
                     SceneInstance<ActionController>.Instance.UpgradeHero(12, 1);
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 20);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.HellStarterPackage);
                     break;
 
                 case ShopItemData.HellAdvanceStarterPackage:
@@ -794,13 +794,13 @@ public class ActiveEffectController : GameSaveObject
                     SceneInstance<ActionController>.Instance.GainPremiumCurrency(Mathf.RoundToInt(effectValue));
                     GameSave.PurchasedPremiumCurrency += Mathf.RoundToInt(effectValue);
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 21);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.HellAdvanceStarterPackage);
                     break;
 
                 case ShopItemData.ExclusivePackage:
                     GameSave.StoreDPSPermanentMultiplierSubdollar = effectValue;
                     DataCenter.Instance.UpdateData(GameProperty.TotalDPS);
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 22);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.ExclusivePackage);
                     break;
 
                 case ShopItemData.StarterPackage:
@@ -827,7 +827,7 @@ public class ActiveEffectController : GameSaveObject
                     DataCenter.Instance.GainWeaponPoint(Mathf.RoundToInt(30));
                     DataCenter.Instance.GainTournamentPoint(Mathf.RoundToInt(100));
                     DataCenter.Instance.GainTimeTravelPotion(Mathf.RoundToInt(10));
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 25);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.PowerBundle);
                     break;
                 }
             }
@@ -978,12 +978,12 @@ public class ActiveEffectController : GameSaveObject
         if (result == DataCenter.Instance.CurrentStage.EffectSymbol) // CORRECT SYMBOL
         {
             SceneInstance<MainUIController>.Instance.PowerUpEffect();
-            DataCenter.Instance.GestureDPSModifier = 0.5f;
+            DataCenter.Instance.GestureDPSModifier = GameSetting.GesturePremiumDPSModifier;
         }
         else // SYMBOL MISMATCH
         {
             SceneInstance<MainUIController>.Instance.PowerUpEnd();
-            DataCenter.Instance.GestureDPSModifier = 0.2f;
+            DataCenter.Instance.GestureDPSModifier = GameSetting.GestureAdvanceDPSModifier;
         }
         EventManager.TriggerEvent("GestureEffectUpdate", "Execute");
 
