@@ -372,8 +372,8 @@ public class ActiveEffectController : GameSaveObject
 
                     if (!activeSkillEffect.ContainsKey(id))
                     {
-                        GameObject miracleEffect = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
-                        var effect = miracleEffect.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
+                        GameObject effectPrefab = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
+                        var effect = effectPrefab.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
                         effect.AddComponent<PointToPointAnimator>();
 
                         activeSkillEffect.Add(id, effect);
@@ -433,8 +433,8 @@ public class ActiveEffectController : GameSaveObject
                 
                 if (!activeSkillEffect.ContainsKey(id))
                 {
-                    GameObject miracleEffect = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
-                    var effect = miracleEffect.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
+                    GameObject effectPrefab = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
+                    var effect = effectPrefab.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
 
                     activeSkillEffect.Add(id, effect);
                 }
@@ -824,9 +824,9 @@ public class ActiveEffectController : GameSaveObject
                     SceneInstance<ActionController>.Instance.GainPremiumCurrency(gem);
                     GameSave.PurchasedPremiumCurrency += gem;
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
-                    DataCenter.Instance.GainWeaponPoint(Mathf.RoundToInt(30));
-                    DataCenter.Instance.GainTournamentPoint(Mathf.RoundToInt(100));
-                    DataCenter.Instance.GainTimeTravelPotion(Mathf.RoundToInt(10));
+                    DataCenter.Instance.GainWeaponPoint(30);
+                    DataCenter.Instance.GainTournamentPoint(100);
+                    DataCenter.Instance.GainTimeTravelPotion(10);
                     EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.PowerBundle);
                     break;
                 }
