@@ -708,7 +708,7 @@ public class ActionController : SceneInstance<ActionController>
             string value;
             switch (data.Id)
             {
-                case 6:
+                case FairyEffectData.CoinRainContinue:
                     value = (DataCenter.Instance.CurrentStage.TotalStageMonsterGold * data.Value).ToDecimalDisplay();
                     break;
                 default:
@@ -884,11 +884,11 @@ public class ActionController : SceneInstance<ActionController>
                         flurryParams.Add("Prestige_Count: ", PluginWrapper.Instance.FlurryParamRounding(GameSave.PrestigeTimes, 10));
                         flurryParams.Add("Price: ", price.ToString());
                         flurryParams.Add("Id: ", id.ToString());
-                        if (id == 7)
+                        if (id == ShopItemData.AdsBlocker)
                         {
                             flurryParams.Add("Monsters_Modified: ", DataCenter.Instance.StageMonsterModifier.ToString());
                         }
-                        if (id == 8)
+                        if (id == ShopItemData.DPSUp)
                         {
                             flurryParams.Add("DPS_Modifier: ", GameSave.StoreDPSMultiplier.ToString());
                         }
