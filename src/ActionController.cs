@@ -1058,9 +1058,9 @@ public class ActionController : SceneInstance<ActionController>
 
                     try
                     {
-                        double isFirstGold = 1.7 * Math.Pow(10, credit);
-                        if (isFirstGold> 0)
-                            GainMainCurrency(isFirstGold);
+                        double gold = 1.7 * Math.Pow(10, credit);
+                        if (gold> 0)
+                            GainMainCurrency(gold);
                     }
                     
                     catch (Exception e)
@@ -1078,9 +1078,9 @@ public class ActionController : SceneInstance<ActionController>
 
                     try
                     {
-                        double notFirstGold = 1.7 * Math.Pow(10, credit);
-                        if (notFirstGold > 0)
-                            AddMainCurrencyGameSave(notFirstGold);
+                        double gold = 1.7 * Math.Pow(10, credit);
+                        if (gold > 0)
+                            AddMainCurrencyGameSave(gold);
                     }
                     catch (Exception e)
                     {
@@ -1155,9 +1155,9 @@ public class ActionController : SceneInstance<ActionController>
 					Debug.Log("True, isSecondJourney");
                     try
                     {
-                        double isSecondGold = 1.7 * Math.Pow(10, credit);
-                        if (isSecondGold > 0)
-                            GainMainCurrency(isSecondGold);
+                        double gold = 1.7 * Math.Pow(10, credit);
+                        if (gold > 0)
+                            GainMainCurrency(gold);
                     }
 
                     catch (Exception e)
@@ -1174,9 +1174,9 @@ public class ActionController : SceneInstance<ActionController>
 
                     try
                     {
-                        double notSecondGold = 1.7 * Math.Pow(10, credit);
-                        if (notSecondGold > 0)
-                            AddMainCurrencyGameSave(notSecondGold);
+                        double gold = 1.7 * Math.Pow(10, credit);
+                        if (gold > 0)
+                            AddMainCurrencyGameSave(gold);
                     }
                     catch (Exception e)
                     {
@@ -1355,10 +1355,10 @@ public class ActionController : SceneInstance<ActionController>
 
         if (achievementLevel > 0 && achievementRewardLevel < achievementLevel)
         {
-            int num = GameSetting.AchievementRewardList[achievementRewardLevel];
+            int reward = GameSetting.AchievementRewardList[achievementRewardLevel];
 
             GameSave.SetAchievementRewardLevel(id, achievementRewardLevel + 1);
-            GainPremiumCurrency(num);
+            GainPremiumCurrency(reward);
 
             SystemExtensions.SafeInvoke(ActionController.OnAchievementRewardCollected, id);
 
@@ -1366,7 +1366,7 @@ public class ActionController : SceneInstance<ActionController>
             Dictionary<string, string> flurryParams = new Dictionary<string, string>();
             flurryParams.Add("Highest_Stage: ", PluginWrapper.Instance.FlurryParamRounding(GameSave.HighestRound, 100));
             flurryParams.Add("Achievement_ID: ", id.ToString());
-            flurryParams.Add("Reward_Quantity", num.ToString());
+            flurryParams.Add("Reward_Quantity", reward.ToString());
 
             PluginWrapper.Instance.LogFlurryEvent("Collect_Achievement", flurryParams);
         }
@@ -1405,17 +1405,17 @@ public class ActionController : SceneInstance<ActionController>
 
     public void ShowPrestige()
     {
-        long normalBonus, dragonBonus, snakeBonus, orcBonus, total;
+        long heroLevelBonus, stageCompletionBonus, fullTeamBonus, potionBonus, total;
 
-        total = DataCenter.Instance.GetPrestigeBonus(out normalBonus, out dragonBonus, out snakeBonus, out orcBonus, true);
+        total = DataCenter.Instance.GetPrestigeBonus(out heroLevelBonus, out stageCompletionBonus, out fullTeamBonus, out potionBonus, true);
 
         Hashtable table = new Hashtable();
         table[PopupProperty.Prefab] = PopupManager.Instance.GetPopupPrefab(PopupPrefab.PrestigePopup);
 
-        table["data0"] = normalBonus.ToDecimalDisplay();
-        table["data1"] = dragonBonus.ToDecimalDisplay();
-        table["data2"] = snakeBonus.ToDecimalDisplay();
-        table["data3"] = orcBonus.ToDecimalDisplay();
+        table["data0"] = heroLevelBonus.ToDecimalDisplay();
+        table["data1"] = stageCompletionBonus.ToDecimalDisplay();
+        table["data2"] = fullTeamBonus.ToDecimalDisplay();
+        table["data3"] = potionBonus.ToDecimalDisplay();
         table["data4"] = total.ToDecimalDisplay();
 
         PopupManager.Instance.AddPopupToQueueAndShow(table);
@@ -1557,17 +1557,17 @@ public class ActionController : SceneInstance<ActionController>
         table[PopupProperty.Title] = "txt_restore_purchase";
         if (productIds.Count > 0)
         {
-            string temp = string.Empty;
-            temp += Localization.Get("txt_purchase_restored") + ": \n\n";
+            string description = string.Empty;
+            description += Localization.Get("txt_purchase_restored") + ": \n\n";
             for (int i = 0; i < productIds.Count; i++)
             {
                 ShopItemData data;
                 if (DataCenter.CurrentDataConfiguration.VirtualItemDic.TryGetValue(productIds[i], out data))
                 {
-                    temp += Localization.Get(data.Name) + "\n";
+                    description += Localization.Get(data.Name) + "\n";
                 }
             }
-            table[PopupProperty.Description] = temp;
+            table[PopupProperty.Description] = description;
         }
         else
             table[PopupProperty.Description] = Localization.Get("txt_nothing_to_restore"); ;
