@@ -403,7 +403,7 @@ public class DataConfigurations
                     {
                         // The sale variant keeps consumable real-currency items with ExtraValue2
                         // == -1. It drops Id 22 and any item whose SortingOrder is -1.
-                        if (item.CurrencyType == ShopCurrency.Real && item.IsConsumable && item.ExtraValue2 == -1 && item.Id != 22 && item.SortingOrder != -1)
+                        if (item.CurrencyType == ShopCurrency.Real && item.IsConsumable && item.ExtraValue2 == -1 && item.Id != ShopItemData.ExclusivePackage && item.SortingOrder != -1)
                         {
                             iapDic.Add(item);
                         }
@@ -443,7 +443,7 @@ public class DataConfigurations
                     // whatever its ExtraValue2. Id 22 is always skipped.
                     if (item.CurrencyType != ShopCurrency.Real || !item.IsConsumable)
                     {
-                        if (item.Id == 22)
+                        if (item.Id == ShopItemData.ExclusivePackage)
                         {
                             continue;
                         }
