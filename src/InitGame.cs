@@ -38,24 +38,24 @@ public class InitGame : SceneInstance<InitGame> {
 
     public void ShowRequestReadPermissionPopup()
     {
-        Hashtable openCredits = new Hashtable();
-        openCredits[PopupProperty.Prefab] = simplePopup;
-        openCredits[PopupProperty.Title] = Localization.Get("txt_permissions_title");
-        openCredits[PopupProperty.Description] = Localization.Get("txt_read_permission");
-        openCredits[PopupProperty.ConfirmButton] = new ButtonFormat("txt_ok", RequestReadPermission, SpriteAlignment.BottomCenter, false, new Vector3(0f, 100f, 0));
+        Hashtable table = new Hashtable();
+        table[PopupProperty.Prefab] = simplePopup;
+        table[PopupProperty.Title] = Localization.Get("txt_permissions_title");
+        table[PopupProperty.Description] = Localization.Get("txt_read_permission");
+        table[PopupProperty.ConfirmButton] = new ButtonFormat("txt_ok", RequestReadPermission, SpriteAlignment.BottomCenter, false, new Vector3(0f, 100f, 0));
 
-        PopupManager.Instance.ShowPopup(openCredits);
+        PopupManager.Instance.ShowPopup(table);
     }
 
     public void ShowRequestWritePermissionPopup()
     {
-        Hashtable openCredits = new Hashtable();
-        openCredits[PopupProperty.Prefab] = simplePopup;
-        openCredits[PopupProperty.Title] = Localization.Get("txt_permissions_title");
-        openCredits[PopupProperty.Description] = Localization.Get("txt_write_permission");
-        openCredits[PopupProperty.ConfirmButton] = new ButtonFormat("txt_ok", RequestWritePermission, SpriteAlignment.BottomCenter, false, new Vector3(0f, 100f, 0));
+        Hashtable table = new Hashtable();
+        table[PopupProperty.Prefab] = simplePopup;
+        table[PopupProperty.Title] = Localization.Get("txt_permissions_title");
+        table[PopupProperty.Description] = Localization.Get("txt_write_permission");
+        table[PopupProperty.ConfirmButton] = new ButtonFormat("txt_ok", RequestWritePermission, SpriteAlignment.BottomCenter, false, new Vector3(0f, 100f, 0));
 
-        PopupManager.Instance.ShowPopup(openCredits);
+        PopupManager.Instance.ShowPopup(table);
     }
 
     public void RequestReadPermission()
