@@ -96,13 +96,13 @@ public static class GameSetting {
 	}
 
 #region Critical
-	public static float BaseCriticalDamageChance { get { return baseUniqueSkillChance; } }
+	public static float BaseCriticalDamageChance { get { return 0.01f; } }
 	public static float BaseCriticalDamageModifier { get { return 10f; } }
 	public static float MaxCriticalDamageChance { get { return GameSave.IsFirstJourney ? 1.00f : 0.50f; } }
 #endregion Critical
 
 #region Chest
-	public static float BaseChestMonsterChance { get { return GameSave.IsFirstJourney ? 0.02f : baseUniqueSkillChance; } }
+	public static float BaseChestMonsterChance { get { return GameSave.IsFirstJourney ? 0.02f : 0.01f; } }
 #endregion Chest
 #region Boss
 	public static float BaseBossTime { get { return GameSave.IsFirstJourney ? 30.0f : 10.0f; } }
@@ -129,13 +129,9 @@ public static class GameSetting {
 	public static float[] BossMonsterHpModifier { get { return new float[] { 3f, 6f, 10f, 15f, 20f }; } }
 	//Gold
 	public static float GoldBonusModifier { get { return 10f; } }
-	public static float BaseBonusGoldChance { get { return baseUniqueSkillChance; } }
+	public static float BaseBonusGoldChance { get { return 0.01f; } }
 
-	/// <summary>
-	/// The fourth threshold reuses PlayFabFriendLimitation, so changing that constant also moves
-	/// this unlock level.
-	/// </summary>
-	public static int[] PassiveUnlockLevel { get { return new int[] { 10, 25, 50, PlayFabFriendLimitation, 200, 400, 800 }; } }
+	public static int[] PassiveUnlockLevel { get { return new int[] { 10, 25, 50, 100, 200, 400, 800 }; } }
 
 	public static int GetSkillUnlockedCount(int level)
     {
@@ -157,7 +153,7 @@ public static class GameSetting {
 	public static int MinimumMonster { get { return 1; } }
 
 	//Shadow Clone Frequency
-	public static float ShadowCloneFrequency { get { return GestureAdvanceDPSModifier; } }
+	public static float ShadowCloneFrequency { get { return 0.2f; } }
 	// ====================================== Revive ===============================
 	public static float ReviveDiscount { get { return 0.7f; } }
 	// ====================================== Fairy ===============================
@@ -196,7 +192,7 @@ public static class GameSetting {
 		// Boss HP cycles through the five modifiers by round, so round 1 gets 3 and round 6 gets 3
 		// again; every 100th round it is multiplied again, by 10 in the second journey and by 2.5
 		// otherwise, so round 100 gives 20 * 2.5 = 50 in the first journey.
-		return BossMonsterHpModifier[(round - 1) % BossMonsterHpModifier.Length] * ((round % PlayFabFriendLimitation == 0) ? ((GameSave.IsSecondJourney)? 10 : 2.5f) : 1f);
+		return BossMonsterHpModifier[(round - 1) % BossMonsterHpModifier.Length] * ((round % 100 == 0) ? ((GameSave.IsSecondJourney)? 10 : 2.5f) : 1f);
 	}
 
 	public static double GetMonsterGold(int round, double monsterHp)
