@@ -85,7 +85,7 @@ public class StatisticsHandler : GameSaveObject
         InGameTimer.OnNewDay -= OnNewDay;
     }
 
-    private void OnHeroPurchased(int n)
+    private void OnHeroPurchased(int id)
     {
         totalHeroLevelData++;
     }
