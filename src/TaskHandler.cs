@@ -55,7 +55,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         ActionController.OnHeroUpgraded -= OnHeroUpgraded;
     }
 
-    private void OnMainCurrencyIncreased(double n)
+    private void OnMainCurrencyIncreased(double amount)
     {
         // The panel fades in on the first main-currency gain, even before any task is checked.
         if (!isShown)
@@ -88,7 +88,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         }
     }
 
-    private void OnHeroPurchased(int n)
+    private void OnHeroPurchased(int id)
     {
         if (isChecking &&
             currentStep.Id == 3)
@@ -98,7 +98,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         }
     }
 
-    private void OnActiveSkillUpgraded(int n)
+    private void OnActiveSkillUpgraded(int id)
     {
         if (isChecking &&
             currentStep.Id == 4)
@@ -108,7 +108,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         }
     }
 
-    private void OnActiveSkillUsed(int n)
+    private void OnActiveSkillUsed(int id)
     {
         if (isChecking &&
             currentStep.Id == 5)
@@ -118,7 +118,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         }
     }
 
-    private void OnRelicsIncreased(long n)
+    private void OnRelicsIncreased(long amount)
     {
         if (isChecking &&
             currentStep.Id == 6)
@@ -129,7 +129,7 @@ public class TaskHandler : SceneInstance<TaskHandler>
         }
     }
 
-    private void OnArtifactPurchased(int n)
+    private void OnArtifactPurchased(int id)
     {
         if (isChecking &&
             currentStep.Id == 7)
