@@ -178,10 +178,10 @@ public class CoinEffect : MonoBehaviour {
             case Currency.Artifact:
                 int index = artifactId;
                 ArtifactData artifactData = SceneInstance<ActionController>.Instance.GiftArtifact(index);
-                var p = new Hashtable();
-                p[PopupProperty.Prefab] = (SceneInstance<PopupManager>.Instance.GetPopupPrefab(PopupPrefab.GetSpecialArtifactPopup));
-                p["id"] = (index);
-                SceneInstance<PopupManager>.Instance.AddPopupToQueueAndShow(p);
+                var table = new Hashtable();
+                table[PopupProperty.Prefab] = SceneInstance<PopupManager>.Instance.GetPopupPrefab(PopupPrefab.GetSpecialArtifactPopup);
+                table["id"] = index;
+                SceneInstance<PopupManager>.Instance.AddPopupToQueueAndShow(table);
                 ArtifactGiftController.Instance.ArtifactDropped = false;
                 artifactEffect.SetActive(false);
                 // Clears the artifact state so the pooled object can be reused for plain currency.
