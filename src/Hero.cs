@@ -157,12 +157,10 @@ public class Hero : BaseHero
 
     public override double GetPrice(int amount)
     {
-        double price;
         // for formula to calulate the total price for x amount of upgrades...
         // https://www.wolframalpha.com/input/?i=sum+a+*+1.075%5E(k+%2B+calc+-+1),+k%3D1+to+n
         // BaseUpgradePrice already carries the artifact upgrade cost modifier.
-        price = BaseUpgradePrice * (1 - Math.Pow(1.075, amount)) / (1 - 1.075);
-        return price;
+        return BaseUpgradePrice * (1 - Math.Pow(1.075, amount)) / (1 - 1.075);
     }
 
     public override double GetPriceAtLevel(int targetLevel)
