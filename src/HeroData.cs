@@ -30,12 +30,11 @@ public class HeroData
 			{
 				if (value.Count == 3)
 				{
-					// Each entry is cast to byte, so values must already be 0 to 255.
-					this.SkillColor = new Color32((byte)value[0], (byte)value[1], (byte)value[2], (byte)255);
+					this.SkillColor = new Color32(value[0], value[1], value[2], (byte)255);
 				}
 				else if (value.Count == 4)
 				{
-					this.SkillColor = new Color32((byte)value[0], (byte)value[1], (byte)value[2], (byte)value[3]);
+					this.SkillColor = new Color32(value[0], value[1], value[2], value[3]);
 				}
 				else
 				{
