@@ -151,13 +151,13 @@ public class InputHandler : MonoBehaviour, IPointerUpHandler, IPointerDownHandle
     {
         Vector2 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // A zero direction returns every collider at the touch point.
-        RaycastHit2D[] hit = Physics2D.RaycastAll(touchPos, Vector2.zero);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(touchPos, Vector2.zero);
 
-        foreach (var m in hit)
+        foreach (var hit in hits)
         {
-            if (m.collider != null)
+            if (hit.collider != null)
             {
-                CoinEffect collector = m.collider.GetComponent<CoinEffect>();
+                CoinEffect collector = hit.collider.GetComponent<CoinEffect>();
                 if (collector != null)
                 {
                     collector.ActiveCollect(isClick);
