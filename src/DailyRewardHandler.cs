@@ -38,7 +38,7 @@ public class DailyRewardHandler : SceneInstance<DailyRewardHandler> {
             isDailyRewardReady = true;
             
             // 相差兩天
-            if(timeBetween > 86400 * 2) {
+            if(timeBetween > DailyRewardCollectInterval * 2) {
                 GameSave.DailyRewardIndex = 0;
             }
             
