@@ -69,9 +69,7 @@ public class GameController : SceneInstance<GameController>
 
         int index = r * 2 + c;
         // Ids above 20 overrun the ten-slot table.
-        Vector3 left = LeftHeroPosition[index];
-
-        return left;
+        return LeftHeroPosition[index];
     }
 
     public static Vector3 GetEnemyPosition()
@@ -133,7 +131,7 @@ public class GameController : SceneInstance<GameController>
 
         int heroID = GameSave.HighestHero + 1;
         // Preloads the next up to three heroes past the highest owned, never beyond id 20.
-        for (int i = heroID; i <= 20 && i <= (heroID + 2); i++)
+        for (int i = heroID; i <= GameSetting.MaxHeroCount && i <= (heroID + 2); i++)
         {
             Resources.Load("Prefab/Heroes/" + DataCenter.HeroDataDic[i].PrefabName);
         }
