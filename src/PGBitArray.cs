@@ -58,17 +58,17 @@ public class PGBitArray {
 				throw new IndexOutOfRangeException("Array index is out of range. Input index " + index + ".");
 			}
 
-			int array = index / LongSize;
+			int element = index / LongSize;
 			int bit = index % LongSize;
 			if (value)
 			{
 				//Set index to true
-				LongValues[array] = LongValues[array] | (one << bit);
+				LongValues[element] = LongValues[element] | (one << bit);
 			}
 			else
 			{
 				//Set index to false
-				LongValues[array] = LongValues[array] & ~(one << bit);
+				LongValues[element] = LongValues[element] & ~(one << bit);
 			}
 		}
 	}
