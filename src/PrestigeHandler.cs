@@ -22,7 +22,7 @@ public class PrestigeHandler : MonoBehaviour
     {
         // The clip name is capped at 10 prestiges, so any count above 10 reuses "time travel 10".
         // voLength stays 0 if no clip comes back.
-        var vo = VoiceOverController.Instance.PlayVoiceOverByName("time travel " + Mathf.Min(10, GameSave.PrestigeTimes)) as AudioClip;
+        var vo = VoiceOverController.Instance.PlayVoiceOverByName("time travel " + Mathf.Min(10, GameSave.PrestigeTimes));
         if (vo)
         {
             voLength = vo.length;
