@@ -553,8 +553,7 @@ public class DataCenter : GameSaveObject {
             //Trinity Fairy unavailable above 5x Multiplier
             if (fairy.Key == FairyEffectData.DPSUp)
             {
-                float hpsMultiplier = GameSave.FairyDPSMultiplier;
-                if (hpsMultiplier > 5f)
+                if (GameSave.FairyDPSMultiplier > 5f)
                 {
                     continue;
                 }
