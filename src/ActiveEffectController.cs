@@ -660,8 +660,8 @@ public class ActiveEffectController : GameSaveObject
                 const int divideToRound = 5;
                 const int coinInRange = 5;
 
-                var goldAmount1 = DataCenter.Instance.CurrentStage.TotalStageMonsterGold * effectValue;
-                var currenyAmount = goldAmount1 / rainAmount / coinInRange;
+                var totalGoldAmount = DataCenter.Instance.CurrentStage.TotalStageMonsterGold * effectValue;
+                var currenyAmount = totalGoldAmount / rainAmount / coinInRange;
 
                 MakeItRain(rainAmount, divideToRound, coinInRange, currenyAmount, 0, Currency.Coin);
 
