@@ -178,7 +178,7 @@ public class ActiveEffectController : GameSaveObject
             }
 
             // Ids 6 and 9 never become lastEffectId, so ReInforcements never targets them.
-            var recordId = id != 6 && id != 9;
+            var recordId = id != ActiveSkillData.ReInforcements && id != ActiveSkillData.Miracle;
 
             ExecuteActiveSkill(DataCenter.ActiveSkillDataDic[id], skill.Peroid, skill.CoolDown, effectPower * effectModifier, recordId);
         }
@@ -372,8 +372,8 @@ public class ActiveEffectController : GameSaveObject
 
                     if (!activeSkillEffect.ContainsKey(id))
                     {
-                        GameObject miracleEffect = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
-                        var effect = miracleEffect.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
+                        GameObject effectPrefab = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
+                        var effect = effectPrefab.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
                         effect.AddComponent<PointToPointAnimator>();
 
                         activeSkillEffect.Add(id, effect);
@@ -433,8 +433,8 @@ public class ActiveEffectController : GameSaveObject
                 
                 if (!activeSkillEffect.ContainsKey(id))
                 {
-                    GameObject miracleEffect = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
-                    var effect = miracleEffect.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
+                    GameObject effectPrefab = Resources.Load("Prefab/Effect/ActiveSkills/" + data.EffectName) as GameObject;
+                    var effect = effectPrefab.ToInstantiate(ActiveSkillButtonManager.Instance.transform);
 
                     activeSkillEffect.Add(id, effect);
                 }
@@ -660,8 +660,8 @@ public class ActiveEffectController : GameSaveObject
                 const int divideToRound = 5;
                 const int coinInRange = 5;
 
-                var goldAmount1 = DataCenter.Instance.CurrentStage.TotalStageMonsterGold * effectValue;
-                var currenyAmount = goldAmount1 / rainAmount / coinInRange;
+                var totalGoldAmount = DataCenter.Instance.CurrentStage.TotalStageMonsterGold * effectValue;
+                var currenyAmount = totalGoldAmount / rainAmount / coinInRange;
 
                 MakeItRain(rainAmount, divideToRound, coinInRange, currenyAmount, 0, Currency.Coin);
 
@@ -783,7 +783,7 @@ public class ActiveEffectController : GameSaveObject
                     GameSave.PurchasedPremiumCurrency += Mathf.RoundToInt(effectValue);
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
                     SceneInstance<ActionController>.Instance.UpgradeHero(12, 1);
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 20);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.HellStarterPackage);
                     break;
 
                 case ShopItemData.HellAdvanceStarterPackage:
@@ -794,13 +794,13 @@ public class ActiveEffectController : GameSaveObject
                     SceneInstance<ActionController>.Instance.GainPremiumCurrency(Mathf.RoundToInt(effectValue));
                     GameSave.PurchasedPremiumCurrency += Mathf.RoundToInt(effectValue);
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 21);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.HellAdvanceStarterPackage);
                     break;
 
                 case ShopItemData.ExclusivePackage:
                     GameSave.StoreDPSPermanentMultiplierSubdollar = effectValue;
                     DataCenter.Instance.UpdateData(GameProperty.TotalDPS);
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 22);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.ExclusivePackage);
                     break;
 
                 case ShopItemData.StarterPackage:
@@ -824,10 +824,10 @@ public class ActiveEffectController : GameSaveObject
                     SceneInstance<ActionController>.Instance.GainPremiumCurrency(gem);
                     GameSave.PurchasedPremiumCurrency += gem;
                     SceneInstance<ActionController>.Instance.GainRelics(Mathf.RoundToInt(data.ExtraValue));
-                    DataCenter.Instance.GainWeaponPoint(Mathf.RoundToInt(30));
-                    DataCenter.Instance.GainTournamentPoint(Mathf.RoundToInt(100));
-                    DataCenter.Instance.GainTimeTravelPotion(Mathf.RoundToInt(10));
-                    EventManager.TriggerEvent("BundlePurchaseSuccess", 25);
+                    DataCenter.Instance.GainWeaponPoint(30);
+                    DataCenter.Instance.GainTournamentPoint(100);
+                    DataCenter.Instance.GainTimeTravelPotion(10);
+                    EventManager.TriggerEvent("BundlePurchaseSuccess", ShopItemData.PowerBundle);
                     break;
                 }
             }
@@ -978,12 +978,12 @@ public class ActiveEffectController : GameSaveObject
         if (result == DataCenter.Instance.CurrentStage.EffectSymbol) // CORRECT SYMBOL
         {
             SceneInstance<MainUIController>.Instance.PowerUpEffect();
-            DataCenter.Instance.GestureDPSModifier = 0.5f;
+            DataCenter.Instance.GestureDPSModifier = GameSetting.GesturePremiumDPSModifier;
         }
         else // SYMBOL MISMATCH
         {
             SceneInstance<MainUIController>.Instance.PowerUpEnd();
-            DataCenter.Instance.GestureDPSModifier = 0.2f;
+            DataCenter.Instance.GestureDPSModifier = GameSetting.GestureAdvanceDPSModifier;
         }
         EventManager.TriggerEvent("GestureEffectUpdate", "Execute");
 

@@ -540,7 +540,7 @@ public class DataCenter : GameSaveObject {
         foreach(var fairy in FairyDataDic)
         {
             //For Challenge fairy, required round > highest round - 250
-            if (fairy.Key == 6)
+            if (fairy.Key == FairyEffectData.CoinRainContinue)
             {
                 int currentRound = DataCenter.Instance.CurrentStage.CurrentRound;
                 int highestRound = GameSave.HighestRound;
@@ -551,10 +551,9 @@ public class DataCenter : GameSaveObject {
             }
 
             //Trinity Fairy unavailable above 5x Multiplier
-            if (fairy.Key == 5)
+            if (fairy.Key == FairyEffectData.DPSUp)
             {
-                float hpsMultiplier = GameSave.FairyDPSMultiplier;
-                if (hpsMultiplier > 5f)
+                if (GameSave.FairyDPSMultiplier > 5f)
                 {
                     continue;
                 }
@@ -595,16 +594,16 @@ public class DataCenter : GameSaveObject {
         //Price Exception
         switch (id)
         {
-            case 1: //Defeat Monster Price = Initial Value + (Round - 2000) / 10
+            case ShopItemData.SkipStage: //Defeat Monster Price = Initial Value + (Round - 2000) / 10
                 price = Instance.GetInstantlyDefeatEnemyPrice(shopItem.Price);
                 break;
-            case 4://Cool Down Price = 50 * base 10 log (total cooldown /60)
+            case ShopItemData.TimeMachine://Cool Down Price = 50 * base 10 log (total cooldown /60)
                 price = Instance.GetSkillCoolDownPrice();
                 break;
-            case 5://Double Skill Price = 2 * 4^(base 10 log (total skill effect time))
+            case ShopItemData.ExtendedTime://Double Skill Price = 2 * 4^(base 10 log (total skill effect time))
                 price = Instance.GetSkillDoubleTimePrice();
                 break;
-            case 6: //Time Travel Price = CurrentRound * 0.75 + 100
+            case ShopItemData.KeyRain: //Time Travel Price = CurrentRound * 0.75 + 100
                 price = Instance.GetFakeTimeTravelPrice();
                 break;
             default:
@@ -751,7 +750,7 @@ public class DataCenter : GameSaveObject {
         Hero hero;
         if (HeroDic.TryGetValue(heroId, out hero) && hero.IsAlive)
         {
-            return TotalHeroDPS * (1 + AllDamageMultiplier) * (1 + artifactEffect.TapDamageModifier) * (1 + CriticalDamageModifier) * 1000f;
+            return TotalHeroDPS * (1 + AllDamageMultiplier) * (1 + artifactEffect.TapDamageModifier) * (1 + CriticalDamageModifier) * GameSetting.uniqueSkillDamageModifier;
         }
 
         return 0;
@@ -867,8 +866,7 @@ public class DataCenter : GameSaveObject {
 
     //Artifact Upgrade
     public bool CheckArtifactPrice(out long price) {
-        var gacheCount = ownedArtifactGachaAbleCount;
-        price = GameSetting.GetNextArtifactPrice(gacheCount);
+        price = GameSetting.GetNextArtifactPrice(ownedArtifactGachaAbleCount);
         return Relics >= price;
     }
 
@@ -1243,13 +1241,13 @@ public class DataCenter : GameSaveObject {
         switch (currency)
         {
             case Currency.Coin:
-                return (unitIcon ? "<sprite=0> " : string.Empty) + ((double)mainCurrency).ToDecimalDisplay();
+                return (unitIcon ? GameSetting.CoinUnit : string.Empty) + ((double)mainCurrency).ToDecimalDisplay();
             case Currency.Gem:
-                return (unitIcon ? "<sprite=1> " : string.Empty) + ((long)premiumCurrency).ToDecimalDisplay();
+                return (unitIcon ? GameSetting.GemUnit : string.Empty) + ((long)premiumCurrency).ToDecimalDisplay();
             case Currency.Key:
-                return (unitIcon ? "<sprite=2> " : string.Empty) + ((long)relics).ToDecimalDisplay();
+                return (unitIcon ? GameSetting.KeyUnit : string.Empty) + ((long)relics).ToDecimalDisplay();
             case Currency.TournamentPoint:
-                return (unitIcon ? "<sprite=5> " : string.Empty) + ((long)tournamentPoint).ToDecimalDisplay();
+                return (unitIcon ? GameSetting.TPUnit : string.Empty) + ((long)tournamentPoint).ToDecimalDisplay();
             default:
                 return string.Empty;
         }        
@@ -1577,14 +1575,14 @@ public class DataCenter : GameSaveObject {
                                     * additionalDamage
                                     * (1f + GameSave.GetPelreRaDamageModifier(hero.Key))
                                     * (1f + GameSave.GetWeaponModifier(hero.Key))
-                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * 5)
+                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier)
                                     ;
             nextDamageWithPelreRa = hero.Value.NextBaseDamage
                                     * (1f + passiveSkillEffect.HeroDamageModifiers(hero.Key))
                                     * additionalDamage
                                     * (1f + GameSave.GetPelreRaDamageModifier(hero.Key))
                                     * (1f + GameSave.GetWeaponModifier(hero.Key))
-                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * 5)
+                                    * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier)
                                     ;
             damageOnBossWithPelreRa = damageWithPelreRa * globalDamageOnBossModifier;
 
@@ -1603,7 +1601,7 @@ public class DataCenter : GameSaveObject {
                                  * DPSMultipler
                                  * (1f + GameSave.GetPelreRaDamageModifier(hero.Id))
                                  * (1f + GameSave.GetWeaponModifier(hero.Id))
-                                 * Math.Max(1f, GameSave.WeaponCollectionLevel * 5);
+                                 * Math.Max(1f, GameSave.WeaponCollectionLevel * GameSetting.WeaponCollectionModifier);
         double damageWithPelreRa = hero.BaseDamage * additionalDamage;
         // Unlike the bulk update, the difference of base damages is multiplied here, which gives
         // the same next-level gain.
@@ -1663,13 +1661,13 @@ public class DataCenter : GameSaveObject {
     {
         // Damage per second is hero DPS plus tap damage, with the critical share weighted by
         // criticalChance and the rest taken at base tap damage.
-        double monsterTotalHealth = TotalHeroDPS + GetTapDamage() * GetCriticalModifier() * criticalChance + GetTapDamage() * (1f - criticalChance);
+        double damagePerSecond = TotalHeroDPS + GetTapDamage() * GetCriticalModifier() * criticalChance + GetTapDamage() * (1f - criticalChance);
         // Offline time is capped at 259200 seconds (72 hours). Kills are estimated as time divided
         // by (hp / damage per second + 0.5), where the 0.5 adds half a second per kill. Example:
         // BaseMonsterGold 10, 3600 s, MonsterHp 100, damage 50 per second gives 10 * 3600 / 2.5 =
         // 14400. GetCriticalModifier rolls randomly, so two calls with the same input can return
         // different amounts.
-        return CurrentStage.BaseMonsterGold * Math.Min(offlineDuration, 259200) / (CurrentStage.MonsterHp / monsterTotalHealth + 0.5);
+        return CurrentStage.BaseMonsterGold * Math.Min(offlineDuration, 259200) / (CurrentStage.MonsterHp / damagePerSecond + 0.5);
     }
 
     //Stage
