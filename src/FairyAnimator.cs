@@ -110,7 +110,7 @@ public class FairyAnimator : AnimatingUpdater
         this.nextPosition.x = count;
         // One full sine period per crossing; the sign flips with direction so the wave mirrors on
         // the way back.
-        this.nextPosition.y = Mathf.Sin(count * 2 * 3.1415927f) * this.sideModifier;
+        this.nextPosition.y = Mathf.Sin(count * 2 * Mathf.PI) * this.sideModifier;
 
 		// At each edge the progress is clamped, the fairy turns around and its sprite is flipped
 		// to face the new way.
