@@ -62,7 +62,7 @@ public class HeroesTableView : TableViewBase
 
     public override int GetNumberOfRowsForTableView(TableView tableView)
     {
-        return GameSave.IsSecondJourney ? 20 : (21);
+        return GameSave.IsSecondJourney ? GameSetting.MaxHeroCount : (GameSetting.MaxHeroCount + 1);
     }
 
     public override TableViewCell GetCellForRowInTableView(TableView tableView, int row)
