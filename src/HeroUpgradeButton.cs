@@ -7,8 +7,8 @@ public class HeroUpgradeButton : MultiButton
     protected const int buttonSize = 3;
     [SerializeField]
     protected TextMeshProUGUI[] priceTags;
-    protected double[] price = new double[3];
-    protected int[] level = new int[3];
+    protected double[] price = new double[buttonSize];
+    protected int[] level = new int[buttonSize];
 
     public int id { get; set; }
     public int MaxUpgradeLevel { get; set; }
