@@ -62,7 +62,7 @@ public class ActiveSkillCell : GameTableViewCell
     public override void UpdateInformations()
     {
         // The first two rows of the table are not skill cells, so row 2 maps to skill order 0.
-        int cellOrder = RowNumber - 2;
+        int cellOrder = RowNumber - MainHeroTableView.CustomCellCount;
         data = DataCenter.Instance.GetActiveSkillDataByOrder(cellOrder);
         id = data.Id;
         name.text = Localization.Get(data.Name);        
