@@ -53,9 +53,9 @@ public class InGameVoiceOverController : VoiceOverController
 		switch(n)
 		{
 			// Skill 8 plays nothing.
-			case 8:
+			case ActiveSkillData.ShadowClone:
 				break;
-			case 0:
+			case ActiveSkillData.BounceSlash:
 			if(GameSave.IsSecondJourney)
 			{
 				PlayVoiceOverByName("skillActivate" + (1));
