@@ -322,13 +322,12 @@ public class HeroCell : GameTableViewCell
     {
         if (heroId != -1)
         {
-            // Despite its name this is true when the hero was not yet available, meaning this
-            // upgrade is the purchase.
-            bool wasAvaliable = !data.IsAvaliable;
+            // True when the hero was not yet available, meaning this upgrade is the purchase.
+            bool wasUnavailable = !data.IsAvaliable;
             // Capped by upgradableLevel, e.g. ten requested with three levels left upgrades three.
             if (SceneInstance<ActionController>.Instance.UpgradeHero(heroId, Mathf.Min(upgradableLevel, amount)))
             {
-                if (wasAvaliable)
+                if (wasUnavailable)
                     SceneInstance<MainUIController>.Instance.HeroPurchasedEffect(data.Id, icon.transform.position);
                 else
                     SceneInstance<MainUIController>.Instance.UpgradeEffect(data.Id);
