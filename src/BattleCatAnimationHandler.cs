@@ -46,7 +46,7 @@ public class BattleCatAnimationHandler : AutoAnimationHandler {
     protected float animationTimeScale = 1f;
 
     protected int childAttackInAnimation = 6;
-    private Vector3 fadeInFrom, fadeOutTo;
+    private Vector3 moveFrom, moveTo;
     private float movingFromTime, stopAtTime, progress;
 
     public BattleCatAnimationHandler(int id, float attackDuration, float attack2Duration, FadeCrossStep comeStep, FadeCrossStep leaveStep, SkeletonAnimation controller) : base(id, attackDuration) {
@@ -133,8 +133,8 @@ public class BattleCatAnimationHandler : AutoAnimationHandler {
     }
 
     protected virtual void FadeIn() {
-        fadeInFrom = fadeInPosition;
-        fadeOutTo = position;
+        moveFrom = fadeInPosition;
+        moveTo = position;
         movingFromTime = comeStep.DelayTime;
         stopAtTime = comeStep.EndTime;
         Timer t = new Timer(comeStep.Duration);
@@ -143,8 +143,8 @@ public class BattleCatAnimationHandler : AutoAnimationHandler {
     }
 
     protected virtual void FadeOut() {
-        fadeInFrom = animationTransform.localPosition;
-        fadeOutTo = fadeInPosition;
+        moveFrom = animationTransform.localPosition;
+        moveTo = fadeInPosition;
         movingFromTime = leaveStep.DelayTime;
         stopAtTime = leaveStep.EndTime;
         Timer t = new Timer(leaveStep.Duration);
@@ -159,7 +159,7 @@ public class BattleCatAnimationHandler : AutoAnimationHandler {
         if(executedTime > movingFromTime) {
             // Normalised 0 to 1 over that window; e.g. delay 0.2, end 1.2, elapsed 0.7 gives 0.5.
             progress = Mathf.Min(1f, (executedTime - movingFromTime) / (stopAtTime - movingFromTime));
-            animationTransform.localPosition = Vector3.Lerp(fadeInFrom, fadeOutTo, progress);
+            animationTransform.localPosition = Vector3.Lerp(moveFrom, moveTo, progress);
         }
     }
 }
