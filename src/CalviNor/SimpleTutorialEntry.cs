@@ -200,10 +200,10 @@ namespace CalviNor
 				if(targetTutorialButton != null){
 					// A copy is used so the real scene button is left untouched, and the copy sits
 					// at the same position and rotation.
-					GameObject obj = Instantiate(targetTutorialButton, targetTutorialButton.transform.position, targetTutorialButton.transform.rotation);
-					obj.transform.SetParentAndKeepScale(transform);
-					targetButtonObj = obj;
-					targetButton = obj.GetComponentInChildren<Button>();
+					GameObject buttonCopy = Instantiate(targetTutorialButton, targetTutorialButton.transform.position, targetTutorialButton.transform.rotation);
+					buttonCopy.transform.SetParentAndKeepScale(transform);
+					targetButtonObj = buttonCopy;
+					targetButton = buttonCopy.GetComponentInChildren<Button>();
 				}
 			}
 
