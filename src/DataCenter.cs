@@ -1241,13 +1241,13 @@ public class DataCenter : GameSaveObject {
         switch (currency)
         {
             case Currency.Coin:
-                return (unitIcon ? GameSetting.CoinUnit : string.Empty) + ((double)mainCurrency).ToDecimalDisplay();
+                return (unitIcon ? "<sprite=0> " : string.Empty) + ((double)mainCurrency).ToDecimalDisplay();
             case Currency.Gem:
-                return (unitIcon ? GameSetting.GemUnit : string.Empty) + ((long)premiumCurrency).ToDecimalDisplay();
+                return (unitIcon ? "<sprite=1> " : string.Empty) + ((long)premiumCurrency).ToDecimalDisplay();
             case Currency.Key:
-                return (unitIcon ? GameSetting.KeyUnit : string.Empty) + ((long)relics).ToDecimalDisplay();
+                return (unitIcon ? "<sprite=2> " : string.Empty) + ((long)relics).ToDecimalDisplay();
             case Currency.TournamentPoint:
-                return (unitIcon ? GameSetting.TPUnit : string.Empty) + ((long)tournamentPoint).ToDecimalDisplay();
+                return (unitIcon ? "<sprite=5> " : string.Empty) + ((long)tournamentPoint).ToDecimalDisplay();
             default:
                 return string.Empty;
         }        

@@ -21,14 +21,14 @@ public class PrestigePopup : SimplePopup
         {
             potionText.text = 
                 string.Format(
-                    Localization.Get("txt_time_travel_potion"), GameSetting.PotionIcon + DataCenter.Instance.TimeTravelPotion);
+                    Localization.Get("txt_time_travel_potion"), "<sprite=7> " + DataCenter.Instance.TimeTravelPotion);
         }
 
         // Element i reads key "data" + i, so three texts need data0, data1 and data2 in
         // parameters.
         for (int i = 0; i < dataTexts.Length; i++)
         {
-            dataTexts[i].text = GameSetting.KeyUnit + parameters["data" + i].ToString();
+            dataTexts[i].text = "<sprite=2> " + parameters["data" + i].ToString();
         }
 
         if (conditionText != null)

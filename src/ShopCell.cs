@@ -142,7 +142,7 @@ public class ShopCell : GameTableViewCell {
                 EventManager.StartListening("OnHeyzapAdAvailable", OnVideoBecomeAvaliable);
                 isAddedVideoListener = true;
             }
-            buttonDescription.text =GameSetting.CircleVideoIcon + Localization.Get("txt_watch");
+            buttonDescription.text ="<sprite=4> " + Localization.Get("txt_watch");
         } else if (data.CurrencyType == ShopCurrency.AppOnboard) {
             buttonDescription.text = Localization.Get("txt_apponboard_play_game");
             description.text = string.Format(
@@ -165,7 +165,7 @@ public class ShopCell : GameTableViewCell {
                 isAddedGuardianShieldTimerListener = true;
             }
         } else if (data.Price != 0) {
-            SetPriceText((data.CurrencyType == ShopCurrency.Gem ? GameSetting.GemUnit : string.Empty) +
+            SetPriceText((data.CurrencyType == ShopCurrency.Gem ? "<sprite=1> " : string.Empty) +
                        DataCenter.Instance.GetStorePrice(id).ToDecimalDisplay());
 
             // A price of -1 marks a time-dependent price, which is refreshed on each low-frequency
@@ -203,7 +203,7 @@ public class ShopCell : GameTableViewCell {
     /// This always adds the gem sprite; it is only subscribed for items priced at -1.
     /// </summary>
     private void TimeLowUpdateEvent() {
-        SetPriceText(GameSetting.GemUnit +  
+        SetPriceText("<sprite=1> " +  
             DataCenter.Instance.GetStorePrice(id).ToDecimalDisplay());
     }
 

@@ -157,7 +157,7 @@ public class TaskPopup : SimplePopup
         closeButton.SetActive(!isCompletedTask);
 
         string skipContent = isCompletedAllTask ? Localization.Get("txt_completed_all_task") : Localization.Get("txt_next_task");
-        buttonText.text = GameSetting.GemUnit + skipContent;
+        buttonText.text = "<sprite=1> " + skipContent;
 
         completedButton.SetActive(isCompletedTask);
     }
